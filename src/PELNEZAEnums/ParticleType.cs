@@ -1,0 +1,12 @@
+namespace PELNEZAEnums
+{
+	/// <summary>
+	/// GoldFountain is 0, the default particle.
+	/// </summary>
+	public enum ParticleType
+	{
+		GoldFountain,
+		CashFountain,
+		SceneryDestroy
+	}
+}

@@ -1,0 +1,38 @@
+namespace PELNEZAFestivalSystem
+{
+	using System;
+	using UnityEngine;
+
+	/// <summary>
+	/// Popup state for a character message; the closed callback runs at most once, when an open
+	/// popup closes.
+	/// </summary>
+	public class FestivalCharacterMessagePopupState : PopupBaseState
+	{
+		private Action _closedCallback;
+
+		public override void OpenPopup(PopupRequest request)
+		{
+			base.OpenPopup(request);
+
+			FestivalCharacterMessagePopupRequest _request = (FestivalCharacterMessagePopupRequest)request;
+
+			_closedCallback = _request.ClosedCallback;
+			((FestivalCharacterMessagePopupView) View).UpdateInfo(_request.FestivalCharacter, _request.Message);
+		}
+
+		public override void ClosePopup(System.Action callback, bool animate, bool synchronous)
+		{
+			if (!Closed && _closedCallback != null)
+			{
+				Action oldClosedCallback = _closedCallback;
+				// Cleared before the call so a re-entrant close cannot run it again.
+				_closedCallback = null;
+
+				oldClosedCallback();
+			}
+
+			base.ClosePopup(callback, animate, synchronous);
+		}
+	}
+}

@@ -1,0 +1,41 @@
+using PELNEZA;
+using PELNEZA.Translation;
+using IXBERO.Utils;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace PELNEZAFestivalSystem
+{
+    public class FestivalConstructedBuildingRequirement : FestivalBuildingRequirement
+    {
+        public FestivalConstructedBuildingRequirement(FestivalConstructedBuildingRequirementProperties festivalConstructedBuildingRequirementProperties, FestivalPhase festivalPhase) :
+        base(festivalConstructedBuildingRequirementProperties, festivalPhase)
+        {
+        }
+        public FestivalConstructedBuildingRequirement(StorageDictionary storage, FestivalConstructedBuildingRequirementProperties properties) : base(storage, properties)
+        {
+        }
+
+        public override bool IsCompleted
+        {
+            get
+            {
+                // With no current island this is always unmet. Game stats are not consulted as a
+                // fallback.
+                if (_currentIsland != null)
+                {
+                    // Find returns only the first matching building. If that one is still under
+                    // construction, the requirement stays unmet even when a later match is
+                    // constructed.
+                    var buildOnIsland = _currentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
+
+                    if (buildOnIsland != null && buildOnIsland.IsConstructed)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using PELNEZA;
+using PELNEZA.Translation;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace PELNEZAFestivalSystem
+{
+    public class FestivalNotBuildBuildingRequirement : FestivalBuildingRequirement
+    {
+        public FestivalNotBuildBuildingRequirement(FestivalNotBuildBuildingRequirementProperties festivalNotBuildBuildingRequirementProperties, FestivalPhase festivalPhase) :
+        base(festivalNotBuildBuildingRequirementProperties, festivalPhase)
+        {
+        }
+        public FestivalNotBuildBuildingRequirement(StorageDictionary storage, FestivalNotBuildBuildingRequirementProperties properties) : base(storage, properties)
+        {
+        }
+
+        public override bool IsCompleted
+        {
+            get
+            {
+                // Unmet while stats are unavailable, even if a constructed building stands on the
+                // current island.
+                if (!PELNEZAGameStats.IsAvailable) return false;
+
+                // Having none anywhere counts as met.
+                if (PELNEZAGameStats.Instance.NumberOf(Props.BuildingName) == 0) return true;
+
+                if (_currentIsland != null)
+                {
+                    // Only the first match on the current island is checked. Copies elsewhere
+                    // leave this unmet.
+                    var buildOnIsland = _currentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
+
+                    if (buildOnIsland != null && buildOnIsland.IsConstructed)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+    }
+}
