@@ -100,7 +100,7 @@ public class CraneTransfer
         _transferBehaviour = this.TransferBehaviour();
         // Runs on the game state object so the transfer keeps going after the manager that started
         // it.
-        Scheduler.Instance.StartRoutine(_transferBehaviour, GameState.Instance.gameObject);
+        Scheduler.Instance.StartRoutine(_transferBehaviour, PELNEZAGameState.Instance.gameObject);
     }
 
     public void SpeedUp()
@@ -112,7 +112,7 @@ public class CraneTransfer
     {
         // Yields the absolute finish time; InitialTime is read again here, so it reflects the
         // distance when the wait begins.
-        yield return Timing.time + this.InitialTime;
+        yield return Timing.GameTime + this.InitialTime;
     }
 
     IEnumerator TransferBehaviour()

@@ -42,9 +42,8 @@ namespace PELNEZAMigrator
                     int goldSpentOnCashExchange = dictionary.GetInt(GoldSpent_CashExchangeKey, 0);
                     // The result is not clamped, so it goes negative if cash-exchange spending
                     // exceeds the stored total. Example: 500 − 200 = 300.
-                    gameStatsData[NewGoldSpent_CashBuildingKey] = oldGoldSpent - goldSpentOnCashExchange;
-                    // Only the old inner entry is removed; the corrected value is written to the
-                    // outer GameStats dictionary.
+                    dictionary[NewGoldSpent_CashBuildingKey] = oldGoldSpent - goldSpentOnCashExchange;
+                    // The corrected value replaces the old entry among the stats.
                     dictionary.Remove(OldGoldSpent_CashBuildingsKey);
                 }
             }

@@ -670,7 +670,7 @@ namespace LanvoRix.QuanoTro
                 }
 
                 // Yields the time at which the next pass should start, one sync interval from now.
-                yield return Timing.time + _syncLeaderboardsEverySeconds;
+                yield return Timing.GameTime + _syncLeaderboardsEverySeconds;
             }
         }
 
