@@ -64,6 +64,17 @@ public class PELNEZAGameState : GameState<PELNEZAGameState>
         return canPay;
     }
 
+    private void OnApplicationPause(bool paused)
+    {
+        if (paused)
+            StorageController.SaveAll();
+    }
+
+    private void OnApplicationQuit()
+    {
+        StorageController.SaveAll();
+    }
+
     protected override string GetStorageKey()
     {
         return StorageKey;

@@ -2,26 +2,6 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Describes which popup state to open. IsValid is true unless a subclass overrides it.
-/// </summary>
-public abstract class PopupRequest
-{
-	protected PopupRequest(Type popupType, bool enqueue)
-	{
-		PopupType	= popupType;
-		Enqueue		= enqueue;
-	}
-
-	public virtual bool IsValid
-	{
-		get { return true; }
-	}
-
-	public Type PopupType { get; private set; }
-	public bool Enqueue { get; private set; }
-}
-
-/// <summary>
 /// Queued, as a build-and-demolish request is.
 /// </summary>
 public class BuildConfirmPopupRequest : PopupRequest

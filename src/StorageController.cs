@@ -56,6 +56,7 @@ public static class StorageController
         if (success && !Storage.Get(StorageLifecycle.Forever).Root.GetBoolean(HasLoadedCloudSaveKey, false))
         {
             CloudStorage.ConflictResolved += OnConflictResolved;
+            CloudStorage.ConflictResolutionComplete += OnConflictResolutionComplete;
             CloudStorage.Pull(OnCloudStorageLoaded);
         }
         else
@@ -70,6 +71,40 @@ public static class StorageController
         // Initialization completes whether or not the pull succeeded.
         _initializing = false;
         Initialized = true;
+    }
+
+    /// <summary>
+    /// Applies the resolution of a pulled cloud save; a conflict asks the player, whose choice
+    /// either replaces the game with the cloud save or keeps and pushes the device save.
+    /// </summary>
+    private static void OnConflictResolutionComplete(ConflictResolver.ConflictSolution result)
+    {
+        CloudStorage.ConflictResolutionComplete -= OnConflictResolutionComplete;
+        switch (result)
+        {
+            case ConflictResolver.ConflictSolution.UseCloud:
+                CloudStorage.LoadLastCloudSaveGame();
+                CloudStorage.OnConflictResolved();
+                break;
+            case ConflictResolver.ConflictSolution.AskPlayer:
+                SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(new CloudSaveConflictPopupRequest(
+                    CloudStorage.LastCloudGameState.PlayerLevel,
+                    SingletonMonobehaviour<PELNEZAGameState>.Instance.Level,
+                    () =>
+                    {
+                        CloudStorage.OnConflictResolved();
+                        CloudStorage.Push();
+                    },
+                    () =>
+                    {
+                        CloudStorage.LoadLastCloudSaveGame();
+                        CloudStorage.OnConflictResolved();
+                    }));
+                break;
+            default:
+                CloudStorage.OnConflictResolved();
+                break;
+        }
     }
 
     private static void OnConflictResolved()

@@ -1,9 +1,12 @@
 // The host's part (what the engine does for the game): builds each scene that the game loads out
 // of the game's own classes and steps frames. Usage: dotnet run --project examples/Host [data folder]
-// (or set UNITY_PERSISTENT_DATA_PATH).
+// [seconds of play] (or set UNITY_PERSISTENT_DATA_PATH).
 using System;
+using System.Globalization;
 using System.Linq;
-using IXBERO.Storage;
+using IXBERO.Core;
+using IXBERO.Scheduling;
+using PELNEZA;
 using PELNEZA.Translation;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,23 +19,62 @@ public static class Program
     {
         if (args.Length > 0)
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", args[0]);
+        var playSeconds = args.Length > 1 ? float.Parse(args[1], CultureInfo.InvariantCulture) : 5f;
 
         // The first scene: the object that starts the game.
         new GameObject("First").AddComponent<PELNEZAFirst>();
-        if (!PlayerLoop.StepUntil(() => SceneManager.Requested.Contains("Welcome"), FrameSeconds, 300))
-        {
-            Console.WriteLine("The welcome scene was never requested.");
+        if (!LoadRequested("Welcome"))
             return 1;
-        }
 
         var migrations = Debug.Messages.Where(m => m.StartsWith("Migrating")).ToList();
         Console.WriteLine("Data folder:      " + Application.persistentDataPath);
         Console.WriteLine("Migrations run:   " + migrations.Count);
         migrations.ForEach(m => Console.WriteLine("  " + m));
         Console.WriteLine("Cloud signed in:  " + StorageController.CloudStorage.Authenticated);
-        Console.WriteLine("Storage ready:    " + StorageController.Initialized);
         Console.WriteLine("Culture:          " + Localization.CurrentCulture);
-        Console.WriteLine("Scene requested:  " + string.Join(", ", SceneManager.Requested));
+
+        // The welcome scene waits for the storage, then asks for the game scene.
+        new GameObject("Welcome").AddComponent<WelcomeSceneController>();
+        if (!LoadRequested("Game"))
+            return 1;
+
+        // The game scene: its managers and states, each on its GameObject.
+        new GameObject("Scheduler").AddComponent<Scheduler>();
+        new GameObject("GameState").AddComponent<PELNEZAGameState>();
+        new GameObject("GameStats").AddComponent<PELNEZAGameStats>();
+        new GameObject("AudioManager").AddComponent<PELNEZAAudioManager>();
+        new GameObject("UISprites").AddComponent<UISpriteAssetCollection>();
+        new GameObject("Materials").AddComponent<MaterialAssetCollection>();
+        new GameObject("Flags").AddComponent<FlagSpriteAssetCollection>();
+        new GameObject("DailyRewards").AddComponent<DailyRewardsManager>();
+        var popups = SingletonMonobehaviour<PopupManager>.Instance;
+
+        for (var frame = 0; frame < playSeconds / FrameSeconds; frame++)
+            PlayerLoop.Step(FrameSeconds);
+
+        var gameState = SingletonMonobehaviour<PELNEZAGameState>.Instance;
+        Console.WriteLine("Times played:     " + SingletonMonobehaviour<PELNEZAGameStats>.Instance.NumberOfTimesPlayed);
+        Console.WriteLine("Level:            " + gameState.Level);
+        Console.WriteLine("Balance:          " + gameState.Balance);
+        Console.WriteLine("Popup open:       " + (popups.CurrentPopup != null ? popups.CurrentPopup.name : "none"));
+
+        PlayerLoop.Quit();
         return 0;
+    }
+
+    /// <summary>
+    /// Steps frames until the game asks for the scene, then makes it the active one.
+    /// </summary>
+    private static bool LoadRequested(string sceneName)
+    {
+        if (!PlayerLoop.StepUntil(() => SceneManager.Requested.Contains(sceneName), FrameSeconds, 300))
+        {
+            Console.WriteLine("The " + sceneName + " scene was never requested.");
+            return false;
+        }
+
+        SceneManager.Activate(sceneName);
+        Console.WriteLine("Scene loaded:     " + sceneName);
+        return true;
     }
 }

@@ -18,6 +18,14 @@ namespace PELNEZA
         }
     }
 
+    public class GameSceneRequest : SceneRequest
+    {
+        public override string SceneName
+        {
+            get { return "Game"; }
+        }
+    }
+
     public static class Loader
     {
         public static void LoadScene(SceneRequest request)

@@ -46,10 +46,16 @@ namespace PELNEZAMigrator
                 reasons.Add(Migrators[version].MigrationReason);
             }
 
-            if (!forever.ContainsKey(DataVersionKey) || reasons.Count > 0)
+            if (reasons.Count > 0)
             {
                 forever[DataVersionKey] = version;
                 Storage.SaveAll();
+            }
+            else if (!forever.ContainsKey(DataVersionKey))
+            {
+                // A new game keeps its game storage unsaved, so it still counts as a new install.
+                forever[DataVersionKey] = version;
+                Storage.SaveLifecycle(StorageLifecycle.Forever);
             }
 
             return reasons;

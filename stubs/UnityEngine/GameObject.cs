@@ -58,6 +58,9 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var required in require.Types)
+                    if (GetComponent(required) == null && !required.IsAbstract) AddComponent(required);
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;
             component.name = name;

@@ -1,6 +1,8 @@
 // Stand-in of the Unity engine (not the engine): what a scene would have serialized into a
-// component's fields. An empty field of an engine type gets a blank placeholder when the
-// component is added, an empty array or list an empty one, as the engine's loader would leave them.
+// component's fields. An empty field of an engine object or of a component gets a blank
+// placeholder (a child object with that component) when the component is added, an empty array or
+// list an empty one, as the engine's loader would leave them. A scene's singletons are found, not
+// placed, so their fields stay empty.
 using System;
 using System.Collections;
 using System.Linq;
@@ -10,7 +12,16 @@ namespace UnityEngine
 {
     internal static class Placeholders
     {
+        static int _depth;
+
         internal static void Fill(Component component)
+        {
+            if (_depth > 2) return;
+            _depth++;
+            try { FillFields(component); } finally { _depth--; }
+        }
+
+        static void FillFields(Component component)
         {
             for (var t = component.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
             {
@@ -28,7 +39,8 @@ namespace UnityEngine
         {
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) return Activator.CreateInstance(type);
-            if (type.Assembly != typeof(Object).Assembly || type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
+            if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type) || IsSingleton(type)) return null;
+            if (type.Assembly != typeof(Object).Assembly && !typeof(Component).IsAssignableFrom(type)) return null;
             if (type == typeof(GameObject)) return Child(owner, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
@@ -40,6 +52,13 @@ namespace UnityEngine
             var blank = (Object)constructor.Invoke(null);
             blank.name = name;
             return blank;
+        }
+
+        static bool IsSingleton(Type type)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+                if (t.IsGenericType && t.Name.StartsWith("SingletonMonobehaviour")) return true;
+            return false;
         }
 
         static GameObject Child(Component owner, string name)

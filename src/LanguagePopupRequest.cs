@@ -1,0 +1,7 @@
+public class LanguagePopupRequest : PopupRequest
+{
+    public LanguagePopupRequest()
+        : base(typeof(LanguagePopupState), enqueue: false)
+    {
+    }
+}

@@ -1,0 +1,119 @@
+namespace PELNEZA.Translation
+{
+	using System;
+	using System.Globalization;
+	using System.Linq;
+
+	public static partial class Localization
+	{
+		/// <summary>
+		/// A string translated again on each call, so it follows the current culture.
+		/// </summary>
+		class LocalizedString : ILocalizedString
+		{
+			readonly Func<string> _translate;
+
+			public LocalizedString(Func<string> translate)
+			{
+				_translate = translate;
+			}
+
+			public string Translate()
+			{
+				return _translate();
+			}
+
+			public override string ToString()
+			{
+				return Translate();
+			}
+		}
+
+		public static readonly ILocalizedString EmptyLocalizedString = Literal(string.Empty);
+
+		/// <summary>
+		/// The formats of the current culture, or the invariant ones where the system knows none.
+		/// </summary>
+		static CultureInfo FormatCulture
+		{
+			get
+			{
+				try
+				{
+					return CultureInfo.GetCultureInfo(CurrentCulture == null ? "en" : CurrentCulture.Names[0]);
+				}
+				catch (CultureNotFoundException)
+				{
+					return CultureInfo.InvariantCulture;
+				}
+			}
+		}
+
+		/// <summary>
+		/// The text of key in the current culture; the first culture's text where the current one
+		/// lacks it, else the key itself.
+		/// </summary>
+		public static ILocalizedString Key(string key)
+		{
+			return new LocalizedString(() =>
+			{
+				string text;
+				if (CurrentCulture != null && CurrentCulture.Strings.TryGetValue(key, out text))
+					return text;
+				return Cultures.Length > 0 && Cultures[0].Strings.TryGetValue(key, out text) ? text : key;
+			});
+		}
+
+		public static ILocalizedString Literal(string text)
+		{
+			return new LocalizedString(() => text);
+		}
+
+		public static ILocalizedString Format(ILocalizedString format, params ILocalizedString[] args)
+		{
+			return new LocalizedString(() => string.Format(FormatCulture, format.Translate(), args.Select(a => (object)a.Translate()).ToArray()));
+		}
+
+		public static ILocalizedString Format(string format, params ILocalizedString[] args)
+		{
+			return Format(Literal(format), args);
+		}
+
+		public static ILocalizedString Integer(decimal value)
+		{
+			return new LocalizedString(() => Math.Round(value).ToString("N0", FormatCulture));
+		}
+
+		public static ILocalizedString Float(double value, int decimals, bool keepTrailingZeros)
+		{
+			return new LocalizedString(() => value.ToString((keepTrailingZeros ? "N" : "#,0.") + (keepTrailingZeros ? decimals.ToString() : new string('#', decimals)), FormatCulture));
+		}
+
+		/// <summary>
+		/// Days, hours, minutes and seconds, leaving out the leading parts that are zero; with
+		/// showSeconds false the seconds are left out once the span is a minute or longer.
+		/// </summary>
+		public static ILocalizedString TimeSpan(TimeSpan span, bool showSeconds)
+		{
+			return new LocalizedString(() =>
+			{
+				if (span < System.TimeSpan.Zero)
+					span = System.TimeSpan.Zero;
+				var parts = new[]
+				{
+					Tuple.Create(span.Days, "time.days"), Tuple.Create(span.Hours, "time.hours"),
+					Tuple.Create(span.Minutes, "time.minutes"), Tuple.Create(span.Seconds, "time.seconds")
+				};
+				var shown = parts.SkipWhile((p, i) => p.Item1 == 0 && i < parts.Length - 1).ToList();
+				if (!showSeconds && shown.Count > 1)
+					shown.RemoveAt(shown.Count - 1);
+				return string.Join(" ", shown.Select(p => string.Format(FormatCulture, Key(p.Item2).Translate(), p.Item1)));
+			});
+		}
+
+		public static bool IsNullOrEmpty(ILocalizedString localizedString)
+		{
+			return localizedString == null || string.IsNullOrEmpty(localizedString.Translate());
+		}
+	}
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// The view of a popup; its close button closes the popup.
+/// </summary>
+public abstract class PopupBaseView : StateView
+{
+    public PopupBaseState PopupState
+    {
+        get { return (PopupBaseState)State; }
+    }
+
+    public virtual void OnCloseClicked()
+    {
+        PopupState.ClosePopup();
+    }
+}

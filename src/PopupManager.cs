@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using IXBERO.Core;
+using UnityEngine;
+
+/// <summary>
+/// Opens popups from requests. A request that may wait (Enqueue) waits while another popup is open
+/// and opens when the popups before it have closed; one that may not opens at once, above the
+/// others. A request that is not valid, when it comes or when its turn comes, is dropped. The
+/// popups live across scene loads, so one opened during loading is still there to answer.
+/// </summary>
+public class PopupManager : SingletonMonobehaviour<PopupManager>
+{
+    private readonly List<PopupBaseState> _open = new List<PopupBaseState>();
+    private readonly Queue<PopupRequest> _queue = new Queue<PopupRequest>();
+
+    public PopupBaseState CurrentPopup
+    {
+        get { return _open.LastOrDefault(); }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public void RequestPopup(PopupRequest request)
+    {
+        if (!request.IsValid)
+            return;
+
+        if (request.Enqueue && _open.Count > 0)
+            _queue.Enqueue(request);
+        else
+            Open(request);
+    }
+
+    /// <summary>
+    /// Dismisses the popup on top, as tapping outside it or pressing back does.
+    /// </summary>
+    public void DismissPopup()
+    {
+        if (CurrentPopup != null)
+            CurrentPopup.Dismiss();
+    }
+
+    /// <summary>
+    /// Closes every open popup, the top one first, and forgets the waiting requests.
+    /// </summary>
+    public void CloseRecursive()
+    {
+        _queue.Clear();
+        while (CurrentPopup != null)
+            CurrentPopup.ClosePopup();
+    }
+
+    internal void OnPopupClosed(PopupBaseState popup)
+    {
+        _open.Remove(popup);
+        Destroy(popup.gameObject);
+
+        while (_open.Count == 0 && _queue.Count > 0)
+        {
+            var next = _queue.Dequeue();
+            if (next.IsValid)
+                Open(next);
+        }
+    }
+
+    /// <summary>
+    /// A popup is its state and its view (the state's name with View for State) on one object.
+    /// </summary>
+    private void Open(PopupRequest request)
+    {
+        var popupObject = new GameObject(request.PopupType.Name);
+        popupObject.transform.SetParent(transform);
+        var viewType = request.PopupType.Assembly.GetType(request.PopupType.FullName.Substring(0, request.PopupType.FullName.Length - "State".Length) + "View");
+        if (viewType != null)
+            popupObject.AddComponent(viewType);
+
+        var popup = (PopupBaseState)popupObject.AddComponent(request.PopupType);
+        _open.Add(popup);
+        popup.Init();
+        popup.OpenPopup(request);
+    }
+}
