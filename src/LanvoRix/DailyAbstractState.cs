@@ -12,8 +12,6 @@ namespace LanvoRix
     /// </summary>
     public abstract class DailyAbstractState<T> : SingletonMonobehaviour<T> where T : DailyAbstractState<T>
     {
-        private const string DictionaryKey = "dictionary";
-
         public delegate void ValueChangedEventHandler(string key, object oldValue, object newValue);
 
         public event ValueChangedEventHandler ValueChangedEvent;
@@ -23,17 +21,7 @@ namespace LanvoRix
         /// </summary>
         private Dictionary<string, object> Values
         {
-            get
-            {
-                var state = Storage.Get(GetLifecycle()).GetDictionary(GetStorageKey());
-                object values;
-                if (state.TryGetValue(DictionaryKey, out values) && values is Dictionary<string, object>)
-                    return (Dictionary<string, object>)values;
-
-                state[DictionaryKey] = values = new Dictionary<string, object>();
-                OnNewGameState();
-                return (Dictionary<string, object>)values;
-            }
+            get { return StateValues.Get(GetLifecycle(), GetStorageKey(), OnNewGameState); }
         }
 
         protected override void Awake()

@@ -91,8 +91,26 @@ namespace UnityEngine
 
         internal GameObject Clone(Transform parent)
         {
+            var map = new Dictionary<Object, Object>();
+            var copy = CloneTree(parent ?? transform.parent, map);
+            // References inside the copied hierarchy point at their copies, as the engine's do.
+            foreach (var c in map.Values.OfType<Component>())
+                for (var t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(c) is Object o && map.TryGetValue(o, out var mapped))
+                            f.SetValue(c, mapped);
+            foreach (var g in copy.SelfAndChildren().ToArray())
+                if (g.activeInHierarchy)
+                    foreach (var b in g.Components.OfType<Behaviour>().ToArray()) b.Activate();
+            return copy;
+        }
+
+        GameObject CloneTree(Transform parent, Dictionary<Object, Object> map)
+        {
             var copy = new GameObject(name + "(Clone)") { _activeSelf = _activeSelf, tag = tag, layer = layer };
-            copy.transform.SetParent(parent ?? transform.parent);
+            map[this] = copy;
+            map[transform] = copy.transform;
+            copy.transform.SetParent(parent);
             copy.transform.CopyFrom(transform);
             foreach (var c in Components.Where(c => !(c is Transform)))
             {
@@ -100,10 +118,9 @@ namespace UnityEngine
                 cc.gameObject = copy;
                 cc._destroyed = false;
                 copy.Components.Add(cc);
+                map[c] = cc;
             }
-            foreach (var child in transform.Children.ToArray()) child.gameObject.Clone(copy.transform);
-            if (copy.activeInHierarchy)
-                foreach (var b in copy.Components.OfType<Behaviour>().ToArray()) b.Activate();
+            foreach (var child in transform.Children.ToArray()) child.gameObject.CloneTree(copy.transform, map);
             return copy;
         }
 
