@@ -84,9 +84,10 @@ namespace PELNEZA.Translation
 			return new LocalizedString(() => Math.Round(value).ToString("N0", FormatCulture));
 		}
 
-		public static ILocalizedString Float(double value, int decimals, bool keepTrailingZeros)
+		public static ILocalizedString Float(double value, int decimals, bool keepTrailingZeros = true)
 		{
-			return new LocalizedString(() => value.ToString((keepTrailingZeros ? "N" : "#,0.") + (keepTrailingZeros ? decimals.ToString() : new string('#', decimals)), FormatCulture));
+			var format = keepTrailingZeros ? "N" + decimals : "#,0." + new string('#', decimals);
+			return new LocalizedString(() => value.ToString(format, FormatCulture));
 		}
 
 		/// <summary>
