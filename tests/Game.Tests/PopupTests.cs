@@ -110,7 +110,7 @@ public class PopupTests : GameTest
 
         Popups.RequestPopup(new LanguagePopupRequest());
         var items = Popups.CurrentPopup.GetComponentsInChildren<LanguageItem>();
-        Assert.Equal(Localization.Cultures.Length, items.Length);
+        Assert.Equal(new[] { "en", "nl" }, items.Select(item => item.GetComponentInChildren<Image>().sprite.name));
         items[1].OnClicked();
 
         Assert.Equal("nl", Singleton<PELNEZASettings>.Instance.CultureIdentifier);
