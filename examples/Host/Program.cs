@@ -6,6 +6,8 @@ using System.Globalization;
 using System.Linq;
 using IXBERO.Core;
 using IXBERO.Scheduling;
+using LanvoRix;
+using LanvoRix.Ads;
 using PELNEZA;
 using PELNEZA.Translation;
 using UnityEngine;
@@ -48,6 +50,16 @@ public static class Program
         new GameObject("Flags").AddComponent<FlagSpriteAssetCollection>();
         new GameObject("DailyRewards").AddComponent<DailyRewardsManager>();
         var popups = SingletonMonobehaviour<PopupManager>.Instance;
+        // The services that the ads, the tracking and the rating prompt find, then their managers.
+        ServiceLocator.RegistorServiceObject(new Messenger());
+        ServiceLocator.RegistorServiceObject<IGameInterface>(new PELNEZAGameInterface());
+        var services = new GameObject("Services").AddComponent<PELNEZAGameServiceLocatorRegisterer>();
+        ServiceLocator.RegistorServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, new NativeBindings()));
+        new GameObject("Ads").AddComponent<PELNEZACurrentAdsManager>();
+        new GameObject("QuestVideos").AddComponent<VideoAds1Manager>();
+        new GameObject("HUDVideos").AddComponent<VideoAds2Manager>();
+        new GameObject("FestivalVideos").AddComponent<VideoAds3Manager>();
+        var interstitials = Singleton<PELNEZAInterstitialManager>.Instance;
 
         for (var frame = 0; frame < playSeconds / FrameSeconds; frame++)
             PlayerLoop.Step(FrameSeconds);
@@ -56,6 +68,9 @@ public static class Program
         Console.WriteLine("Times played:     " + SingletonMonobehaviour<PELNEZAGameStats>.Instance.NumberOfTimesPlayed);
         Console.WriteLine("Level:            " + gameState.Level);
         Console.WriteLine("Balance:          " + gameState.Balance);
+        Console.WriteLine("Video ads:        " + SingletonMonobehaviour<PELNEZACurrentAdsManager>.Instance.AdDisplayerName
+            + ", reward ready: " + VideoAds2Manager.Instance.IsReady);
+        Console.WriteLine("Interstitial due: " + interstitials.InterstitialAllowed);
         Console.WriteLine("Popup open:       " + (popups.CurrentPopup != null ? popups.CurrentPopup.name : "none"));
 
         PlayerLoop.Quit();

@@ -1,4 +1,3 @@
-using IXBERO.Extensions;
 using IXBERO.Core;
 using System.Collections.Generic;
 using UnityEngine;

@@ -25,6 +25,11 @@ namespace LanvoRix
             Values[key] = value;
         }
 
+        public bool ContainsValue(string key)
+        {
+            return Values.ContainsKey(key);
+        }
+
         protected abstract void OnNewGameState();
 
         protected abstract string GetStorageKey();

@@ -93,6 +93,7 @@ namespace UnityEngine
         public static bool isPlaying => true;
         public static string version => "2.2.3";
         public static string identifier => "island.game";
+        public static string productName => "Island Game";
         public static SystemLanguage systemLanguage => SystemLanguage.English;
         public static int targetFrameRate { get; set; } = 30;
         public static bool runInBackground { get; set; }

@@ -121,7 +121,7 @@ namespace LanvoRix.Ads
         {
             // If nothing is available the call returns and onCompleted is never invoked, so
             // callers must not wait on it.
-            if (!IsAvailable)
+            if (!AdAvailable)
             {
                 return;
             }

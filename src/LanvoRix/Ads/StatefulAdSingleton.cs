@@ -34,7 +34,7 @@ namespace LanvoRix.Ads {
 			if (ids.Length == 0)
 				return null;
 
-			int lastIndex = (int)GetValue(key, -1);
+			int lastIndex = Convert.ToInt32(GetValue(key, -1));
 
 			// A missing (-1) or out-of-range stored index, e.g. after the array shrank, restarts
 			// at a random slot rather than at zero.

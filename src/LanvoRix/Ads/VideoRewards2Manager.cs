@@ -118,7 +118,7 @@ namespace LanvoRix.Ads {
 
 		public int VideosRewardsThisTimespan
 		{
-			get { return (int)GetValue(VideosWatchedThisTimespanKey, 0); }
+			get { return Convert.ToInt32(GetValue(VideosWatchedThisTimespanKey, 0)); }
 			private set { SetValue(VideosWatchedThisTimespanKey, value); }
 		}
 

@@ -1,0 +1,9 @@
+namespace PELNEZA
+{
+	/// <summary>
+	/// The videos of the festivals.
+	/// </summary>
+	public sealed class VideoAds3Manager : VideoAdsManager<VideoAds3Manager>
+	{
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in of the platform's native bindings (not them): there is no app store on this machine, so
+// opening the store page only logs it.
+using UnityEngine;
+
+public class NativeBindings : LanvoRix.INativeBindings
+{
+    public void OpenStorePage(string appID)
+    {
+        Debug.Log("[Native stand-in] No app store here: the store page of " + appID + " stays closed.");
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using IXBERO.Core;
+using IXBERO.Storage;
+using LanvoRix;
+using LanvoRix.Ads;
+using LanvoRix.Tracking;
+using PELNEZA;
+using UnityEngine;
+using Xunit;
+
+public class AdsTests : GameTest
+{
+    public AdsTests()
+    {
+        StartServices();
+    }
+
+    /// <summary>
+    /// The services as the game scene registers them, none left from an earlier test.
+    /// </summary>
+    public static void StartServices()
+    {
+        ((IDictionary)typeof(ServiceLocator).GetField("_services", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        ServiceLocator.RegistorServiceObject(new Messenger());
+        ServiceLocator.RegistorServiceObject<IGameInterface>(new PELNEZAGameInterface());
+    }
+
+    private static void StartVideoScene()
+    {
+        new GameObject("Ads").AddComponent<PELNEZACurrentAdsManager>();
+        new GameObject("HUDVideos").AddComponent<VideoAds2Manager>();
+        PlayerLoop.Step(0.1f);
+    }
+
+    [Fact]
+    public void AVideoRewardIsPaidOncePerVideoAndRefusedAtTheLimit()
+    {
+        // An old save, past the wait of a new game.
+        WriteSave(StorageLifecycle.Forever, "{\"VideoRewards2\":{\"dictionary\":{\"UnlockStartTime\":0}}}");
+        StartVideoScene();
+        Singleton<VideoRewards2Manager>.Instance.Initialize(TimeSpan.FromDays(1), 2, TimeSpan.Zero, TimeSpan.FromMinutes(10));
+        var paid = new List<bool>();
+        var changes = 0;
+        VideoAds2Manager.Instance.AvailabilityChangedEvent += () => changes++;
+
+        Assert.True(VideoAds2Manager.Instance.ShowAd((complete, clicked) => paid.Add(complete)));
+        Assert.True(VideoAds2Manager.Instance.ShowAd((complete, clicked) => paid.Add(complete)));
+        Assert.False(VideoAds2Manager.Instance.ShowAd((complete, clicked) => paid.Add(complete)));
+        PlayerLoop.Step(0.1f);
+
+        Assert.Equal(new[] { true, true }, paid);
+        Assert.Equal(1, changes);
+        Assert.False(VideoAds2Manager.Instance.IsReady);
+
+        // The count is saved and still holds after a restart.
+        Storage.SaveAll();
+        Restart();
+        Assert.False(Singleton<VideoRewards2Manager>.Instance.CanGetVideoRewardNow());
+    }
+
+    [Fact]
+    public void ANewGameWaitsBeforeItsFirstVideoReward()
+    {
+        StartVideoScene();
+
+        Assert.True(SingletonMonobehaviour<PELNEZACurrentAdsManager>.Instance.AdAvailable);
+        Assert.False(VideoAds2Manager.Instance.ShowAd((complete, clicked) => throw new InvalidOperationException()));
+    }
+
+    [Fact]
+    public void VideosGoToTheProvidersInProportionToTheirWeights()
+    {
+        for (var i = 0; i < 6; i++)
+            Singleton<PELNEZAVideoManager>.Instance.ShowVideo(null);
+
+        Assert.Equal(new[] { "Test1", "Test2", "Test1", "Test1", "Test2", "Test1" },
+            Debug.Messages.Where(m => m.StartsWith("Video: ")).Select(m => m.Substring(7)));
+    }
+
+    [Fact]
+    public void AnInterstitialWaitsForTheFirstDelayAndThenItsInterval()
+    {
+        var interstitials = Singleton<PELNEZAInterstitialManager>.Instance;
+
+        Assert.False(interstitials.ShowInterstitial());
+        PlayerLoop.Step(300f);
+        Assert.True(interstitials.ShowInterstitial());
+        PlayerLoop.Step(299f);
+        Assert.False(interstitials.ShowInterstitial());
+        PlayerLoop.Step(1f);
+        Assert.True(interstitials.ShowInterstitial());
+        Assert.Equal(2, Debug.Messages.Count(m => m.StartsWith("[AdMob stand-in]")));
+    }
+
+    [Fact]
+    public void TrackersLogTheGameEventsInEachFormTheyHave()
+    {
+        Singleton<Trackers>.Instance.Track(new Tutorial("step", "build_house"));
+        Singleton<Trackers>.Instance.Track(new AdwordsConversionEvent("id", "label"));
+
+        Assert.Equal(new[] { "[Analytics] event Tutorial/step/build_house/0", "[Analytics] conversion id/label/1.0" },
+            Debug.Messages.Where(m => m.StartsWith("[Analytics]")));
+    }
+}
