@@ -106,3 +106,22 @@ public class AdsTests : GameTest
             Debug.Messages.Where(m => m.StartsWith("[Analytics]")));
     }
 }
+
+public class AdProviderTests : GameTest
+{
+    [Fact]
+    public void AnActionFromAnotherThreadRunsOnTheMainThread()
+    {
+        var provider = new GameObject("Provider").AddComponent<AdProviderMonoBehaviour>();
+        PlayerLoop.Step(0.1f);
+        int? ranOn = null;
+        var thread = new System.Threading.Thread(() => provider.InvokeOnMainThread(() => ranOn = System.Environment.CurrentManagedThreadId, 0.5f));
+        thread.Start();
+        thread.Join();
+
+        PlayerLoop.Step(1f);
+        Assert.Null(ranOn);
+        Assert.True(PlayerLoop.StepUntil(() => ranOn != null, 0.1f, 10));
+        Assert.Equal(System.Environment.CurrentManagedThreadId, ranOn);
+    }
+}
