@@ -47,6 +47,7 @@ public static class Program
         new GameObject("Materials").AddComponent<MaterialAssetCollection>();
         new GameObject("Flags").AddComponent<FlagSpriteAssetCollection>();
         new GameObject("DailyRewards").AddComponent<DailyRewardsManager>();
+        new GameObject("FestivalSystem").AddComponent<PELNEZAFestivalSystem.FestivalSystemManager>();
         var popups = SingletonMonobehaviour<PopupManager>.Instance;
 
         for (var frame = 0; frame < playSeconds / FrameSeconds; frame++)
@@ -56,6 +57,8 @@ public static class Program
         Console.WriteLine("Times played:     " + SingletonMonobehaviour<PELNEZAGameStats>.Instance.NumberOfTimesPlayed);
         Console.WriteLine("Level:            " + gameState.Level);
         Console.WriteLine("Balance:          " + gameState.Balance);
+        var festival = SingletonMonobehaviour<PELNEZAFestivalSystem.FestivalSystemManager>.Instance.FestivalDirector.CurrentFestival;
+        Console.WriteLine("Festival:         " + (festival == null ? "none" : festival.Props.BaseKey + (festival.IsActive ? ", phase " + festival.CurrentPhase.Props.BaseKey + ", wallet " + festival.Wallet.Balance : ", ended")));
         Console.WriteLine("Popup open:       " + (popups.CurrentPopup != null ? popups.CurrentPopup.name : "none"));
 
         PlayerLoop.Quit();

@@ -1,9 +1,10 @@
 namespace LanvoRix
 {
 	/// <summary>
-	/// The one instance of a plain class, made on first use.
+	/// The one instance of a plain class, made on first use. A class may derive from it to be
+	/// reached as T.Instance.
 	/// </summary>
-	public static class Singleton<T> where T : class, new()
+	public abstract class Singleton<T> where T : class, new()
 	{
 		static T _instance;
 

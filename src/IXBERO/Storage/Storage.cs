@@ -126,10 +126,7 @@ namespace IXBERO.Storage
 
 		public static Dictionary<string, object> StringToDict(string json)
 		{
-			using (var document = JsonDocument.Parse(json))
-			{
-				return (Dictionary<string, object>)Read(document.RootElement);
-			}
+			return (Dictionary<string, object>)MiniJSON.Json.Deserialize(json);
 		}
 
 		static void Write(StringBuilder builder, object value)
@@ -184,37 +181,6 @@ namespace IXBERO.Storage
 			else
 			{
 				builder.Append(Convert.ToInt64(value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture));
-			}
-		}
-
-		static object Read(JsonElement element)
-		{
-			switch (element.ValueKind)
-			{
-				case JsonValueKind.Object:
-					var dict = new Dictionary<string, object>();
-					foreach (var property in element.EnumerateObject())
-						dict[property.Name] = Read(property.Value);
-					return dict;
-				case JsonValueKind.Array:
-					var list = new List<object>();
-					foreach (var item in element.EnumerateArray())
-						list.Add(Read(item));
-					return list;
-				case JsonValueKind.String:
-					return element.GetString();
-				case JsonValueKind.Number:
-					long whole;
-					var raw = element.GetRawText();
-					if (raw.IndexOfAny(new[] { '.', 'e', 'E' }) < 0 && element.TryGetInt64(out whole))
-						return whole;
-					return element.GetDouble();
-				case JsonValueKind.True:
-					return true;
-				case JsonValueKind.False:
-					return false;
-				default:
-					return null;
 			}
 		}
 	}

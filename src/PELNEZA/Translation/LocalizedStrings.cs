@@ -31,6 +31,8 @@ namespace PELNEZA.Translation
 
 		public static readonly ILocalizedString EmptyLocalizedString = Literal(string.Empty);
 
+		public static readonly ILocalizedString LiteralNewLineString = Literal("\n");
+
 		/// <summary>
 		/// The formats of the current culture, or the invariant ones where the system knows none.
 		/// </summary>
@@ -77,6 +79,11 @@ namespace PELNEZA.Translation
 		public static ILocalizedString Format(string format, params ILocalizedString[] args)
 		{
 			return Format(Literal(format), args);
+		}
+
+		public static ILocalizedString Concat(params ILocalizedString[] parts)
+		{
+			return new LocalizedString(() => string.Concat(parts.Select(p => p.Translate())));
 		}
 
 		public static ILocalizedString Integer(decimal value)
