@@ -69,6 +69,7 @@ public class FestivalTests : GameTest, IDisposable
         manager.FestivalDirector.FestivalPhaseChangedEvent += (f, oldPhase, newPhase) => events.Add(newPhase == null ? "end" : newPhase.Props.BaseKey);
         manager.FestivalDirector.FestivalStoppedEvent += f => events.Add("stopped");
 
+        Assert.DoesNotContain(Debug.Messages, m => m.StartsWith("Balance entry"));
         Assert.True(manager.IsFestivalActive);
         Assert.Equal("funFairFestival1_delivery1", Phase);
         Assert.NotNull(manager.GetFirstActivity<FestivalCurrenciesExchange>());
