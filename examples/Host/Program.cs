@@ -49,6 +49,7 @@ public static class Program
         new GameObject("Materials").AddComponent<MaterialAssetCollection>();
         new GameObject("Flags").AddComponent<FlagSpriteAssetCollection>();
         new GameObject("DailyRewards").AddComponent<DailyRewardsManager>();
+        new GameObject("FestivalSystem").AddComponent<PELNEZAFestivalSystem.FestivalSystemManager>();
         var popups = SingletonMonobehaviour<PopupManager>.Instance;
         // The services that the ads, the tracking and the rating prompt find, then their managers.
         ServiceLocator.RegistorServiceObject(new Messenger());
@@ -71,6 +72,8 @@ public static class Program
         Console.WriteLine("Video ads:        " + SingletonMonobehaviour<PELNEZACurrentAdsManager>.Instance.AdDisplayerName
             + ", reward ready: " + VideoAds2Manager.Instance.IsReady);
         Console.WriteLine("Interstitial due: " + interstitials.InterstitialAllowed);
+        var festival = SingletonMonobehaviour<PELNEZAFestivalSystem.FestivalSystemManager>.Instance.FestivalDirector.CurrentFestival;
+        Console.WriteLine("Festival:         " + (festival == null ? "none" : festival.Props.BaseKey + (festival.IsActive ? ", phase " + festival.CurrentPhase.Props.BaseKey + ", wallet " + festival.Wallet.Balance : ", ended")));
         Console.WriteLine("Popup open:       " + (popups.CurrentPopup != null ? popups.CurrentPopup.name : "none"));
 
         PlayerLoop.Quit();
