@@ -73,7 +73,10 @@ public class BuildingSpeedupPopupState : PopupBaseState
                 else if(building.State == LanvoRix.BuildingState.Demolishing)
                     building.FinishDemolishing();
                 else if(building.State == LanvoRix.BuildingState.WaitingForDemolishing)
+                {
                     CityIsland.Current.isometricIsland.destroyer.CancelDestroyBuilding(building);
+                    building.FinishDemolishing();
+                }
             }
         };
     }

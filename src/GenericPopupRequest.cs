@@ -51,4 +51,12 @@ public class GenericPopupRequest : PopupRequest
         return new GenericPopupRequest(title, bodytext, Localization.Key("ok"), Localization.Key("cancel"), icon, okAction, cancelAction, null,
             dismissable, enqueue);
     }
+
+    /// <summary>
+    /// A notice with one OK button, not queued.
+    /// </summary>
+    public static GenericPopupRequest GetInfoPopup(ILocalizedString title, ILocalizedString bodytext)
+    {
+        return GetOkPopup(title, bodytext, null, null, true, false);
+    }
 }

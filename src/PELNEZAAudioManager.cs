@@ -23,4 +23,10 @@ public class PELNEZAAudioManager : SingletonMonobehaviour<PELNEZAAudioManager>
         var audioClip = index < _clips.Length && _clips[index] != null ? _clips[index] : new AudioClip { name = clip.ToString() };
         GetComponent<AudioSource>().PlayOneShot(audioClip);
     }
+
+    public void PlayClip(AudioClip clip, float volume)
+    {
+        if (Singleton<PELNEZASettings>.Instance.SoundEffectsEnabled)
+            GetComponent<AudioSource>().PlayOneShot(clip, volume);
+    }
 }

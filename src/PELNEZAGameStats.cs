@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using IXBERO.Core;
 using LanvoRix;
 
 /// <summary>
@@ -6,6 +9,9 @@ using LanvoRix;
 public class PELNEZAGameStats : GameStats<PELNEZAGameStats>
 {
     private const string NumberOfTimesPlayedKey = "NumberOfTimesPlayed";
+    private const string BuildingCountsKey = "BuildingCounts";
+    private const string SpeedupsExecutedKey = "SpeedupsExecuted";
+    private const string GoldSpentOnSpeedupsKey = "GoldSpentOnSpeedups";
 
     /// <summary>
     /// How many times the game was started on this save, this start included.
@@ -19,5 +25,37 @@ public class PELNEZAGameStats : GameStats<PELNEZAGameStats>
     {
         base.Start();
         SetValue(NumberOfTimesPlayedKey, NumberOfTimesPlayed + 1);
+    }
+
+    /// <summary>
+    /// How many tiles of the building (its prefab's name) stand on the islands.
+    /// </summary>
+    public int NumberOf(string buildingName)
+    {
+        return GetValue(BuildingCountsKey, new Dictionary<string, object>()).GetInt(buildingName, 0);
+    }
+
+    public void OnTileBuilt(GridTile tile)
+    {
+        CountBuilding(tile.name, 1);
+    }
+
+    public void OnTileDestroyed(GridTile tile, GridTile.Status priorStatus)
+    {
+        if (priorStatus == GridTile.Status.Created)
+            CountBuilding(tile.name.Replace("(Clone)", ""), -1);
+    }
+
+    public void AddSpeedupExecuted(int goldSpent)
+    {
+        SetValue(SpeedupsExecutedKey, GetValue(SpeedupsExecutedKey, 0) + 1);
+        SetValue(GoldSpentOnSpeedupsKey, GetValue(GoldSpentOnSpeedupsKey, 0) + goldSpent);
+    }
+
+    private void CountBuilding(string buildingName, int change)
+    {
+        var counts = new Dictionary<string, object>(GetValue(BuildingCountsKey, new Dictionary<string, object>()));
+        counts[buildingName] = (long)Math.Max(0, counts.GetInt(buildingName, 0) + change);
+        SetValue(BuildingCountsKey, counts);
     }
 }

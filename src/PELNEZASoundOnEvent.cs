@@ -4,9 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using IXBERO;
 using IXBERO.Core;
-using LanvoRix.RichText;
-using LanvoRix.Assets;
-using LanvoRix.Prefab;
 using Random = UnityEngine.Random;
 using System.Collections;
 

@@ -11,7 +11,7 @@ public abstract class PopupBaseState : State
     public virtual void OpenPopup(PopupRequest request)
     {
         Closed = false;
-        Enter(null, true);
+        Enter(null);
     }
 
     public void ClosePopup(Action callback = null)
@@ -29,7 +29,7 @@ public abstract class PopupBaseState : State
             return;
 
         Closed = true;
-        Leave(null, true);
+        Leave(null);
         if (callback != null)
             callback();
         SingletonMonobehaviour<PopupManager>.Instance.OnPopupClosed(this);

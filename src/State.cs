@@ -22,6 +22,16 @@ public abstract class State : MonoBehaviour
     {
     }
 
+    public virtual void Enter(State oldState)
+    {
+        Enter(oldState, true);
+    }
+
+    public virtual void Leave(State newState)
+    {
+        Leave(newState, true);
+    }
+
     public virtual void Enter(State oldState, bool openView)
     {
         _isInState = true;

@@ -38,15 +38,8 @@ public static class Program
         if (!LoadRequested("Game"))
             return 1;
 
-        // The game scene: its managers and states, each on its GameObject.
-        new GameObject("Scheduler").AddComponent<Scheduler>();
-        new GameObject("GameState").AddComponent<PELNEZAGameState>();
-        new GameObject("GameStats").AddComponent<PELNEZAGameStats>();
-        new GameObject("AudioManager").AddComponent<PELNEZAAudioManager>();
-        new GameObject("UISprites").AddComponent<UISpriteAssetCollection>();
-        new GameObject("Materials").AddComponent<MaterialAssetCollection>();
-        new GameObject("Flags").AddComponent<FlagSpriteAssetCollection>();
-        new GameObject("DailyRewards").AddComponent<DailyRewardsManager>();
+        // The game scene: its managers and the island, each on its GameObject.
+        var city = GameScene.Build();
         var popups = SingletonMonobehaviour<PopupManager>.Instance;
 
         for (var frame = 0; frame < playSeconds / FrameSeconds; frame++)
@@ -56,6 +49,7 @@ public static class Program
         Console.WriteLine("Times played:     " + SingletonMonobehaviour<PELNEZAGameStats>.Instance.NumberOfTimesPlayed);
         Console.WriteLine("Level:            " + gameState.Level);
         Console.WriteLine("Balance:          " + gameState.Balance);
+        Console.WriteLine("Island:           " + city.island + ", " + city.GetComponentsInChildren<LanvoRix.GridTile>().Count(t => t.status == LanvoRix.GridTile.Status.Created) + " tiles");
         Console.WriteLine("Popup open:       " + (popups.CurrentPopup != null ? popups.CurrentPopup.name : "none"));
 
         PlayerLoop.Quit();

@@ -14,7 +14,7 @@ namespace LanvoRix {
 	/// Clickable.
 	/// Provides a GetComponent "API-accessible" means of responding to OnClick events.
 	/// </summary>
-	public class Clickable : MonoBehaviour {
+	public class Clickable : MonoBehaviour, IPointerClickHandler {
 		/// <summary>
 		/// Never returns null: a null target gets a replacement object that lasts one frame, so
 		/// subscriptions made on it never fire later.
@@ -64,6 +64,8 @@ namespace LanvoRix {
 				this.OnClickEvent( target);
 			}
 		}
+
+		public void OnPointerClick(PointerEventData eventData) { OnClick(gameObject); }
 
 		public delegate void ClickAction( GameObject target);
 	}

@@ -1,5 +1,5 @@
 using UnityEngine;
-using LanvoRix.Tweening;
+using Tweening;
 using IXBERO.Core;
 
 namespace LanvoRix

@@ -15,6 +15,7 @@ namespace PELNEZAEnums
 		Canyon,
 		Snow,
 		AnyTypeOfLand,
-		AnyTypeOfLandOrBeach
+		AnyTypeOfLandOrBeach,
+		NoBuildLand
 	}
 }

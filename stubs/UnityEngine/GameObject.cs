@@ -36,8 +36,13 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             if (_activeSelf == value) return;
+            ChangeHierarchy(() => _activeSelf = value);
+        }
+
+        internal void ChangeHierarchy(Action change)
+        {
             var before = SelfAndChildren().Where(g => g.activeInHierarchy).ToList();
-            _activeSelf = value;
+            change();
             foreach (var g in SelfAndChildren())
             {
                 bool now = g.activeInHierarchy;
@@ -92,7 +97,7 @@ namespace UnityEngine
         internal GameObject Clone(Transform parent)
         {
             var map = new Dictionary<Object, Object>();
-            var copy = CloneTree(parent ?? transform.parent, map);
+            var copy = CloneTree(parent, map);
             // References inside the copied hierarchy point at their copies, as the engine's do.
             foreach (var c in map.Values.OfType<Component>())
                 for (var t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
@@ -174,7 +179,16 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
-        internal virtual object CloneComponent() => MemberwiseClone();
+        internal virtual object CloneComponent()
+        {
+            var copy = MemberwiseClone();
+            // Listeners added while playing are not copied with an object, as the engine's are not.
+            for (var t = GetType(); t != null && t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.FieldType.BaseType?.Namespace == "UnityEngine.Events" || f.FieldType.Namespace == "UnityEngine.Events")
+                        f.SetValue(copy, Activator.CreateInstance(f.FieldType));
+            return copy;
+        }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
@@ -308,9 +322,13 @@ namespace UnityEngine
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
             if (_parent == newParent) return;
-            _parent?.Children.Remove(this);
-            _parent = newParent;
-            _parent?.Children.Add(this);
+            // Moving into or out of an inactive hierarchy wakes or puts to sleep what it holds.
+            gameObject.ChangeHierarchy(() =>
+            {
+                _parent?.Children.Remove(this);
+                _parent = newParent;
+                _parent?.Children.Add(this);
+            });
         }
 
         internal void CopyFrom(Transform other)

@@ -12,6 +12,7 @@ namespace UnityEngine
         public static Vector2 up => new Vector2(0, 1);
         public static Vector2 right => new Vector2(1, 0);
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
+        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         public Vector2 normalized => magnitude > 0 ? this / magnitude : zero;
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
@@ -133,6 +134,7 @@ namespace UnityEngine
         public Vector3 extents => size / 2;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
+        public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
     }
 
     public static class Mathf

@@ -44,6 +44,10 @@ namespace UnityEngine
             if (type == typeof(GameObject)) return Child(owner, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
+                // A reference to another component on the same object, or to a game component
+                // further up the hierarchy, points at that one, as the scene's would.
+                for (var t = owner.transform; t != null; t = type.Assembly == typeof(Object).Assembly ? null : t.parent)
+                    if (t.gameObject.GetComponent(type) is Component existing && existing != owner) return existing;
                 var child = Child(owner, name);
                 return type == typeof(Transform) ? child.transform : child.GetComponent(type) ?? child.AddComponent(type);
             }

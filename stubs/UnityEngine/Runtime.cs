@@ -40,11 +40,14 @@ namespace UnityEngine
     {
         /// <summary>Every message logged, in order; a host or test may read or clear it.</summary>
         public static readonly List<string> Messages = new List<string>();
+        /// <summary>The errors among them.</summary>
+        public static readonly List<string> Errors = new List<string>();
         public static bool isDebugBuild => true;
 
         static void Write(LogType type, string message)
         {
             Messages.Add(message);
+            if (type == LogType.Error || type == LogType.Exception) Errors.Add(message);
             if (type != LogType.Log) Console.Error.WriteLine("[" + type + "] " + message);
         }
 

@@ -23,12 +23,22 @@ namespace UnityEngine
     {
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
+        readonly Dictionary<(int, int), Color> _pixels = new Dictionary<(int, int), Color>();
+        public FilterMode filterMode { get; set; }
+        public void SetPixel(int x, int y, Color color) => _pixels[(x, y)] = color;
+        public Color GetPixel(int x, int y) => _pixels.TryGetValue((x, y), out var c) ? c : default;
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
     }
 
     public class Material : Object
     {
         public Material() { }
         public Material(Material source) { name = source?.name; color = source?.color ?? Color.white; }
+        public Material(Shader shader) { name = shader.name; }
+        readonly Dictionary<string, object> _properties = new Dictionary<string, object>();
+        public void SetTexture(string name, Texture value) => _properties[name] = value;
+        public void SetFloat(string name, float value) => _properties[name] = value;
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
     }
@@ -49,6 +59,7 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; if (clip != null) Played.Add(clip); }
         public void PlayOneShot(AudioClip c) { if (c != null) Played.Add(c); }
+        public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
         public void Stop() => isPlaying = false;
     }
 

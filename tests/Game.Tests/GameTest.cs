@@ -28,6 +28,7 @@ public abstract class GameTest : IDisposable
         PlayerLoop.Reset();
         Storage.Unload();
         Debug.Messages.Clear();
+        Debug.Errors.Clear();
         PELNEZA.Translation.Localization.SetCulture("en");
         foreach (var name in new[] { "_initializing", "<Initialized>k__BackingField", "<CloudStorage>k__BackingField" })
         {

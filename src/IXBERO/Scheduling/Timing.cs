@@ -27,7 +27,13 @@ namespace IXBERO.Scheduling
 
 		#region Private fields
 
-		static Dictionary<string, object> _state;
+		/// <summary>
+		/// Looked up in storage on each use, so a save that replaces the storage is seen at once.
+		/// </summary>
+		static Dictionary<string, object> _state
+		{
+			get { return Storage.Get(Lifecycle).GetDictionary(StorageKey); }
+		}
 
 		#endregion
 
@@ -35,7 +41,6 @@ namespace IXBERO.Scheduling
 
 		static Timing()
 		{
-			_state = Storage.Get(Lifecycle).GetDictionary(StorageKey);
 		}
 
 		#endregion

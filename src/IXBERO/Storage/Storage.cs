@@ -154,16 +154,16 @@ namespace IXBERO.Storage
 				if (text.IndexOfAny(new[] { '.', 'E' }) < 0)
 					builder.Append(".0");
 			}
-			else if (value is IDictionary<string, object>)
+			else if (value is System.Collections.IDictionary)
 			{
 				builder.Append('{');
 				var first = true;
-				foreach (var pair in (IDictionary<string, object>)value)
+				foreach (System.Collections.DictionaryEntry pair in (System.Collections.IDictionary)value)
 				{
 					if (!first)
 						builder.Append(',');
 					first = false;
-					builder.Append(JsonSerializer.Serialize(pair.Key)).Append(':');
+					builder.Append(JsonSerializer.Serialize(pair.Key.ToString())).Append(':');
 					Write(builder, pair.Value);
 				}
 				builder.Append('}');

@@ -1,6 +1,7 @@
 namespace PELNEZA.Translation
 {
 	using System;
+	using System.Collections.Generic;
 	using System.Globalization;
 	using System.Linq;
 
@@ -69,6 +70,21 @@ namespace PELNEZA.Translation
 			return new LocalizedString(() => text);
 		}
 
+		public static readonly ILocalizedString LiteralNewLineString = Literal("\n");
+
+		public static ILocalizedString Concat(params ILocalizedString[] parts)
+		{
+			return new LocalizedString(() => string.Concat(parts.Select(p => p.Translate())));
+		}
+
+		/// <summary>
+		/// The texts one to a line.
+		/// </summary>
+		public static ILocalizedString Lines(IEnumerable<ILocalizedString> lines)
+		{
+			return Concat(lines.SelectMany((line, i) => i == 0 ? new[] { line } : new[] { LiteralNewLineString, line }).ToArray());
+		}
+
 		public static ILocalizedString Format(ILocalizedString format, params ILocalizedString[] args)
 		{
 			return new LocalizedString(() => string.Format(FormatCulture, format.Translate(), args.Select(a => (object)a.Translate()).ToArray()));
@@ -84,6 +100,14 @@ namespace PELNEZA.Translation
 			return new LocalizedString(() => Math.Round(value).ToString("N0", FormatCulture));
 		}
 
+		/// <summary>
+		/// The fraction as a percentage: 0.75 gives "75%".
+		/// </summary>
+		public static ILocalizedString Percentage(float fraction, int decimals)
+		{
+			return new LocalizedString(() => fraction.ToString("P" + decimals, FormatCulture));
+		}
+
 		public static ILocalizedString Float(double value, int decimals, bool keepTrailingZeros = true)
 		{
 			var format = keepTrailingZeros ? "N" + decimals : "#,0." + new string('#', decimals);
@@ -94,7 +118,7 @@ namespace PELNEZA.Translation
 		/// Days, hours, minutes and seconds, leaving out the leading parts that are zero; with
 		/// showSeconds false the seconds are left out once the span is a minute or longer.
 		/// </summary>
-		public static ILocalizedString TimeSpan(TimeSpan span, bool showSeconds)
+		public static ILocalizedString TimeSpan(TimeSpan span, bool showSeconds = true)
 		{
 			return new LocalizedString(() =>
 			{

@@ -1,0 +1,174 @@
+// The game scene as the engine would load it from the game's scene file: its managers, the player's
+// island with its grid, builder, demolisher and traffic, the building prefabs, and the ambient
+// objects. Art is missing, so sprites and sounds are blank placeholders.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using IXBERO.Core;
+using IXBERO.Scheduling;
+using LanvoRix;
+using PELNEZA;
+using PELNEZAEnums;
+using PELNEZAFestivalSystem;
+using UnityEngine;
+
+public static class GameScene
+{
+    public const int GridSize = 20;
+
+    /// <summary>
+    /// The managers of the game scene, then the island.
+    /// </summary>
+    public static CityIsland Build()
+    {
+        new GameObject("Scheduler").AddComponent<Scheduler>();
+        new GameObject("GameState").AddComponent<PELNEZAGameState>();
+        new GameObject("GameStats").AddComponent<PELNEZAGameStats>();
+        new GameObject("AudioManager").AddComponent<PELNEZAAudioManager>();
+        new GameObject("UISprites").AddComponent<UISpriteAssetCollection>();
+        new GameObject("Materials").AddComponent<MaterialAssetCollection>();
+        new GameObject("Flags").AddComponent<FlagSpriteAssetCollection>();
+        new GameObject("SurfaceSprites").AddComponent<SurfaceSpriteGrayAssetCollection>();
+        new GameObject("DailyRewards").AddComponent<DailyRewardsManager>();
+        new GameObject("HUD").AddComponent<HUDView>();
+        new GameObject("Overlays").AddComponent<OverlayManager>();
+        new GameObject("Builders").AddComponent<PELNEZABuilderManager>();
+        new GameObject("WorldMap").AddComponent<WorldMapController>();
+        new GameObject("RewardBuildings").AddComponent<PELNEZARewardBuildingInventory>().GetComponent<Serializing>().key = "RewardBuildingInventory";
+        var camera = new GameObject("Camera").AddComponent<Camera>();
+        new GameObject("WeatherOverlay").AddComponent<MeshRenderer>().gameObject.AddComponent<WeatherOverlay>().transform.SetParent(camera.transform);
+        var weather = new GameObject("Weather");
+        weather.transform.SetParent(camera.transform);
+        weather.AddComponent<WeatherParticles>().particleLayers = new[] { new GameObject("Rain").AddComponent<ParticleSystem>() };
+        return BuildIsland();
+    }
+
+    /// <summary>
+    /// The current island: a grass grid with a strip of beach and water, its first quarter unlocked.
+    /// </summary>
+    public static CityIsland BuildIsland()
+    {
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+
+        var island = new GameObject("Island");
+        island.SetActive(false);
+        var city = island.AddComponent<CityIsland>();
+        city.island = SingletonMonobehaviour<PELNEZAIslandsManager>.Instance.CurrentIsland;
+        var grid = island.AddComponent<IsometricGrid>();
+        grid.sizeU = grid.sizeV = GridSize;
+        grid.elementTypes = Enumerable.Range(0, GridSize * GridSize)
+            .Select(i => (int)(i / GridSize == GridSize - 1 ? SurfaceType.Water : i / GridSize == GridSize - 2 ? SurfaceType.Beach : SurfaceType.Grass)).ToArray();
+        var builder = island.AddComponent<Builder>();
+        island.AddComponent<Destroyer>();
+        var traffic = island.AddComponent<PELNEZAVehicleManager>();
+        var expansions = island.AddComponent<PELNEZAExpansions>();
+        var half = GridSize / 2;
+        Set(expansions, "_blocks", new List<PELNEZAExpansions.ExpansionBlock>
+        {
+            new PELNEZAExpansions.ExpansionBlock { Origin = new GridIndex(0, 0), Size = new GridSize(half, half), Unlocked = true },
+            new PELNEZAExpansions.ExpansionBlock { Origin = new GridIndex(half, 0), Size = new GridSize(half, half) },
+            new PELNEZAExpansions.ExpansionBlock { Origin = new GridIndex(0, half), Size = new GridSize(half, half) },
+            new PELNEZAExpansions.ExpansionBlock { Origin = new GridIndex(half, half), Size = new GridSize(half, half) },
+        });
+        Child(island, "Overlay").AddComponent<GridOverlay>();
+        island.AddComponent<PELNEZASoundOnLoad>();
+        island.AddComponent<PELNEZASoundOnIslandVisit>();
+        island.AddComponent<PELNEZASoundOnRandomInterval>();
+
+        builder.prefabs = new[]
+        {
+            BuildingPrefab<PELNEZAResidentialBuilding>(prefabs, "House", 2, SurfaceType.Grass),
+            BuildingPrefab<CommercialFestivalBuilding>(prefabs, "Shop", 2, SurfaceType.Grass),
+            BuildingPrefab<PELNEZACommunityBuilding>(prefabs, "Park", 1, SurfaceType.AnyTypeOfLand),
+            RoadPrefab(prefabs, "Road", SurfaceType.AnyTypeOfLand),
+            RoadPrefab(prefabs, "Bridge", SurfaceType.Water),
+        };
+        builder.prefabs[2].GetComponent<PELNEZACommunityBuilding>().activatable = true;
+        builder.prefabs[4].AddComponent<Bridge>();
+
+        var car = Child(prefabs, "Car");
+        var vehicle = car.AddComponent<Vehicle>();
+        vehicle.requiredRoadType = (int)RoadType.Road;
+        Set(vehicle, "_vehicleSprites", Enumerable.Range(0, 4).Select(direction =>
+        {
+            object sprites = new Vehicle.VehicleSprite();
+            Set(sprites, "_sprites", new[] { new Sprite { name = "car" + direction } });
+            return (Vehicle.VehicleSprite)sprites;
+        }).ToArray());
+        car.AddComponent<AnimatedSprite>();
+        Child(car, "Icons").AddComponent<GridTileIconManager>();
+        traffic.civilianPrefabs = new[] { car };
+
+        var horse = Child(prefabs, "Horse");
+        horse.AddComponent<SpriteRenderer>();
+        horse.AddComponent<PELNEZAAnimatedCreature>().directions = Enum.GetValues(typeof(Vehicle.Direction)).Cast<Vehicle.Direction>()
+            .Select(d => new PELNEZAAnimatedCreature.DirectionDefinition { directionEnum = d, vectorDir = new Vector2(d == Vehicle.Direction.East ? 1 : d == Vehicle.Direction.West ? -1 : 0, d == Vehicle.Direction.South ? 1 : d == Vehicle.Direction.North ? -1 : 0) }).ToArray();
+        horse.AddComponent<PELNEZAMovingUnit>();
+        horse.AddComponent<Boid>();
+        horse.AddComponent<MirrorWalkAnimator>();
+        horse.AddComponent<AttachedElementTypeList>().elementTypes = new[] { SurfaceType.Grass };
+        var animals = Child(island, "Animals").AddComponent<PELNEZAAnimalManager>();
+        animals.animalCount = 3;
+        Set(animals, "horsePrefabs", new[] { horse });
+
+        var sea = Child(island, "Sea");
+        sea.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "sea" };
+        sea.AddComponent<WaterTiler>().tilesX = 2;
+        var beach = Child(island, "Beach");
+        beach.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "beach" };
+        beach.AddComponent<BeachTiler>().tilesX = 2;
+        var disaster = Child(island, "Disasters").AddComponent<PELNEZADisasterManager>();
+        disaster.elementType = SurfaceType.Water;
+        disaster.prefab = Child(prefabs, "Wave");
+        disaster.prefab.AddComponent<GridTile>().gridSizeU = disaster.prefab.GetComponent<GridTile>().gridSizeV = 1;
+        disaster.prefab.AddComponent<SpriteRenderer>();
+        disaster.sprites = Enumerable.Range(0, 16).Select(i => new Sprite { name = "wave" + i }).ToArray();
+        var bird = Child(island, "Bird");
+        bird.AddComponent<PELNEZAPlayOnClick>();
+        Child(island, "Sparkles").AddComponent<SpawnedParticles>();
+
+        island.SetActive(true);
+        return city;
+    }
+
+    private static GameObject BuildingPrefab<T>(GameObject prefabs, string name, int size, SurfaceType surface) where T : PELNEZABuilding
+    {
+        var prefab = Child(prefabs, name);
+        prefab.AddComponent<SpriteRenderer>().sprite = new Sprite { name = name };
+        prefab.AddComponent<T>().stringReference = name.ToLower();
+        var tile = prefab.GetComponent<GridTile>();
+        tile.gridSizeU = tile.gridSizeV = size;
+        tile.requiredGridType = (int)surface;
+        Child(prefab, "Icons").AddComponent<GridTileIconManager>();
+        return prefab;
+    }
+
+    private static GameObject RoadPrefab(GameObject prefabs, string name, SurfaceType surface)
+    {
+        var prefab = Child(prefabs, name);
+        prefab.AddComponent<SpriteRenderer>();
+        var tile = prefab.AddComponent<GridTile>();
+        tile.gridSizeU = tile.gridSizeV = 1;
+        tile.requiredGridType = (int)surface;
+        prefab.AddComponent<Road>();
+        prefab.AddComponent<Serializing>();
+        return prefab;
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform);
+        return child;
+    }
+
+    /// <summary>
+    /// Fills a field that the scene file sets.
+    /// </summary>
+    private static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+}

@@ -1,0 +1,15 @@
+using LanvoRix;
+
+/// <summary>
+/// The icon of a balloon; tapping it collects the balloon.
+/// </summary>
+public class BalloonView : GridTileIcon
+{
+    public Balloon Balloon { get; private set; }
+
+    public virtual void Init(Balloon balloon)
+    {
+        Balloon = balloon;
+        Clickable.Instance(this).OnClickEvent += target => Balloon.Collect();
+    }
+}

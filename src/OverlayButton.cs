@@ -1,0 +1,6 @@
+/// <summary>
+/// A button over the selected building.
+/// </summary>
+public class OverlayButton : UnityEngine.UI.Button
+{
+}
