@@ -40,16 +40,8 @@ public static class Program
         if (!LoadRequested("Game"))
             return 1;
 
-        // The game scene: its managers and states, each on its GameObject.
-        new GameObject("Scheduler").AddComponent<Scheduler>();
-        new GameObject("GameState").AddComponent<PELNEZAGameState>();
-        new GameObject("GameStats").AddComponent<PELNEZAGameStats>();
-        new GameObject("AudioManager").AddComponent<PELNEZAAudioManager>();
-        new GameObject("UISprites").AddComponent<UISpriteAssetCollection>();
-        new GameObject("Materials").AddComponent<MaterialAssetCollection>();
-        new GameObject("Flags").AddComponent<FlagSpriteAssetCollection>();
-        new GameObject("DailyRewards").AddComponent<DailyRewardsManager>();
-        new GameObject("FestivalSystem").AddComponent<PELNEZAFestivalSystem.FestivalSystemManager>();
+        // The game scene: its managers and the island, each on its GameObject.
+        var city = GameScene.Build();
         var popups = SingletonMonobehaviour<PopupManager>.Instance;
         // The services that the ads, the tracking and the rating prompt find, then their managers.
         ServiceLocator.RegistorServiceObject(new Messenger());
@@ -74,6 +66,7 @@ public static class Program
         Console.WriteLine("Interstitial due: " + interstitials.InterstitialAllowed);
         var festival = SingletonMonobehaviour<PELNEZAFestivalSystem.FestivalSystemManager>.Instance.FestivalDirector.CurrentFestival;
         Console.WriteLine("Festival:         " + (festival == null ? "none" : festival.Props.BaseKey + (festival.IsActive ? ", phase " + festival.CurrentPhase.Props.BaseKey + ", wallet " + festival.Wallet.Balance : ", ended")));
+        Console.WriteLine("Island:           " + city.island + ", " + city.GetComponentsInChildren<LanvoRix.GridTile>().Count(t => t.status == LanvoRix.GridTile.Status.Created) + " tiles");
         Console.WriteLine("Popup open:       " + (popups.CurrentPopup != null ? popups.CurrentPopup.name : "none"));
 
         PlayerLoop.Quit();

@@ -105,12 +105,9 @@ namespace LanvoRix
 
         public void FinishAll()
         {
-            if (IsDestroying) _currentlyDestroying.FinishDemolishing();
-            foreach (var building in _destroyQueue)
-            {
-                building.StartDemolishing(Timing.GameTime);
-                building.FinishDemolishing();
-            }
+            // Finishing the current building starts the next one in the queue, until none is left.
+            if (!IsDestroying && _destroyQueue.Count > 0) DestroyNext(Timing.GameTime);
+            while (IsDestroying) _currentlyDestroying.FinishDemolishing();
         }
 
         public double GetTimeTillDestroyed(Building b)
@@ -125,7 +122,7 @@ namespace LanvoRix
                 return _currentlyDestroying.DemolishTimeLeft;
             // The sum includes b's own demolishTime, which is added before the break. Example:
             // current has 30 left, queue A(60), B(45); B gives 135.
-            double res = _currentlyDestroying.DemolishTimeLeft;
+            double res = IsDestroying ? _currentlyDestroying.DemolishTimeLeft : 0d;
             for (int i = 0; i < _destroyQueue.Count; i++)
             {
                 res += _destroyQueue.List[i].demolishTime;
