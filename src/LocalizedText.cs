@@ -21,7 +21,7 @@ public class LocalizedText : MonoBehaviour
         }
     }
 
-    public Text Text
+    public Text TextField
     {
         get { return _text != null ? _text : (_text = GetComponent<Text>()); }
     }
@@ -44,6 +44,6 @@ public class LocalizedText : MonoBehaviour
 
     private void Refresh()
     {
-        Text.text = _localizedString.Translate();
+        TextField.text = _localizedString.Translate();
     }
 }

@@ -12,6 +12,7 @@ public class PELNEZAGameStats : GameStats<PELNEZAGameStats>
     private const string BuildingCountsKey = "BuildingCounts";
     private const string SpeedupsExecutedKey = "SpeedupsExecuted";
     private const string GoldSpentOnSpeedupsKey = "GoldSpentOnSpeedups";
+    private const string QuestVideosWatchedKey = "QuestVideosWatched";
 
     /// <summary>
     /// How many times the game was started on this save, this start included.
@@ -50,6 +51,11 @@ public class PELNEZAGameStats : GameStats<PELNEZAGameStats>
     {
         SetValue(SpeedupsExecutedKey, GetValue(SpeedupsExecutedKey, 0) + 1);
         SetValue(GoldSpentOnSpeedupsKey, GetValue(GoldSpentOnSpeedupsKey, 0) + goldSpent);
+    }
+
+    public void AddQuestVideoWatched()
+    {
+        SetValue(QuestVideosWatchedKey, GetValue(QuestVideosWatchedKey, 0) + 1);
     }
 
     private void CountBuilding(string buildingName, int change)

@@ -178,7 +178,7 @@ public class QuestItem : MonoBehaviour
         {
             // A level reward waiting to be claimed keeps the claim look. The video look is shown
             // only when nothing is waiting.
-            if (!_level.IsAchieved || _level.RewardClaimed)
+            if (_level != null && (!_level.IsAchieved || _level.RewardClaimed))
             {
                 if (VideoAds1Manager.Instance.IsReady)
                 {

@@ -5,11 +5,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Engine.DependencyTree;
 using IXBERO.Core;
+using LanvoRix.Ads;
 using IXBERO.Scheduling;
 using LanvoRix;
-using PELNEZA;
 using PELNEZAEnums;
+using PELNEZA;
 using PELNEZAFestivalSystem;
 using UnityEngine;
 
@@ -22,6 +24,15 @@ public static class GameScene
     /// </summary>
     public static CityIsland Build()
     {
+        // The services that the ads, the tracking and the rating prompt find, then their managers.
+        ServiceLocator.RegistorServiceObject(new Messenger());
+        ServiceLocator.RegistorServiceObject<IGameInterface>(new PELNEZAGameInterface());
+        var services = new GameObject("Services").AddComponent<PELNEZAGameServiceLocatorRegisterer>();
+        ServiceLocator.RegistorServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, new NativeBindings()));
+        new GameObject("Ads").AddComponent<PELNEZACurrentAdsManager>();
+        new GameObject("QuestVideos").AddComponent<VideoAds1Manager>();
+        new GameObject("HUDVideos").AddComponent<VideoAds2Manager>();
+        new GameObject("FestivalVideos").AddComponent<VideoAds3Manager>();
         new GameObject("Scheduler").AddComponent<Scheduler>();
         new GameObject("GameState").AddComponent<PELNEZAGameState>();
         new GameObject("GameStats").AddComponent<PELNEZAGameStats>();
@@ -32,6 +43,18 @@ public static class GameScene
         new GameObject("SurfaceSprites").AddComponent<SurfaceSpriteGrayAssetCollection>();
         new GameObject("DailyRewards").AddComponent<DailyRewardsManager>();
         new GameObject("FestivalSystem").AddComponent<FestivalSystemManager>();
+        new GameObject("Quests").AddComponent<DependencyTree>();
+        new GameObject("DailyQuests").AddComponent<PELNEZADailyQuestManager>();
+        new GameObject("QuestSprites").AddComponent<QuestSpriteAssetCollection>();
+        var achievements = new GameObject("Achievements");
+        achievements.SetActive(false);
+        achievements.AddComponent<PELNEZAAchievementManager>().Achievements = new List<AchievementDefinition>
+        {
+            Achievement(AchievementType.Buildings, new AchievementLevel(1, new Currencies("Cash", 100)), new AchievementLevel(10, new Currencies("Gold", 5))),
+            Achievement(AchievementType.Speedups, new AchievementLevel(5, new Currencies("Gold", 2))),
+            Achievement(AchievementType.MinutesPlayed, new AchievementLevel(60, new Currencies("Gold", 5))),
+        };
+        achievements.SetActive(true);
         new GameObject("HUD").AddComponent<HUDView>();
         new GameObject("Overlays").AddComponent<OverlayManager>();
         new GameObject("Builders").AddComponent<PELNEZABuilderManager>();
@@ -132,6 +155,12 @@ public static class GameScene
 
         island.SetActive(true);
         return city;
+    }
+
+    private static AchievementDefinition Achievement(AchievementType type, params AchievementLevel[] levels)
+    {
+        var key = "achievement." + type.ToString().ToLower();
+        return new AchievementDefinition { Key = type.ToString(), TitleSingular = key, TitlePlural = key + "s", Levels = levels.ToList() };
     }
 
     private static GameObject BuildingPrefab<T>(GameObject prefabs, string name, int size, SurfaceType surface) where T : PELNEZABuilding

@@ -43,15 +43,6 @@ public static class Program
         // The game scene: its managers and the island, each on its GameObject.
         var city = GameScene.Build();
         var popups = SingletonMonobehaviour<PopupManager>.Instance;
-        // The services that the ads, the tracking and the rating prompt find, then their managers.
-        ServiceLocator.RegistorServiceObject(new Messenger());
-        ServiceLocator.RegistorServiceObject<IGameInterface>(new PELNEZAGameInterface());
-        var services = new GameObject("Services").AddComponent<PELNEZAGameServiceLocatorRegisterer>();
-        ServiceLocator.RegistorServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, new NativeBindings()));
-        new GameObject("Ads").AddComponent<PELNEZACurrentAdsManager>();
-        new GameObject("QuestVideos").AddComponent<VideoAds1Manager>();
-        new GameObject("HUDVideos").AddComponent<VideoAds2Manager>();
-        new GameObject("FestivalVideos").AddComponent<VideoAds3Manager>();
         var interstitials = Singleton<PELNEZAInterstitialManager>.Instance;
 
         for (var frame = 0; frame < playSeconds / FrameSeconds; frame++)

@@ -4,7 +4,7 @@ using IXBERO.Core;
 using IXBERO.Storage;
 using System.Linq;
 using System;
-using Engine.Extensions;
+
 
 namespace LanvoRix
 {
@@ -59,12 +59,12 @@ namespace LanvoRix
         public int Level
         {
             // Throws if Load has not run, since state is only created there.
-            get { return (int)state[LevelKey]; }
+            get { return Convert.ToInt32(state[LevelKey]); }
         }
 
         public int Value
         {
-            get { return (int)state[ValueKey]; }
+            get { return Convert.ToInt32(state[ValueKey]); }
         }
 
         public float ScaledValue
@@ -72,8 +72,8 @@ namespace LanvoRix
             get
             {
                 if (this.ValueModifier == 0)
-                    return (int)state[ValueKey];
-                return (int)state[ValueKey] / (float)this.ValueModifier;
+                    return Convert.ToInt32(state[ValueKey]);
+                return Convert.ToInt32(state[ValueKey]) / (float)this.ValueModifier;
             }
         }
 

@@ -33,6 +33,11 @@ namespace PELNEZA
             Debug.Log(LogPrefix + eventName);
         }
 
+        public static void QuestRewardClaimed(string questIdentifier)
+        {
+            LogEvent("quest_reward_claimed_" + questIdentifier);
+        }
+
         public static void ScreenView(string screenName)
         {
             LogEvent("screen_" + screenName);

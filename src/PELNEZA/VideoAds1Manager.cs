@@ -6,11 +6,15 @@ namespace PELNEZA
 	public sealed class VideoAds1Manager : VideoAdsManager<VideoAds1Manager>
 	{
 		/// <summary>
-		/// Shows a quest video when one is ready.
+		/// Shows a quest video when one is ready; one watched to the end counts for the video quests.
 		/// </summary>
 		public void ShowVideoQuestAd()
 		{
-			ShowAd(null);
+			ShowAd((watched, clicked) =>
+			{
+				if (watched)
+					PELNEZAGameStats.Instance.AddQuestVideoWatched();
+			});
 		}
 	}
 }

@@ -41,6 +41,7 @@ namespace PELNEZAEnums
 		CollectEnergy,
 		CollectFood,
 		CollectToken,
-		CollectVolunteer
+		CollectVolunteer,
+		Applause
 	}
 }

@@ -141,6 +141,11 @@ namespace UnityEngine.UI
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
     }
 
+    public class Shadow : Behaviour
+    {
+        public Color effectColor { get; set; }
+    }
+
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }

@@ -54,7 +54,7 @@ public class CloudSaveTests : GameTest
     public void ConflictChoosingTheCloudReplacesTheGame()
     {
         Setup(true);
-        Assert.Equal(new[] { "Level 7", "Level 3" }, ConflictPopup.GetComponentsInChildren<LocalizedText>().Select(t => t.Text.text));
+        Assert.Equal(new[] { "Level 7", "Level 3" }, ConflictPopup.GetComponentsInChildren<LocalizedText>().Select(t => t.TextField.text));
 
         ConflictPopup.ChooseCloud();
 

@@ -30,7 +30,7 @@ public class PopupTests : GameTest
 
     private static string Title(PopupBaseState popup)
     {
-        return popup.GetComponentsInChildren<LocalizedText>()[0].Text.text;
+        return popup.GetComponentsInChildren<LocalizedText>()[0].TextField.text;
     }
 
     [Fact]
@@ -65,7 +65,7 @@ public class PopupTests : GameTest
         Popups.RequestPopup(GenericPopupRequest.GetOkCancelPopup(Localization.Key("error"), Localization.Literal("body"), null,
             () => log += "ok:" + popup.Closed, () => log += "cancel", false, true));
         popup = (GenericPopupState)Popups.CurrentPopup;
-        var texts = popup.GetComponentsInChildren<LocalizedText>().Select(t => t.Text.text).ToArray();
+        var texts = popup.GetComponentsInChildren<LocalizedText>().Select(t => t.TextField.text).ToArray();
         Assert.Equal(new[] { "Error", "body", "OK", "Cancel" }, texts);
 
         Popups.DismissPopup();
@@ -106,7 +106,7 @@ public class PopupTests : GameTest
     {
         Popups.RequestPopup(GenericPopupRequest.GetOkCancelPopup(null, null, null, null, null, false, true));
         var cancel = Popups.CurrentPopup.GetComponentsInChildren<LocalizedText>()[3];
-        Assert.Equal("Cancel", cancel.Text.text);
+        Assert.Equal("Cancel", cancel.TextField.text);
 
         Popups.RequestPopup(new LanguagePopupRequest());
         var items = Popups.CurrentPopup.GetComponentsInChildren<LanguageItem>();
@@ -114,7 +114,7 @@ public class PopupTests : GameTest
         items[1].OnClicked();
 
         Assert.Equal("nl", Singleton<PELNEZASettings>.Instance.CultureIdentifier);
-        Assert.Equal("Annuleren", cancel.Text.text);
+        Assert.Equal("Annuleren", cancel.TextField.text);
         Assert.IsType<GenericPopupState>(Popups.CurrentPopup);
     }
 }

@@ -26,7 +26,7 @@ public class RatingTests : GameTest
 
     private static string[] Texts
     {
-        get { return Popups.CurrentPopup.GetComponentsInChildren<LocalizedText>().Select(t => t.Text.text).ToArray(); }
+        get { return Popups.CurrentPopup.GetComponentsInChildren<LocalizedText>().Select(t => t.TextField.text).ToArray(); }
     }
 
     private static void Raise(Flag flag)
