@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IXBERO.Core;
 using IXBERO.Storage;
+using PELNEZAEnums;
 using LanvoRix;
 
 /// <summary>
@@ -13,9 +15,19 @@ public class PELNEZAGameState : GameState<PELNEZAGameState>
     private const string LevelKey = "Level";
     private const string EarnedBalanceKey = "EarnedBalance";
 
+    /// <summary>
+    /// The XP that each level needs, from level 1 up to the top level.
+    /// </summary>
+    public long[] levelXP = { 0, 50, 150, 300, 500, 800, 1200, 1700, 2300, 3000 };
+
     public int Level
     {
         get { return GetValue(LevelKey, 1); }
+    }
+
+    public bool ReachedMaxLevel
+    {
+        get { return Level >= levelXP.Length; }
     }
 
     /// <summary>
@@ -41,6 +53,24 @@ public class PELNEZAGameState : GameState<PELNEZAGameState>
         if (earned == null || earned.IsEmpty())
             return;
         Balance += earned;
+        // Each level the XP reaches is announced with its popup.
+        while (!ReachedMaxLevel && Balance.GetValue("XP") >= levelXP[Level])
+        {
+            SetValue(LevelKey, Level + 1);
+            PELNEZAAudioManager.Instance.PlayClip(Clip.LevelUp);
+            SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(new LevelUpPopupRequest(Level));
+            Notify(PELNEZAInterestingRatingTriggerEventType.LevelUp);
+        }
+    }
+
+    /// <summary>
+    /// Tells the rating prompt of an event it counts.
+    /// </summary>
+    private static void Notify(PELNEZAInterestingRatingTriggerEventType type)
+    {
+        var messenger = ServiceLocator.Find<Messenger>();
+        if (messenger != null)
+            messenger.Invoke(new InterestingRatingTriggerEvent<PELNEZAInterestingRatingTriggerEventType>(type));
     }
 
     /// <summary>
@@ -57,6 +87,7 @@ public class PELNEZAGameState : GameState<PELNEZAGameState>
             foreach (var name in balance.Names.Union(price.Names))
                 rest += new Currencies(name, balance.GetValue(name) - price.GetValue(name));
             Balance = rest;
+            Notify(PELNEZAInterestingRatingTriggerEventType.SpendCurrencies);
         }
 
         if (onSpent != null)

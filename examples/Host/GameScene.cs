@@ -110,6 +110,7 @@ public static class GameScene
             RoadPrefab(prefabs, "Bridge", SurfaceType.Water),
         };
         builder.prefabs[2].GetComponent<PELNEZACommunityBuilding>().activatable = true;
+        builder.prefabs[1].GetComponent<PELNEZABuilding>().unlockLevels = new[] { 2, 4 };
         builder.prefabs[4].AddComponent<Bridge>();
 
         var car = Child(prefabs, "Car");

@@ -122,7 +122,7 @@ public class IslandTests : GameTest
         GameState.EarnCurrencies(new Currencies("Cash", 1000), null);
         Popups.RequestPopup(new BuildDemolishPopupRequest(BuildDemolishTabs.Build));
         var menu = (BuildDemolishPopupState)Popups.CurrentPopup;
-        Assert.Equal(new[] { "House", "Shop", "Park" }, menu.BuildableBuildings.Select(p => p.name));
+        Assert.Equal(new[] { "House", "Park" }, menu.BuildableBuildings.Select(p => p.name));
 
         menu.SelectBuilding(menu.BuildableBuildings[0], false);
         var placing = Assert.IsType<BuildConfirmPopupState>(Popups.CurrentPopup);

@@ -100,6 +100,21 @@ public class QuestTests : GameTest
         Assert.Equal(1, UnityEngine.Object.FindObjectOfType<PELNEZAAchievementManager>()[PELNEZAEnums.AchievementType.Buildings].Level);
     }
 
+    [Fact]
+    public void XPRaisesTheLevelWhosePopupShowsTheBuildingsItUnlocksUpToTheTopLevel()
+    {
+        GameState.EarnCurrencies(new Currencies("XP", 60), null);
+
+        Assert.Equal(2, GameState.Level);
+        var entries = ((LevelUpPopupView)Popups.CurrentPopup.View).Buildings;
+        Assert.Equal(new[] { "LevelUpBuilding:Shop" }, entries.Select(e => e.name));
+        Assert.True(entries[0].GetComponentsInChildren<UnityEngine.UI.Image>(true).Single(i => i.name == "_marker").enabled);
+
+        GameState.EarnCurrencies(new Currencies("XP", 5000), null);
+        Assert.Equal(10, GameState.Level);
+        Assert.True(GameState.ReachedMaxLevel);
+    }
+
     private static QuestItem Row(string quest)
     {
         var state = (QuestPopupState)Popups.CurrentPopup;
