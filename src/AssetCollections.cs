@@ -23,3 +23,9 @@ public sealed class FlagSpriteAssetCollection : DictionaryAssetCollection<FlagSp
     [Serializable]
     public class FlagSprites : SerializableDictionary { }
 }
+
+public sealed class IslandIconAssetCollection : DictionaryAssetCollection<IslandIconAssetCollection.IslandIcons, Island, Sprite, IslandIconAssetCollection>
+{
+    [Serializable]
+    public class IslandIcons : SerializableDictionary { }
+}

@@ -30,11 +30,20 @@ public class GiftsPopupState : PopupBaseState
 
             if (_webService != null)
             {
-                // The handler is added on each Enter that finds no key and is never removed in
-                // this class, so repeated entries stack handlers.
+                // The handler is added on each Enter that finds no key and removed on Leave.
                 _webService.PullRequestCompleted += UpdateView;
                 _webService.ForcePullRequest();
             }
+        }
+    }
+
+    public override void Leave(State newState)
+    {
+        base.Leave(newState);
+
+        if (_webService != null)
+        {
+            _webService.PullRequestCompleted -= UpdateView;
         }
     }
 

@@ -36,6 +36,11 @@ public static class GameScene
         new GameObject("Overlays").AddComponent<OverlayManager>();
         new GameObject("Builders").AddComponent<PELNEZABuilderManager>();
         new GameObject("WorldMap").AddComponent<WorldMapController>();
+        new GameObject("IslandIcons").AddComponent<IslandIconAssetCollection>();
+        var deals = new GameObject("StarterDeals").AddComponent<StarterDealsManager>();
+        deals.cashProduct = new TOCIStoreProduct { Id = "starter_deal_cash", Currencies = new Currencies("Cash", 5000), CraneCount = 1 };
+        deals.goldProduct = new TOCIStoreProduct { Id = "starter_deal_gold", Currencies = new Currencies("Gold", 50), LevelCount = 1 };
+        new GameObject("WebService").AddComponent<PELNEZAWebService>();
         new GameObject("RewardBuildings").AddComponent<PELNEZARewardBuildingInventory>().GetComponent<Serializing>().key = "RewardBuildingInventory";
         var camera = new GameObject("Camera").AddComponent<Camera>();
         new GameObject("WeatherOverlay").AddComponent<MeshRenderer>().gameObject.AddComponent<WeatherOverlay>().transform.SetParent(camera.transform);
@@ -85,9 +90,15 @@ public static class GameScene
             BuildingPrefab<PELNEZACommunityBuilding>(prefabs, "Park", 1, SurfaceType.AnyTypeOfLand),
             RoadPrefab(prefabs, "Road", SurfaceType.AnyTypeOfLand),
             RoadPrefab(prefabs, "Bridge", SurfaceType.Water),
+            BuildingPrefab<PELNEZAUnlockBuilding>(prefabs, "Harbour", 2, SurfaceType.Grass),
         };
         builder.prefabs[2].GetComponent<PELNEZACommunityBuilding>().activatable = true;
         builder.prefabs[4].AddComponent<Bridge>();
+        var harbour = builder.prefabs[5].GetComponent<PELNEZAUnlockBuilding>();
+        harbour.activatable = true;
+        harbour.maximumLevel = 1;
+        harbour.unlocksIsland = Island.BountyBreeze;
+        harbour.unlockLevels = new[] { 5 };
 
         var car = Child(prefabs, "Car");
         var vehicle = car.AddComponent<Vehicle>();

@@ -66,6 +66,8 @@ public static class Program
         Console.WriteLine("Interstitial due: " + interstitials.InterstitialAllowed);
         var festival = SingletonMonobehaviour<PELNEZAFestivalSystem.FestivalSystemManager>.Instance.FestivalDirector.CurrentFestival;
         Console.WriteLine("Festival:         " + (festival == null ? "none" : festival.Props.BaseKey + (festival.IsActive ? ", phase " + festival.CurrentPhase.Props.BaseKey + ", wallet " + festival.Wallet.Balance : ", ended")));
+        var deals = SingletonMonobehaviour<StarterDealsManager>.Instance;
+        Console.WriteLine("Starter deals:    " + (deals.IsActiveAndAvailable ? "on sale until " + deals.EndDateTime.ToString("u") : "over"));
         Console.WriteLine("Island:           " + city.island + ", " + city.GetComponentsInChildren<LanvoRix.GridTile>().Count(t => t.status == LanvoRix.GridTile.Status.Created) + " tiles");
         Console.WriteLine("Popup open:       " + (popups.CurrentPopup != null ? popups.CurrentPopup.name : "none"));
 

@@ -9,5 +9,9 @@ namespace LanvoRix
 		/// Opens the store page of the app, where the player can rate it.
 		/// </summary>
 		void OpenStorePage(string appID);
+
+		void ShowSpinner();
+
+		void HideSpinner();
 	}
 }

@@ -1,7 +1,8 @@
 namespace PELNEZAEnums
 {
 	/// <summary>
-	/// UITransparent is 0, the default material.
+	/// UITransparent is 0, the default material. BUTTON_GRAY and UI_BLUE tint buttons (a bought
+	/// deal's and a buyable one's).
 	/// </summary>
 	public enum MaterialType
 	{
@@ -9,6 +10,8 @@ namespace PELNEZAEnums
 		UIClip,
 		UIClipGreyscale,
 		SpriteTransparent,
-		SpriteGreyScale
+		SpriteGreyScale,
+		BUTTON_GRAY,
+		UI_BLUE
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in of the platform's native bindings (not them): there is no app store on this machine, so
-// opening the store page only logs it.
+// opening the store page only logs it; nothing draws the spinner.
 using UnityEngine;
 
 public class NativeBindings : LanvoRix.INativeBindings
@@ -7,5 +7,13 @@ public class NativeBindings : LanvoRix.INativeBindings
     public void OpenStorePage(string appID)
     {
         Debug.Log("[Native stand-in] No app store here: the store page of " + appID + " stays closed.");
+    }
+
+    public void ShowSpinner()
+    {
+    }
+
+    public void HideSpinner()
+    {
     }
 }

@@ -120,6 +120,19 @@ namespace PELNEZA.Translation
 		/// </summary>
 		public static ILocalizedString TimeSpan(TimeSpan span, bool showSeconds = true)
 		{
+			return TimeSpan(span, showSeconds, false);
+		}
+
+		/// <summary>
+		/// As TimeSpan, with the leading parts shown even when they are zero.
+		/// </summary>
+		public static ILocalizedString FullTimeSpan(TimeSpan span, bool showSeconds)
+		{
+			return TimeSpan(span, showSeconds, true);
+		}
+
+		static ILocalizedString TimeSpan(TimeSpan span, bool showSeconds, bool full)
+		{
 			return new LocalizedString(() =>
 			{
 				if (span < System.TimeSpan.Zero)
@@ -129,7 +142,7 @@ namespace PELNEZA.Translation
 					Tuple.Create(span.Days, "time.days"), Tuple.Create(span.Hours, "time.hours"),
 					Tuple.Create(span.Minutes, "time.minutes"), Tuple.Create(span.Seconds, "time.seconds")
 				};
-				var shown = parts.SkipWhile((p, i) => p.Item1 == 0 && i < parts.Length - 1).ToList();
+				var shown = parts.SkipWhile((p, i) => !full && p.Item1 == 0 && i < parts.Length - 1).ToList();
 				if (!showSeconds && shown.Count > 1)
 					shown.RemoveAt(shown.Count - 1);
 				return string.Join(" ", shown.Select(p => string.Format(FormatCulture, Key(p.Item2).Translate(), p.Item1)));

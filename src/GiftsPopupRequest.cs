@@ -1,0 +1,7 @@
+public class GiftsPopupRequest : PopupRequest
+{
+    public GiftsPopupRequest()
+        : base(typeof(GiftsPopupState), enqueue: false)
+    {
+    }
+}

@@ -1,0 +1,26 @@
+using IXBERO.Core;
+using PELNEZA.Translation;
+
+/// <summary>
+/// A building that unlocks another island: activatable, its activation is bought in the unlock
+/// popup, which a tap on it opens.
+/// </summary>
+public class PELNEZAUnlockBuilding : PELNEZABuilding
+{
+    public Island unlocksIsland;
+    public int upgradeCranes = 1;
+
+    public ILocalizedString InfoText()
+    {
+        return Localization.Format(Localization.Key("unlock_island_info"), Localization.Key("island." + unlocksIsland));
+    }
+
+    protected override void Start()
+    {
+        LanvoRix.Clickable.Instance(this).OnClickEvent += target =>
+        {
+            if (tile.status == LanvoRix.GridTile.Status.Created)
+                SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(new UnlockBuildingPopupRequest(this));
+        };
+    }
+}
