@@ -29,8 +29,9 @@ public class StarterDealsPopupView : PopupBaseView
     public override void Open()
     {
         base.Open();
-        this.UpdateData();
+        // Subscribed before UpdateData, which may close the popup (and unsubscribe) at once.
         SingletonMonobehaviour<StarterDealsManager>.Instance.StarterDealsAvailableChangedEvent += OnStarterDealsAvailableChanged;
+        this.UpdateData();
     }
 
     public override void Close()

@@ -81,6 +81,12 @@ public class StoreTests : GameTest, IDisposable
 
         Assert.False(available);
         Assert.Null(Popups.CurrentPopup);
+
+        Popups.RequestPopup(new StarterDealsPopupRequest());
+        Assert.Null(Popups.CurrentPopup);
+        DateTimeWrapper.Clock = () => end.AddHours(-1);
+        PlayerLoop.Step(0.1f);
+        Assert.True(available);
     }
 
     private PELNEZAUnlockBuilding OpenHarbour()
