@@ -1,4 +1,4 @@
-using SparkLinq;
+
 
 using UnityEngine;
 using UnityEngine.UI;

@@ -30,6 +30,9 @@ public class CityIsland : MonoBehaviour
     private void Start()
     {
         isometricIsland.grid.Deserialize(island + "Grid");
+        var hud = FindObjectOfType<HUDState>();
+        if (hud != null)
+            hud.OnIslandChange(null, isometricIsland);
     }
 
     private void OnDestroy()

@@ -14,6 +14,7 @@ public class PELNEZAGameState : GameState<PELNEZAGameState>
     private const string StorageKey = "GameState";
     private const string LevelKey = "Level";
     private const string EarnedBalanceKey = "EarnedBalance";
+    private const string IslandValuesKey = "IslandValues";
 
     /// <summary>
     /// The XP that each level needs, from level 1 up to the top level.
@@ -23,6 +24,23 @@ public class PELNEZAGameState : GameState<PELNEZAGameState>
     public int Level
     {
         get { return GetValue(LevelKey, 1); }
+    }
+
+    public int GlobalPopulation { get { return GetValue("GlobalPopulation", 0); } }
+    public int GlobalHousing { get { return GetValue("GlobalHousing", 0); } }
+    public int GlobalEmployees { get { return GetValue("GlobalEmployees", 0); } }
+    public int GlobalJobs { get { return GetValue("GlobalJobs", 0); } }
+    public int GlobalHappiness { get { return GetValue("GlobalHappiness", 0); } }
+
+    /// <summary>
+    /// Keeps a figure of one island; its sum over all the islands is the global figure.
+    /// </summary>
+    public void SetIslandValue(Island island, string key, int value)
+    {
+        var values = new Dictionary<string, object>(GetValue(IslandValuesKey, new Dictionary<string, object>()));
+        values[island + "." + key] = (long)value;
+        SetValue(IslandValuesKey, values);
+        SetValue("Global" + key, values.Where(pair => pair.Key.EndsWith("." + key)).Sum(pair => Convert.ToInt32(pair.Value)));
     }
 
     public bool ReachedMaxLevel

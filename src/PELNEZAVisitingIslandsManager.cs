@@ -1,4 +1,6 @@
 using System.Linq;
+using IXBERO.Cloud.Boomlagoon.JSON;
+using IXBERO.Storage;
 using IXBERO.Core;
 using UnityEngine;
 
@@ -7,6 +9,8 @@ using UnityEngine;
 /// </summary>
 public class PELNEZAVisitingIslandsManager : SingletonMonobehaviour<PELNEZAVisitingIslandsManager>
 {
+    private const string StorageKey = "VisitedIslands";
+
     public GameObject[] readOnlyIslandPrefabs = new GameObject[0];
 
     /// <summary>
@@ -22,5 +26,27 @@ public class PELNEZAVisitingIslandsManager : SingletonMonobehaviour<PELNEZAVisit
             readOnlyIslandPrefabs = readOnlyIslandPrefabs.Concat(new[] { prefab }).ToArray();
         }
         return prefab;
+    }
+
+    /// <summary>
+    /// Visits the player's island: the world map goes into visiting mode, the main screen shows
+    /// the player, and the visit is kept with the islands seen.
+    /// </summary>
+    public void Visit(VisitingPlayer player)
+    {
+        var data = new JSONObject();
+        data["name"] = player.Name;
+        var visited = new VisitingIsland(player.Island, player.InstallUuid, data);
+        Storage.Get(StorageLifecycle.Forever).GetDictionary(StorageKey)[player.InstallUuid] = visited.ToStorage();
+        WorldMapController.Instance.SetWorldMapInVisitingMode(player);
+        var hud = FindObjectOfType<HUDState>();
+        if (hud != null)
+            hud.StartVisiting(player.Name, player.Score, player.Population, player.Level, player.Votes);
+    }
+
+    public void StopVisiting()
+    {
+        WorldMapController.Instance.SetWorldMapInNormalMode();
+        WorldMapController.Instance.HideWorldMap(SingletonMonobehaviour<PELNEZAIslandsManager>.Instance.CurrentIsland, true);
     }
 }

@@ -56,10 +56,21 @@ public class PopupManager : SingletonMonobehaviour<PopupManager>
             CurrentPopup.ClosePopup();
     }
 
+    /// <summary>
+    /// The main screen's state lies under the popups: it is left while one is open and entered
+    /// again when the last one has closed.
+    /// </summary>
+    private static State BaseState
+    {
+        get { return FindObjectsOfType<State>().FirstOrDefault(s => s.IsHUDState); }
+    }
+
     internal void OnPopupClosed(PopupBaseState popup)
     {
         _open.Remove(popup);
         Destroy(popup.gameObject);
+        if (_open.Count == 0 && _queue.Count == 0 && BaseState != null)
+            BaseState.Enter(popup, false);
 
         while (_open.Count == 0 && _queue.Count > 0)
         {
@@ -81,6 +92,8 @@ public class PopupManager : SingletonMonobehaviour<PopupManager>
             popupObject.AddComponent(viewType);
 
         var popup = (PopupBaseState)popupObject.AddComponent(request.PopupType);
+        if (_open.Count == 0 && BaseState != null)
+            BaseState.Leave(popup, false);
         _open.Add(popup);
         popup.Init();
         popup.OpenPopup(request);

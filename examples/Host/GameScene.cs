@@ -55,17 +55,35 @@ public static class GameScene
             Achievement(AchievementType.MinutesPlayed, new AchievementLevel(60, new Currencies("Gold", 5))),
         };
         achievements.SetActive(true);
-        new GameObject("HUD").AddComponent<HUDView>();
+        new GameObject("WorldMap").AddComponent<WorldMapController>();
+        new GameObject("Sales").AddComponent<PELNEZASaleManager>();
+        new GameObject("AdEffects").AddComponent<PELNEZAAdEffectManager>();
+        new GameObject("Tutorial").AddComponent<PELNEZATutorialManager>();
+        new GameObject("CityAdvisor").AddComponent<PELNEZACityAdvisor>();
+        new GameObject("OnlineServices").AddComponent<PELNEZAQuanoTroServices>();
+        new GameObject("VisitingIslands").AddComponent<PELNEZAVisitingIslandsManager>();
+        var hudObject = new GameObject("HUD");
+        var hudView = hudObject.AddComponent<HUDView>();
+        Set(hudView, "_adEffectButtons", new[] { typeof(ExtraCollectAdEffect), typeof(TimeAdEffect) }.Select(effect =>
+        {
+            var button = Child(hudObject, effect.Name).AddComponent<AdEffectButton>();
+            button.EffectType = effect.Name;
+            return button;
+        }).ToArray());
+        var hud = hudObject.AddComponent<HUDState>();
         new GameObject("Overlays").AddComponent<OverlayManager>();
         new GameObject("Builders").AddComponent<PELNEZABuilderManager>();
-        new GameObject("WorldMap").AddComponent<WorldMapController>();
         new GameObject("RewardBuildings").AddComponent<PELNEZARewardBuildingInventory>().GetComponent<Serializing>().key = "RewardBuildingInventory";
         var camera = new GameObject("Camera").AddComponent<Camera>();
         new GameObject("WeatherOverlay").AddComponent<MeshRenderer>().gameObject.AddComponent<WeatherOverlay>().transform.SetParent(camera.transform);
         var weather = new GameObject("Weather");
         weather.transform.SetParent(camera.transform);
         weather.AddComponent<WeatherParticles>().particleLayers = new[] { new GameObject("Rain").AddComponent<ParticleSystem>() };
-        return BuildIsland();
+        var city = BuildIsland();
+        // The main screen is the state the game starts in.
+        hud.Init();
+        hud.Enter(null, true);
+        return city;
     }
 
     /// <summary>
@@ -79,6 +97,7 @@ public static class GameScene
         var island = new GameObject("Island");
         island.SetActive(false);
         var city = island.AddComponent<CityIsland>();
+        island.AddComponent<PELNEZAIslandState>();
         city.island = SingletonMonobehaviour<PELNEZAIslandsManager>.Instance.CurrentIsland;
         var grid = island.AddComponent<IsometricGrid>();
         grid.sizeU = grid.sizeV = GridSize;

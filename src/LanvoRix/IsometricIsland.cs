@@ -18,6 +18,8 @@ namespace LanvoRix
         public Destroyer destroyer { get { return GetComponent<Destroyer>(); } }
         public VehicleManager vehicleManager { get { return GetComponent<VehicleManager>(); } }
         public Builder Builder { get { return GetComponent<Builder>(); } }
+        public PELNEZAIslandState islandState { get { return GetComponent<PELNEZAIslandState>(); } }
+        public DropChestManager DropChestManager { get { return GetComponent<DropChestManager>(); } }
 
         /// <summary>
         /// The island that the component is part of.

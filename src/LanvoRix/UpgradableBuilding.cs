@@ -23,6 +23,18 @@ namespace LanvoRix
         private int _level = -1;
         private double _upgradeEnd = -1;
 
+        /// <summary>
+        /// Whether the buildings hide the icons of their levels, as the player chose on the main screen.
+        /// </summary>
+        public static bool LevelIconsHidden { get; private set; } = true;
+
+        public static void SetLevelIconsHidden(bool hidden, IsometricGrid grid)
+        {
+            LevelIconsHidden = hidden;
+            foreach (var building in grid.GetComponentsInChildren<UpgradableBuilding>())
+                building.UpdateLevelIcon();
+        }
+
         public int CurrentLevel
         {
             get { return _level < 0 ? (activatable ? 0 : 1) : _level; }
@@ -94,6 +106,24 @@ namespace LanvoRix
 
         protected virtual void OnUpgradeCompleted()
         {
+            UpdateLevelIcon();
+        }
+
+        protected override void OnConstructionCompleted()
+        {
+            base.OnConstructionCompleted();
+            UpdateLevelIcon();
+        }
+
+        private void UpdateLevelIcon()
+        {
+            var icons = GetComponentInChildren<GridTileIconManager>();
+            if (icons == null || tile.status != GridTile.Status.Created)
+                return;
+            if (LevelIconsHidden || State != BuildingState.Normal)
+                icons.RemoveIcon(PELNEZAEnums.GridTileIconType.Level);
+            else
+                icons.SetIcon<GridTileIcon>(PELNEZAEnums.GridTileIconType.Level);
         }
 
         protected override void OnSerialize(Dictionary<string, object> values)

@@ -204,6 +204,7 @@ namespace UnityEngine
             foreach (var b in behaviours.Where(Alive))
                 foreach (var r in b.Routines.ToArray()) if (Alive(b)) r.Step();
             foreach (var b in behaviours.Where(b => b.started && Alive(b))) Messages.Invoke(b, "LateUpdate");
+            Input.EndFrame();
         }
 
         /// <summary>Steps frames of deltaTime seconds until the condition holds or maxFrames have run.</summary>

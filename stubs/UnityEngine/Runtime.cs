@@ -72,6 +72,17 @@ namespace UnityEngine
 
     public enum SystemLanguage { English, Dutch, German, French, Spanish, Italian, Portuguese, Russian, Japanese, Chinese, Korean, Arabic, Turkish, Polish, Swedish, Unknown }
 
+    public enum KeyCode { Escape }
+
+    /// <summary>The keys pressed: a host or test presses one, and it is down during the next frame.</summary>
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> Down = new HashSet<KeyCode>();
+        public static void PressKey(KeyCode key) => Down.Add(key);
+        public static bool GetKeyDown(KeyCode key) => Down.Contains(key);
+        internal static void EndFrame() => Down.Clear();
+    }
+
     public static class Application
     {
         /// <summary>The data folder: UNITY_PERSISTENT_DATA_PATH when set, else a folder under the user's local data.</summary>

@@ -172,7 +172,7 @@ public class IslandTests : GameTest
         Assert.Equal(BuildingState.Demolishing, first.State);
         Assert.Equal(BuildingState.WaitingForDemolishing, second.State);
         Assert.Equal(first.demolishTime * 2 + second.demolishTime, destroyer.GetTimeTillDestroyed(third), 1);
-        Assert.Equal("3", Object.FindObjectOfType<HUDView>().GetComponentsInChildren<LocalizedText>().Last().LocalizedString.Translate());
+        Assert.Equal("3", Object.FindObjectOfType<HUDView>().GetComponentsInChildren<LocalizedText>().Single(t => t.name == "_buildDemolishBadgeCount").LocalizedString.Translate());
 
         Pass(first.demolishTime + 1);
         Assert.Null(Island.grid[1, 1].Tile);

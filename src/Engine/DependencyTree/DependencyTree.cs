@@ -11,7 +11,8 @@ using UnityEngine;
 namespace Engine.DependencyTree
 {
     /// <summary>
-    /// The game's quests (Quests.json, shipped with the game), their progress followed every second
+    /// The game's quests (Quests.json, shipped with the game), the children of "quests", their
+    /// progress followed every second
     /// from the game's statistics, and what is achieved and claimed, saved in the game storage.
     /// </summary>
     public class DependencyTree : SingletonMonobehaviour<DependencyTree>
@@ -30,7 +31,7 @@ namespace Engine.DependencyTree
         private readonly Dictionary<string, Dependency> _dependencies = new Dictionary<string, Dependency>();
         private readonly Dictionary<Dependency, bool> _active = new Dictionary<Dependency, bool>();
 
-        public List<Dependency> Quests { get; private set; }
+        public List<Dependency> Quests { get { return _dependencies["quests"].Children; } }
 
         /// <summary>
         /// The quests marked daily in the data.
@@ -45,14 +46,14 @@ namespace Engine.DependencyTree
         protected override void Awake()
         {
             base.Awake();
-            Quests = new List<Dependency>();
+            _dependencies["quests"] = new Dependency("quests", null);
             DailyQuests = new List<Dependency>();
             Dictionary<string, object> data;
             using (var reader = new StreamReader(GetType().Assembly.GetManifestResourceStream("Quests.json")))
                 data = (Dictionary<string, object>)MiniJSON.Json.Deserialize(reader.ReadToEnd());
             foreach (Dictionary<string, object> questData in (List<object>)data["quests"])
             {
-                var quest = Create((string)questData["id"], null, questData);
+                var quest = Create((string)questData["id"], _dependencies["quests"], questData);
                 quest.SpriteName = questData.GetString("sprite", null);
                 foreach (var required in (List<object>)questData.Get("requires", (object)new List<object>()))
                     quest.Requirements.Add(_dependencies[(string)required]);

@@ -136,6 +136,14 @@ namespace PELNEZA.Translation
 			});
 		}
 
+		/// <summary>
+		/// The largest two parts of the span: "2d 5h", "5h 3m", "3m 20s".
+		/// </summary>
+		public static ILocalizedString ShortTimeSpan(TimeSpan span)
+		{
+			return new LocalizedString(() => string.Join(" ", TimeSpan(span, true).Translate().Split(' ').Take(2)));
+		}
+
 		public static bool IsNullOrEmpty(ILocalizedString localizedString)
 		{
 			return localizedString == null || string.IsNullOrEmpty(localizedString.Translate());

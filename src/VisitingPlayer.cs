@@ -1,0 +1,13 @@
+/// <summary>
+/// Another player whose island can be visited, as the game's server knows them.
+/// </summary>
+public class VisitingPlayer
+{
+    public string InstallUuid { get; set; }
+    public string Name { get; set; }
+    public int Level { get; set; }
+    public int Population { get; set; }
+    public int Score { get; set; }
+    public int Votes { get; set; }
+    public Island Island { get; set; }
+}
