@@ -48,7 +48,7 @@ public class LikeRegistrar{
         Cleanup();
         if (storage.ContainsKey(installUuid + "likes"))
         {
-            return (int) storage[installUuid + "likes"];
+            return Convert.ToInt32(storage[installUuid + "likes"]);
         }
 
         return 0;
