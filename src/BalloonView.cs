@@ -1,7 +1,7 @@
 using LanvoRix;
 
 /// <summary>
-/// The icon of a balloon; tapping it collects the balloon.
+/// The icon of a balloon; tapping it tells the balloon.
 /// </summary>
 public class BalloonView : GridTileIcon
 {
@@ -10,6 +10,6 @@ public class BalloonView : GridTileIcon
     public virtual void Init(Balloon balloon)
     {
         Balloon = balloon;
-        Clickable.Instance(this).OnClickEvent += target => Balloon.Collect();
+        Clickable.Instance(this).OnClickEvent += target => Balloon.OnIconClicked(this);
     }
 }

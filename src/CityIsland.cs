@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using LanvoRix;
 using UnityEngine;
@@ -14,9 +15,20 @@ public class CityIsland : MonoBehaviour
 
     public IsometricIsland isometricIsland { get { return GetComponent<IsometricIsland>(); } }
 
+    /// <summary>
+    /// The buildings the player can build here: the builder's building prefabs.
+    /// </summary>
     public PELNEZABuilding[] Buildings
     {
-        get { return isometricIsland.grid.GetComponentsInChildren<PELNEZABuilding>().Where(b => b.tile.status == GridTile.Status.Created).ToArray(); }
+        get { return isometricIsland.Builder.prefabs.Select(p => p.GetComponent<PELNEZABuilding>()).Where(b => b != null).ToArray(); }
+    }
+
+    /// <summary>
+    /// The buildings placed on the island.
+    /// </summary>
+    public List<PELNEZABuilding> BuildingsOnIsland
+    {
+        get { return isometricIsland.grid.GetComponentsInChildren<PELNEZABuilding>().Where(b => b.tile.status == GridTile.Status.Created).ToList(); }
     }
 
     private void OnEnable()

@@ -57,6 +57,14 @@ public class GenericPopupRequest : PopupRequest
     /// </summary>
     public static GenericPopupRequest GetInfoPopup(ILocalizedString title, ILocalizedString bodytext)
     {
-        return GetOkPopup(title, bodytext, null, null, true, false);
+        return GetInfoPopup(title, bodytext, null, true);
+    }
+
+    /// <summary>
+    /// A notice with an icon and one OK button, not queued.
+    /// </summary>
+    public static GenericPopupRequest GetInfoPopup(ILocalizedString title, ILocalizedString bodytext, Sprite icon, bool dismissable)
+    {
+        return GetOkPopup(title, bodytext, icon, null, dismissable, false);
     }
 }

@@ -27,7 +27,7 @@ public class PELNEZABuilderManager : SingletonMonobehaviour<PELNEZABuilderManage
         {
             if (CityIsland.Current == null)
                 return new List<PELNEZABuilding>();
-            return CityIsland.Current.Buildings
+            return CityIsland.Current.BuildingsOnIsland
                 .Where(b => b.State == BuildingState.Constructing || b.IsUpgrading)
                 .OrderBy(b => b.IsUpgrading ? b.UpgradeTimeLeft : b.ConstructionTimeLeft).ToList();
         }

@@ -24,15 +24,22 @@ public class PELNEZABuilding : UpgradableBuilding
         return purchasePrice + new Currencies("Gold", SpeedupCost(constructionTime));
     }
 
+    /// <summary>
+    /// The icons above the building.
+    /// </summary>
+    protected GridTileIconManager _gridTileIconManager { get { return GetComponentInChildren<GridTileIconManager>(); } }
+
+    protected Serializing serializing { get { return GetComponent<Serializing>(); } }
+
     protected virtual void Start()
     {
-        Clickable.Instance(this).OnClickEvent += OnClicked;
+        Clickable.Instance(this).OnClickEvent += ClickHandler;
     }
 
     /// <summary>
     /// A tap on a placed building collects its profit when one is ready, else selects it.
     /// </summary>
-    private void OnClicked(GameObject target)
+    protected void ClickHandler(GameObject target)
     {
         if (tile.status != GridTile.Status.Created)
             return;

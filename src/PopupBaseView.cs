@@ -12,4 +12,12 @@ public abstract class PopupBaseView : StateView
     {
         PopupState.ClosePopup();
     }
+
+    /// <summary>
+    /// A tap on the dark overlay around the popup dismisses it.
+    /// </summary>
+    public virtual void OnBlackOverlayClicked()
+    {
+        PopupState.Dismiss();
+    }
 }

@@ -15,6 +15,11 @@ public class PopupManager : SingletonMonobehaviour<PopupManager>
     private readonly List<PopupBaseState> _open = new List<PopupBaseState>();
     private readonly Queue<PopupRequest> _queue = new Queue<PopupRequest>();
 
+    /// <summary>
+    /// The popups laid out in the scene, by their state's type; the others are made bare.
+    /// </summary>
+    public readonly Dictionary<Type, GameObject> PopupPrefabs = new Dictionary<Type, GameObject>();
+
     public PopupBaseState CurrentPopup
     {
         get { return _open.LastOrDefault(); }
@@ -70,17 +75,19 @@ public class PopupManager : SingletonMonobehaviour<PopupManager>
     }
 
     /// <summary>
-    /// A popup is its state and its view (the state's name with View for State) on one object.
+    /// A popup is its state and its view (the state's name with View for State) on one object: a
+    /// copy of its prefab, or a new object.
     /// </summary>
     private void Open(PopupRequest request)
     {
-        var popupObject = new GameObject(request.PopupType.Name);
+        GameObject prefab;
+        var popupObject = PopupPrefabs.TryGetValue(request.PopupType, out prefab) ? Instantiate(prefab, transform) : new GameObject(request.PopupType.Name);
         popupObject.transform.SetParent(transform);
         var viewType = request.PopupType.Assembly.GetType(request.PopupType.FullName.Substring(0, request.PopupType.FullName.Length - "State".Length) + "View");
-        if (viewType != null)
+        if (viewType != null && popupObject.GetComponent(viewType) == null)
             popupObject.AddComponent(viewType);
 
-        var popup = (PopupBaseState)popupObject.AddComponent(request.PopupType);
+        var popup = (PopupBaseState)(popupObject.GetComponent(request.PopupType) ?? popupObject.AddComponent(request.PopupType));
         _open.Add(popup);
         popup.Init();
         popup.OpenPopup(request);

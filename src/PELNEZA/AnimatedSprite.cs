@@ -3,7 +3,7 @@ using UnityEngine;
 namespace PELNEZA
 {
     /// <summary>
-    /// Shows its sprites one after another on its object's sprite renderer.
+    /// Shows its sprites one after another on its object's sprite renderer, until stopped.
     /// </summary>
     [RequireComponent(typeof(SpriteRenderer))]
     public class AnimatedSprite : MonoBehaviour
@@ -12,6 +12,17 @@ namespace PELNEZA
         public float framesPerSecond = 10f;
 
         private float _time;
+        private bool _stopped;
+
+        public void Play()
+        {
+            _stopped = false;
+        }
+
+        public void Stop()
+        {
+            _stopped = true;
+        }
 
         public void ReplaceSprites(Sprite[] newSprites)
         {
@@ -22,6 +33,8 @@ namespace PELNEZA
 
         private void Update()
         {
+            if (_stopped)
+                return;
             _time += Time.deltaTime;
             if (sprites.Length > 0)
                 GetComponent<SpriteRenderer>().sprite = sprites[(int)(_time * framesPerSecond) % sprites.Length];

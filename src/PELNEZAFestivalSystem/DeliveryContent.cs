@@ -233,6 +233,11 @@ namespace PELNEZAFestivalSystem
             var delivery = _delivery;
             if (_delivery.Deliver())
             {
+                // The phase change may have closed the popup already; closing again would fail.
+                if (!IsOpen)
+                {
+                    return;
+                }
                 if (delivery != _delivery)
                 {
                     ClosePopup();

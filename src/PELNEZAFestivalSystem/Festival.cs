@@ -89,11 +89,14 @@ namespace PELNEZAFestivalSystem
         }
 
         /// <summary>
-        /// Follows met transitions; time requirements are met without telling, so this runs every
-        /// frame.
+        /// Follows met transitions; time and building requirements are met without telling, so this
+        /// runs every frame.
         /// </summary>
         public void Update()
         {
+            if (IsActive)
+                foreach (var requirement in CurrentPhase.Requirements.OfType<FestivalBuildingRequirement>().ToList())
+                    requirement.UpdateCompletion();
             var transition = IsActive ? CurrentPhase.CompletedTransition : null;
             if (transition == null)
                 return;

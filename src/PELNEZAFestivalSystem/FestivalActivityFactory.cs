@@ -6,28 +6,19 @@ namespace PELNEZAFestivalSystem {
 	/// The type strings must match in all three methods; a string added to only one fails at run
 	/// time.
 	/// </summary>
-	// The cases under FESTIVAL_ISLAND_AND_ADS wait for types of the island, the world map and the
-	// ads (and for FestivalBalloons and FestivalCharacterDeliveryIntroMessage); drop the #if lines
-	// as they come.
 	public sealed class FestivalActivityFactory : LanvoRix.Singleton<FestivalActivityFactory>, IFestivalActivityFactory {
 
 		public FestivalActivity CreateActivity(FestivalActivityProperties festivalActivityProperties, Festival festival) {
 			switch(festivalActivityProperties.Type) {
-#if FESTIVAL_ISLAND_AND_ADS
 				case "festivalBalloons": return new FestivalBalloons((FestivalBalloonsProperties)festivalActivityProperties);
-#endif
 				case "festivalHintBalloons": return new FestivalHintBalloons((FestivalHintBalloonsProperties)festivalActivityProperties);
-#if FESTIVAL_ISLAND_AND_ADS
 				case "festivalCommercialConversion": return new FestivalCommercialConversion((FestivalCommercialConversionProperties)festivalActivityProperties);
-#endif
 				case "festivalTokenGenerator": return new FestivalTokenGenerator((FestivalTokenGeneratorProperties)festivalActivityProperties);
 				case "festivalExchangeForTokens": return new FestivalCurrenciesExchange((FestivalCurrenciesExchangeProperties)festivalActivityProperties);
-#if FESTIVAL_ISLAND_AND_ADS
 				case "festivalFindHotAirBalloons": return new FestivalFindHotAirBalloons((FestivalFindHotAirBalloonsProperties)festivalActivityProperties, festival);
 				case "festivalCharacterMessage": return new FestivalCharacterMessage((FestivalCharacterMessageProperties)festivalActivityProperties, festival);
 				case "festivalCharacterDeliveryIntroMessage": return new FestivalCharacterDeliveryIntroMessage((FestivalCharacterDeliveryIntroMessageProperties)festivalActivityProperties, festival);
 				case "festivalVideoWatching": return new FestivalVideoWatching((FestivalVideoWatchingProperties)festivalActivityProperties, festival.Wallet);
-#endif
 			}
 
 			// Unknown type strings throw instead of returning null, so bad settings surface at
@@ -40,21 +31,15 @@ namespace PELNEZAFestivalSystem {
 			// looks up "unknown".
 			var festivalActivityProperties = properties.GetProperties<FestivalActivityProperties>(storage.Get("FestivalActivityBaseKey", "unknown"));
 			switch(festivalActivityProperties.Type) {
-#if FESTIVAL_ISLAND_AND_ADS
 				case "festivalBalloons": return new FestivalBalloons(storage, (FestivalBalloonsProperties)festivalActivityProperties);
-#endif
 				case "festivalHintBalloons": return new FestivalHintBalloons(storage, (FestivalHintBalloonsProperties)festivalActivityProperties);
-#if FESTIVAL_ISLAND_AND_ADS
 				case "festivalCommercialConversion": return new FestivalCommercialConversion(storage, (FestivalCommercialConversionProperties)festivalActivityProperties);
-#endif
 				case "festivalTokenGenerator": return new FestivalTokenGenerator(storage, (FestivalTokenGeneratorProperties)festivalActivityProperties);
 				case "festivalExchangeForTokens": return new FestivalCurrenciesExchange(storage, (FestivalCurrenciesExchangeProperties)festivalActivityProperties);
-#if FESTIVAL_ISLAND_AND_ADS
 				case "festivalFindHotAirBalloons": return new FestivalFindHotAirBalloons(storage, (FestivalFindHotAirBalloonsProperties)festivalActivityProperties);
 				case "festivalCharacterMessage": return new FestivalCharacterMessage(storage, (FestivalCharacterMessageProperties)festivalActivityProperties);
 				case "festivalCharacterDeliveryIntroMessage": return new FestivalCharacterDeliveryIntroMessage(storage, (FestivalCharacterDeliveryIntroMessageProperties)festivalActivityProperties);
 				case "festivalVideoWatching": return new FestivalVideoWatching(storage, (FestivalVideoWatchingProperties)festivalActivityProperties);
-#endif
 			}
 
 			throw new NotImplementedException($"Missing FestivalActivity creation for '{festivalActivityProperties.Type}'");
@@ -69,7 +54,6 @@ namespace PELNEZAFestivalSystem {
 			PELNEZA.IDependencies festivalActivityDependencies;
 
 			switch(festivalActivity.PropertiesType) {
-#if FESTIVAL_ISLAND_AND_ADS
 				case "festivalFindHotAirBalloons":
 					festivalActivityDependencies = new FestivalFindHotAirBalloons.Dependencies(festival);
 					break;
@@ -85,7 +69,6 @@ namespace PELNEZAFestivalSystem {
 				case "festivalVideoWatching":
 					festivalActivityDependencies = new FestivalVideoWatching.Dependencies(festival.Wallet);
 					break;
-#endif
 
 				case "festivalBalloons":
 				case "festivalHintBalloons":

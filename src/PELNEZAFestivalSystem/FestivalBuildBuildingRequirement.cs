@@ -1,6 +1,5 @@
 using PELNEZA;
 using UnityEngine;
-using IXBERO.Utils;
 using PELNEZA.Translation;
 using IXBERO.Core;
 

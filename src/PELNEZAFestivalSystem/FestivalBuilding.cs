@@ -6,7 +6,6 @@ using LanvoRix;
 using PELNEZA;
 using PELNEZAEnums;
 using IXBERO.Core;
-using IXBERO.Core.Utilities;
 using IXBERO.Scheduling;
 using UnityEngine;
 

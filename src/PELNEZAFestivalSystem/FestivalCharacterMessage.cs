@@ -2,7 +2,6 @@ using System;
 using PELNEZA;
 using PELNEZA.Translation;
 using IXBERO.Core;
-using TRPG.HUD.Popup;
 using UnityEngine;
 
 namespace PELNEZAFestivalSystem {

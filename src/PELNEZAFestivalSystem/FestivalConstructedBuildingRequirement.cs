@@ -1,6 +1,5 @@
 using PELNEZA;
 using PELNEZA.Translation;
-using IXBERO.Utils;
 using UnityEngine;
 using UnityEngine.UI;
 

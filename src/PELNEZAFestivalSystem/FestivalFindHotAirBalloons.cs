@@ -4,7 +4,6 @@ using PELNEZA;
 using PELNEZA.Translation;
 using IXBERO.Core;
 using TOCI.ExtensionMethods;
-using TRPG.IslandMap;
 using UnityEngine;
 
 namespace PELNEZAFestivalSystem {

@@ -1,4 +1,3 @@
-using IXBERO.Core.Utilities;
 using PELNEZA;
 
 namespace PELNEZAFestivalSystem

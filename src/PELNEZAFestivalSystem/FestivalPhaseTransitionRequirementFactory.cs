@@ -12,6 +12,9 @@ namespace PELNEZAFestivalSystem
         {
             switch (properties.Type)
             {
+                case "festivalBuildBuildingReq": return new FestivalBuildBuildingRequirement((FestivalBuildBuildingRequirementProperties)properties, festivalPhase);
+                case "festivalConstructedBuildingReq": return new FestivalConstructedBuildingRequirement((FestivalConstructedBuildingRequirementProperties)properties, festivalPhase);
+                case "festivalNotBuildBuildingReq": return new FestivalNotBuildBuildingRequirement((FestivalNotBuildBuildingRequirementProperties)properties, festivalPhase);
                 case "festivalDeliveryReq": return new FestivalDeliveryRequirement((FestivalDeliveryRequirementProperties)properties, festivalPhase);
                 case "festivalTimeReq": return new FestivalTimeRequirement((FestivalTimeRequirementProperties)properties, festivalPhase);
                 case "festivalRewardAcceptedReq": return new FestivalRewardAcceptedRequirement((FestivalRewardAcceptedRequirementProperties)properties, festivalPhase);
@@ -25,6 +28,9 @@ namespace PELNEZAFestivalSystem
             var requirementProperties = properties.GetProperties<FestivalPhaseTransitionRequirementProperties>(storage.Get(FestivalPhaseTransitionRequirement.RequirementBaseKey, "unknown"));
             switch (requirementProperties.Type)
             {
+                case "festivalBuildBuildingReq": return new FestivalBuildBuildingRequirement(storage, (FestivalBuildBuildingRequirementProperties)requirementProperties);
+                case "festivalConstructedBuildingReq": return new FestivalConstructedBuildingRequirement(storage, (FestivalConstructedBuildingRequirementProperties)requirementProperties);
+                case "festivalNotBuildBuildingReq": return new FestivalNotBuildBuildingRequirement(storage, (FestivalNotBuildBuildingRequirementProperties)requirementProperties);
                 case "festivalDeliveryReq": return new FestivalDeliveryRequirement(storage, (FestivalDeliveryRequirementProperties)requirementProperties);
                 case "festivalTimeReq": return new FestivalTimeRequirement(storage, (FestivalTimeRequirementProperties)requirementProperties);
                 case "festivalRewardAcceptedReq": return new FestivalRewardAcceptedRequirement(storage, (FestivalRewardAcceptedRequirementProperties)requirementProperties);

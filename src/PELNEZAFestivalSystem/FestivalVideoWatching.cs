@@ -3,8 +3,6 @@ using PELNEZA;
 using PELNEZA.Translation;
 using SparkLinq;
 using IXBERO.Core;
-using TRPG.Hud;
-using TRPG.HUD.Popup;
 using UnityEngine;
 
 namespace PELNEZAFestivalSystem {

@@ -40,6 +40,11 @@ namespace PELNEZA.Extensions
 			_invocations.Remove(key);
 		}
 
+		public static bool IsInvoking(this MonoBehaviour behaviour, Action action)
+		{
+			return _invocations.ContainsKey(new KeyValuePair<MonoBehaviour, Action>(behaviour, action));
+		}
+
 		static void Start(MonoBehaviour behaviour, Action action, float time, float repeatRate, bool realtime)
 		{
 			var key = new KeyValuePair<MonoBehaviour, Action>(behaviour, action);

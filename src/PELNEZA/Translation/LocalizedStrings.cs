@@ -34,6 +34,8 @@ namespace PELNEZA.Translation
 
 		public static readonly ILocalizedString LiteralNewLineString = Literal("\n");
 
+		public static readonly ILocalizedString LiteralDoubleNewLineString = Literal("\n\n");
+
 		/// <summary>
 		/// The formats of the current culture, or the invariant ones where the system knows none.
 		/// </summary>

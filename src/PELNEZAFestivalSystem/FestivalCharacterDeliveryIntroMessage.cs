@@ -1,0 +1,72 @@
+using IXBERO.Core;
+using PELNEZA;
+
+namespace PELNEZAFestivalSystem
+{
+    /// <summary>
+    /// The characters present the phase's delivery once, when the phase begins (or on the next
+    /// start while unseen), in the delivery intro popup.
+    /// </summary>
+    public class FestivalCharacterDeliveryIntroMessage : FestivalActivity
+    {
+        public class Dependencies : IDependencies
+        {
+            public Dependencies(Festival festival)
+            {
+                Festival = festival;
+            }
+
+            public Festival Festival { get; private set; }
+        }
+
+        private const string ShownKey = "Shown";
+
+        private readonly FestivalCharacterDeliveryIntroMessageProperties _props;
+        private Festival _festival;
+
+        public FestivalCharacterDeliveryIntroMessage(FestivalCharacterDeliveryIntroMessageProperties props, Festival festival) : base(props)
+        {
+            _props = props;
+            _festival = festival;
+            _festival.FestivalPhaseChangedEvent += OnFestivalPhaseChanged;
+        }
+
+        public FestivalCharacterDeliveryIntroMessage(StorageDictionary storage, FestivalCharacterDeliveryIntroMessageProperties props) : base(storage, props)
+        {
+            _props = props;
+            Shown = storage.Get(ShownKey, false);
+        }
+
+        public override FestivalActivityType Type => FestivalActivityType.FestivalDeliveryIntro;
+
+        public bool Shown { get; private set; }
+
+        private void OnFestivalPhaseChanged(Festival festival, FestivalPhase oldPhase, FestivalPhase newPhase)
+        {
+            festival.FestivalPhaseChangedEvent -= OnFestivalPhaseChanged;
+            if (newPhase != null && newPhase.GetFirstActivity<FestivalCharacterDeliveryIntroMessage>(x => x == this) != null)
+                Show(newPhase);
+        }
+
+        private void Show(FestivalPhase phase)
+        {
+            if (Shown)
+                return;
+            SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(new FestivalDeliveryIntroPopupRequest(phase.GetFirstRequirement<FestivalDeliveryRequirement>(), _props, () => Shown = true));
+        }
+
+        public override void ResolveDependencies(IDependencies dependencies)
+        {
+            base.ResolveDependencies(dependencies);
+            _festival = ((Dependencies)dependencies).Festival;
+            Show(_festival.CurrentPhase);
+        }
+
+        public override StorageDictionary Serialize()
+        {
+            var storage = base.Serialize();
+            storage.Set(ShownKey, Shown);
+            return storage;
+        }
+    }
+}
