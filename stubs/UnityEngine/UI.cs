@@ -141,11 +141,6 @@ namespace UnityEngine.UI
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
     }
 
-    public class Shadow : Behaviour
-    {
-        public Color effectColor { get; set; }
-    }
-
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
