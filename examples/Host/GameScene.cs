@@ -71,6 +71,8 @@ public static class GameScene
             return button;
         }).ToArray());
         var hud = hudObject.AddComponent<HUDState>();
+        Child(hudObject, "BuildButton").AddComponent<HUDViewStateListener>().visibleStates = new[] { HUDViewState.Island };
+        new GameObject("IslandContainer").AddComponent<PELNEZAIslandContainer>();
         new GameObject("Overlays").AddComponent<OverlayManager>();
         new GameObject("Builders").AddComponent<PELNEZABuilderManager>();
         new GameObject("IslandIcons").AddComponent<IslandIconAssetCollection>();

@@ -47,6 +47,7 @@ public class HUDTests : GameTest
         Assert.Equal(HUDViewState.Island, View.ViewState);
         Hud.OpenWorldMap();
         Assert.Equal(HUDViewState.WorldMap, View.ViewState);
+        Assert.False(View.transform.Find("BuildButton").gameObject.activeSelf);
         Hud.OpenWorldMap();
         Popups.RequestPopup(new BuildConfirmPopupRequest(_city.isometricIsland.Builder.GetPrefab("Park"), false, false));
         Assert.Equal(HUDViewState.Confirm, View.ViewState);
