@@ -4,7 +4,7 @@ using IXBERO.Core;
 [Serializable]
 public class AdvisorBalloon : Balloon
 {
-    private PELNEZAEnums.AdviceType _lastAdviceType;
+    private PELNEZAEnums.AdviceType? _lastAdviceType;
 
     public override PELNEZAEnums.SpeechBalloonType MissionType => PELNEZAEnums.SpeechBalloonType.Advisor;
     /// <summary>

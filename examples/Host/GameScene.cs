@@ -60,6 +60,7 @@ public static class GameScene
         new GameObject("AdEffects").AddComponent<PELNEZAAdEffectManager>();
         new GameObject("Tutorial").AddComponent<PELNEZATutorialManager>();
         new GameObject("CityAdvisor").AddComponent<PELNEZACityAdvisor>();
+        new GameObject("Balloons").AddComponent<PELNEZABalloonManager>();
         new GameObject("OnlineServices").AddComponent<PELNEZAQuanoTroServices>();
         new GameObject("VisitingIslands").AddComponent<PELNEZAVisitingIslandsManager>();
         var hudObject = new GameObject("HUD");

@@ -181,12 +181,25 @@ namespace UnityEngine
 
         internal virtual object CloneComponent()
         {
-            var copy = MemberwiseClone();
-            // Listeners added while playing are not copied with an object, as the engine's are not.
+            var copy = (Component)MemberwiseClone();
+            copy.NewInstanceID();
+            object fresh = null;
             for (var t = GetType(); t != null && t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var value = f.GetValue(this);
+                    // Listeners added while playing are not copied with an object, as the engine's are not.
                     if (f.FieldType.BaseType?.Namespace == "UnityEngine.Events" || f.FieldType.Namespace == "UnityEngine.Events")
                         f.SetValue(copy, Activator.CreateInstance(f.FieldType));
+                    else if (t.Assembly == typeof(Object).Assembly)
+                        continue;
+                    // A game component's copy has its serialized fields (arrays and lists copied) and
+                    // the rest as a new one has them.
+                    else if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.IsNotSerialized)
+                        f.SetValue(copy, value is Array array ? array.Clone() : value is IList list && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), list) : value);
+                    else
+                        f.SetValue(copy, f.GetValue(fresh ?? (fresh = Activator.CreateInstance(GetType(), true))));
+                }
             return copy;
         }
 

@@ -8,12 +8,13 @@ namespace UnityEngine
     public class Object
     {
         static int _nextId;
-        readonly int _id = ++_nextId;
+        int _id = ++_nextId;
         internal bool _destroyed;
 
         public string name { get; set; }
 
         public int GetInstanceID() => _id;
+        internal void NewInstanceID() => _id = ++_nextId;
 
         public override string ToString() => name ?? GetType().Name;
 

@@ -115,6 +115,30 @@ public class QuestTests : GameTest
         Assert.True(GameState.ReachedMaxLevel);
     }
 
+    [Fact]
+    public void CarsCarryTheAdvisorsBalloonOnNewAdviceAndXPBalloonsBelowTheTopLevel()
+    {
+        GameState.EarnCurrencies(new Currencies("Cash", 1000), null);
+        for (int u = 0; u < 8; u++)
+            _city.isometricIsland.Builder.Build(_city.isometricIsland.Builder.GetPrefab("Road"), new GridIndex(u, 0), false, false);
+        Wait(5.1f);
+        var cars = _city.GetComponentsInChildren<Vehicle>();
+        var advisor = cars.Select(c => c.Balloon).OfType<AdvisorBalloon>().Single();
+        var xp = cars.Select(c => c.Balloon).OfType<XPBalloon>().Single();
+
+        var icon = cars.Single(c => c.Balloon == xp).GetComponentInChildren<BalloonView>();
+        UnityEngine.EventSystems.EventSystem.Click(icon.gameObject);
+        Assert.Equal(5m, GameState.Balance.GetValue("XP"));
+        UnityEngine.EventSystems.EventSystem.Click(cars.Single(c => c.Balloon == advisor).GetComponentInChildren<BalloonView>().gameObject);
+        Assert.IsType<GenericPopupState>(Popups.CurrentPopup);
+        Popups.CloseRecursive();
+
+        GameState.EarnCurrencies(new Currencies("XP", 5000), null);
+        Popups.CloseRecursive();
+        Wait(600f);
+        Assert.DoesNotContain(_city.GetComponentsInChildren<Vehicle>(), c => c.Balloon != null);
+    }
+
     private static QuestItem Row(string quest)
     {
         var state = (QuestPopupState)Popups.CurrentPopup;
