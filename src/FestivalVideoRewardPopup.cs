@@ -67,7 +67,8 @@ public class FestivalVideoRewardPopupState : PopupBaseState
             // While this flag is set, availability changes do not refresh the view. It is cleared
             // once the ad reports its result.
             _isShowingAd = true;
-            _festivalVideoWatching.ShowVideoAd((success, clicked) =>
+            // No video shown means no result to wait for.
+            if (!_festivalVideoWatching.ShowVideoAd((success, clicked) =>
                 {
                     // On success with the model still present, the popup stays open and refreshes.
                     // Otherwise it closes, unless it is already closed.
@@ -81,7 +82,10 @@ public class FestivalVideoRewardPopupState : PopupBaseState
                     }
 
                     _isShowingAd = false;
-                });
+                }))
+            {
+                _isShowingAd = false;
+            }
         }
     }
     #endregion

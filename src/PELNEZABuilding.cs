@@ -29,8 +29,6 @@ public class PELNEZABuilding : UpgradableBuilding
     /// </summary>
     protected GridTileIconManager _gridTileIconManager { get { return GetComponentInChildren<GridTileIconManager>(); } }
 
-    protected Serializing serializing { get { return GetComponent<Serializing>(); } }
-
     protected virtual void Start()
     {
         Clickable.Instance(this).OnClickEvent += ClickHandler;

@@ -32,6 +32,10 @@ public static class GameScene
         new GameObject("SurfaceSprites").AddComponent<SurfaceSpriteGrayAssetCollection>();
         new GameObject("DailyRewards").AddComponent<DailyRewardsManager>();
         new GameObject("FestivalSystem").AddComponent<FestivalSystemManager>();
+        new GameObject("FestivalCharacters").AddComponent<FestivalCharacterAssetCollection>();
+        new GameObject("FestivalCurrencies").AddComponent<FestivalCurrencyAssetCollection>();
+        new GameObject("FestivalUISprites").AddComponent<FestivalUIAssetCollection>();
+        new GameObject("SessionRestarter").AddComponent<PELNEZASessionRestarter>();
         new GameObject("HUD").AddComponent<HUDView>();
         new GameObject("Overlays").AddComponent<OverlayManager>();
         new GameObject("Builders").AddComponent<PELNEZABuilderManager>();
@@ -85,9 +89,14 @@ public static class GameScene
             BuildingPrefab<PELNEZACommunityBuilding>(prefabs, "Park", 1, SurfaceType.AnyTypeOfLand),
             RoadPrefab(prefabs, "Road", SurfaceType.AnyTypeOfLand),
             RoadPrefab(prefabs, "Bridge", SurfaceType.Water),
+            FestivalParkPrefab(prefabs),
+            BuildingPrefab<PELNEZACommunityBuilding>(prefabs, "funFairFestival1_reward", 2, SurfaceType.Grass),
         };
         builder.prefabs[2].GetComponent<PELNEZACommunityBuilding>().activatable = true;
         builder.prefabs[4].AddComponent<Bridge>();
+        // The festival's buildings are not in the build menu.
+        foreach (var festivalBuilding in builder.prefabs.Skip(5))
+            festivalBuilding.GetComponent<PELNEZABuilding>().unlockLevels = new[] { int.MaxValue };
 
         var car = Child(prefabs, "Car");
         var vehicle = car.AddComponent<Vehicle>();
@@ -99,7 +108,10 @@ public static class GameScene
             return (Vehicle.VehicleSprite)sprites;
         }).ToArray());
         car.AddComponent<AnimatedSprite>();
-        Child(car, "Icons").AddComponent<GridTileIconManager>();
+        var carIcons = Child(car, "Icons").AddComponent<GridTileIconManager>();
+        var hintBalloon = Child(prefabs, "FestivalHintBalloon").AddComponent<FestivalHintBalloonView>();
+        Set(carIcons, "_iconPrefabs", new[] { new GridTileIconManager.IconPrefab { type = GridTileIconType.FestivalHintBalloon, prefab = hintBalloon } });
+        FestivalPopupPrefabs(prefabs);
         traffic.civilianPrefabs = new[] { car };
 
         var horse = Child(prefabs, "Horse");
@@ -144,6 +156,55 @@ public static class GameScene
         tile.requiredGridType = (int)surface;
         Child(prefab, "Icons").AddComponent<GridTileIconManager>();
         return prefab;
+    }
+
+    /// <summary>
+    /// The festival park: an attraction of each kind, which appear as its construction advances.
+    /// </summary>
+    private static GameObject FestivalParkPrefab(GameObject prefabs)
+    {
+        var park = BuildingPrefab<FestivalBuilding>(prefabs, "funFairFestival1_building", 3, SurfaceType.Grass);
+        Set(park.GetComponent<FestivalBuilding>(), "_children", Enum.GetValues(typeof(FestivalBuildingChildType)).Cast<FestivalBuildingChildType>().Select((type, i) =>
+        {
+            var child = Child(park, type.ToString()).AddComponent<FestivalBuildingChild>();
+            Set(child, "_type", type);
+            Set(child, "_minConstructionCompletionPercentage", 0.25f * i);
+            Set(child, "_spriteRenderers", new[] { child.gameObject.AddComponent<SpriteRenderer>() });
+            return child;
+        }).ToArray());
+        return park;
+    }
+
+    /// <summary>
+    /// The festival popup with its stars of the three deliveries, and the delivery intro with its
+    /// character message.
+    /// </summary>
+    private static void FestivalPopupPrefabs(GameObject prefabs)
+    {
+        var popups = SingletonMonobehaviour<PopupManager>.Instance.PopupPrefabs;
+        var festivalPopup = Child(prefabs, "FestivalPopup").AddComponent<FestivalPopupView>();
+        festivalPopup.TabView.SetTabs(Enum.GetNames(typeof(FestivalPopupTab)).Select(name => Child(festivalPopup.TabView.gameObject, name)).ToArray());
+        var delivery = (DeliveryContent)festivalPopup.GetContent(FestivalPopupTab.Delivery);
+        foreach (var field in new[] { "_deliveryProgress", "_deliveryCompletedProgress" })
+        {
+            var progress = (FestivalDeliveryProgress)typeof(DeliveryContent).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(delivery);
+            Set(progress, "_deliveryProgressItems", Enumerable.Range(1, 3).Select(i =>
+            {
+                object item = new FestivalDeliveryProgress.DeliveryProgressItem();
+                var star = Child(progress.gameObject, "Star" + i);
+                Set(item, "_rewardStar", star.AddComponent<UnityEngine.UI.Image>());
+                Set(item, "_starTweener", star.AddComponent<Tweening.Tweener>());
+                return (FestivalDeliveryProgress.DeliveryProgressItem)item;
+            }).ToArray());
+        }
+        popups[typeof(FestivalPopupState)] = festivalPopup.gameObject;
+
+        var deliveryIntro = Child(prefabs, "FestivalDeliveryIntroPopup").AddComponent<FestivalDeliveryIntroPopupView>();
+        var message = Child(prefabs, "DeliveryCharacterMessage").AddComponent<FestivalDeliveryCharacterMessageView>();
+        var label = (LocalizedText)typeof(FestivalDeliveryCharacterMessageView).GetField("_messageLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(message);
+        Set(message, "_textTyper", label.gameObject.AddComponent<TextTyper>());
+        Set(deliveryIntro, "_deliveryMessagePrefabs", new[] { message });
+        popups[typeof(FestivalDeliveryIntroPopupState)] = deliveryIntro.gameObject;
     }
 
     private static GameObject RoadPrefab(GameObject prefabs, string name, SurfaceType surface)

@@ -39,6 +39,8 @@ namespace LanvoRix
             var grid = IsometricIsland.GetParent(this).grid;
             var tile = Instantiate(prefab, grid.transform).GetComponent<GridTile>();
             tile.name = prefab.name;
+            // Placed from its preview, as the player places it, once its construction has begun.
+            tile.status = GridTile.Status.Preview;
             tile.mirrored = mirrored;
             var building = tile.GetComponent<PELNEZABuilding>();
             var builders = PELNEZABuilderManager.Instance;
@@ -50,14 +52,12 @@ namespace LanvoRix
                 Destroy(tile.gameObject);
                 return null;
             }
+            if (building != null)
+                building.StartConstruction(Timing.GameTime);
             tile.status = GridTile.Status.Created;
             grid.PlaceAtIndex(tile, index);
-            if (building != null)
-            {
-                building.StartConstruction(Timing.GameTime);
-                if (instant)
-                    building.FinishConstruction();
-            }
+            if (building != null && instant)
+                building.FinishConstruction();
             PELNEZAGameStats.Instance.OnTileBuilt(tile);
             return tile;
         }

@@ -427,8 +427,7 @@ namespace PELNEZAFestivalSystem
             var festivalManager = SingletonMonobehaviour<FestivalSystemManager>.Instance;
             if (IsBuildingPartOfCurrentFestival(festivalManager))
             {
-                // Called with oldPhase without a null check here, unlike the lines below.
-                if (oldPhase.GetFirstRequirement<FestivalBuildingRequirement>() == null)
+                if (oldPhase == null || oldPhase.GetFirstRequirement<FestivalBuildingRequirement>() == null)
                 {
                     ShowChildren();
                     StartAnimatingChildren();
@@ -458,9 +457,9 @@ namespace PELNEZAFestivalSystem
             }
 
             var festivalTokenGeneratorActivity = _entranceProfitGenerator == null ? null : _entranceProfitGenerator.FestivalActivity;
-            // Only matches the very same activity instance the current generator was built from,
-            // so a different generator activity in the new phase counts as none.
-            FestivalTokenGenerator newFestivalTokenGeneratorActivity = newPhase == null ? null : newPhase.GetFirstActivity<FestivalTokenGenerator>(x => x == festivalTokenGeneratorActivity);
+            // Each phase has its own generator activity, so the new phase's one of this building
+            // counts; matching the old instance never found one, and no generator ever began.
+            FestivalTokenGenerator newFestivalTokenGeneratorActivity = newPhase == null ? null : newPhase.GetFirstActivity<FestivalTokenGenerator>(x => x.Props.BuildingName == CachedName);
             var oldPhaseHasActivity = festivalTokenGeneratorActivity != null;
             var currentPhaseHasActivity = newFestivalTokenGeneratorActivity != null;
             // The generator is created or destroyed only when its presence changes, then saved so
@@ -475,7 +474,7 @@ namespace PELNEZAFestivalSystem
                 {
                     DestroyEntranceProfitGenerator();
                 }
-                serializing.Serialize();
+                Serialize();
             }
         }
 
@@ -583,17 +582,17 @@ namespace PELNEZAFestivalSystem
         /// </summary>
         private void OnProfitStarted()
         {
-            serializing.Serialize();
+            Serialize();
         }
 
         private void OnProfitGenerated()
         {
-            serializing.Serialize();
+            Serialize();
         }
 
         private void OnProfitCollected()
         {
-            serializing.Serialize();
+            Serialize();
         }
 
         private bool IsBuildingPartOfCurrentFestival(FestivalSystemManager festivalManager)

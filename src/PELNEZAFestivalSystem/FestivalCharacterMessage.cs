@@ -134,8 +134,8 @@ namespace PELNEZAFestivalSystem {
 			}
 		}
 
-		void OnWorldMapVisibilityChanged(bool wasVisible, bool isVisible) {
-			if (!isVisible) {
+		void OnWorldMapVisibilityChanged(bool visible, bool isVisitingMode) {
+			if (!visible) {
 				SingletonMonobehaviour<WorldMapController>.Instance.WorldMapVisibilityEvent -= OnWorldMapVisibilityChanged;
 				TryShowingMessage();
 			}
@@ -160,8 +160,7 @@ namespace PELNEZAFestivalSystem {
 		public override StorageDictionary Serialize() {
 			var storage = base.Serialize();
 			storage.Set(StateKey, (int)_state);
-			// Returns the _storage field, not the local that received the state value.
-			return _storage;
+			return storage;
 		}
 	}
 }

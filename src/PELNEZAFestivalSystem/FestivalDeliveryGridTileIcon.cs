@@ -116,7 +116,8 @@ namespace PELNEZAFestivalSystem
 			// The countdown switches from the deadline to the success time as soon as the delivery
 			// completes.
 			FestivalTimeRequirement timeReq = _delivery.IsCompleted ? _timeReqSuccess : _timeReqDeadline;
-			_remainingTimeLabel.LocalizedString = Localization.TimeSpan(TimeSpan.FromSeconds(timeReq.RemainingTime));
+			// A phase without a time requirement has no countdown.
+			_remainingTimeLabel.LocalizedString = timeReq == null ? Localization.EmptyLocalizedString : Localization.TimeSpan(TimeSpan.FromSeconds(timeReq.RemainingTime));
 		}
 
 		private void OnRequirementCompletionChanged(FestivalPhaseTransitionRequirement requirement)

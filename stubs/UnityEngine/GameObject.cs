@@ -98,12 +98,20 @@ namespace UnityEngine
         {
             var map = new Dictionary<Object, Object>();
             var copy = CloneTree(parent, map);
-            // References inside the copied hierarchy point at their copies, as the engine's do.
+            // References inside the copied hierarchy, also in arrays, point at their copies, as the
+            // engine's do.
             foreach (var c in map.Values.OfType<Component>())
                 for (var t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
                     foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(c) is Object o && map.TryGetValue(o, out var mapped))
                             f.SetValue(c, mapped);
+                        else if (f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()) && f.GetValue(c) is Array items)
+                        {
+                            var copied = Array.CreateInstance(f.FieldType.GetElementType(), items.Length);
+                            for (var i = 0; i < items.Length; i++)
+                                copied.SetValue(items.GetValue(i) is Object item && map.TryGetValue(item, out var mappedItem) ? mappedItem : items.GetValue(i), i);
+                            f.SetValue(c, copied);
+                        }
             foreach (var g in copy.SelfAndChildren().ToArray())
                 if (g.activeInHierarchy)
                     foreach (var b in g.Components.OfType<Behaviour>().ToArray()) b.Activate();

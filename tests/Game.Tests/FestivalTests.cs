@@ -1,118 +1,88 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using IXBERO.Core;
-using IXBERO.Storage;
-using PELNEZA;
+using LanvoRix;
 using PELNEZAFestivalSystem;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The festival of the shipped balance data, run on a made clock.
+/// The festival of the shipped balance data, from its start to its reward, with its park.
 /// </summary>
-public class FestivalTests : GameTest, IDisposable
+public class FestivalTests : FestivalTest
 {
-    private static readonly DateTime StartDate = new DateTime(2026, 12, 1, 0, 0, 0, DateTimeKind.Utc);
-
-    private DateTime _now = StartDate.AddHours(1);
-
-    public FestivalTests()
-    {
-        DateTimeWrapper.Clock = () => _now;
-    }
-
-    public new void Dispose()
-    {
-        DateTimeWrapper.Clock = () => DateTime.UtcNow;
-        base.Dispose();
-    }
-
-    private static FestivalSystemManager StartManager()
-    {
-        new GameObject("FestivalSystem").AddComponent<FestivalSystemManager>();
-        PlayerLoop.Step(0.1f);
-        return SingletonMonobehaviour<FestivalSystemManager>.Instance;
-    }
-
-    private static Festival Festival
-    {
-        get { return SingletonMonobehaviour<FestivalSystemManager>.Instance.FestivalDirector.CurrentFestival; }
-    }
-
-    private static string Phase
-    {
-        get { return Festival.CurrentPhase == null ? null : Festival.CurrentPhase.Props.BaseKey; }
-    }
-
-    /// <summary>
-    /// Earns what the current delivery asks for and delivers it.
-    /// </summary>
-    private static void Deliver(FestivalSystemManager manager)
-    {
-        var delivery = manager.GetFirstRequirement<FestivalDeliveryRequirement>();
-        Assert.True(Festival.Wallet.Earn(delivery.Props.Currencies, null).IsEmpty());
-        Assert.True(delivery.Deliver());
-    }
-
-    private void PassTime(double seconds)
-    {
-        _now = _now.AddSeconds(seconds);
-        PlayerLoop.Step(0.1f);
-    }
-
     [Fact]
-    public void FestivalRunsThroughItsPhasesFromStartDateToEnd()
+    public void FestivalRunsFromThePlacedParkThroughItsDeliveriesToItsReward()
     {
-        var manager = StartManager();
         var events = new List<string>();
-        manager.FestivalDirector.FestivalPhaseChangedEvent += (f, oldPhase, newPhase) => events.Add(newPhase == null ? "end" : newPhase.Props.BaseKey);
-        manager.FestivalDirector.FestivalStoppedEvent += f => events.Add("stopped");
-
+        Manager.FestivalDirector.FestivalPhaseChangedEvent += (f, oldPhase, newPhase) => events.Add(newPhase == null ? "end" : newPhase.Props.BaseKey);
+        Manager.FestivalDirector.FestivalStoppedEvent += f => events.Add("stopped");
         Assert.DoesNotContain(Debug.Messages, m => m.StartsWith("Balance entry"));
-        Assert.True(manager.IsFestivalActive);
+        Assert.Equal("funFairFestival1_build", Phase);
+
+        Popups.CurrentPopup.ClosePopup();
+        var intro = Assert.IsType<FestivalBuildingIntroPopupState>(Popups.CurrentPopup);
+        ((FestivalBuildingIntroPopupView)intro.View).OnNextClicked();
+        var prompt = Assert.IsType<FestivalBuildingPopupState>(Popups.CurrentPopup);
+        GameState.EarnCurrencies(new Currencies("Cash", 1000), null);
+        ((FestivalBuildingPopupView)prompt.View).OnBuildClicked();
+        var placing = Assert.IsType<BuildConfirmPopupState>(Popups.CurrentPopup);
+        placing.MoveTo(new GridIndex(2, 2));
+        placing.Confirm();
+        var park = City.isometricIsland.grid[2, 2].Tile.GetComponent<FestivalBuilding>();
+        Assert.False(FestivalBuildingPopupRequest.DoRequestIfAvailable());
+        Pass(park.constructionTime);
+        PlayerLoop.Step(0.1f);
         Assert.Equal("funFairFestival1_delivery1", Phase);
-        Assert.NotNull(manager.GetFirstActivity<FestivalCurrenciesExchange>());
-        Assert.Equal("funFairFestival1_building", manager.GetFirstActivity<FestivalTokenGenerator>().Props.BuildingName);
 
         for (int delivery = 1; delivery <= 3; delivery++)
         {
-            Deliver(manager);
-            PassTime(23 * 3600);
+            Deliver();
+            Pass(23 * 3600);
             Assert.Equal("funFairFestival1_delivery" + delivery, Phase);
-            PassTime(3600);
+            Pass(3600);
         }
 
         Assert.Equal("funFairFestival1_end3", Phase);
-        Assert.Equal(3, Festival.NumberOfStars);
         Assert.Contains("[Analytics] festival1_delivery3_done", Debug.Messages);
+        Festival.Wallet.Earn(new FestivalCurrency(FestivalCurrencyType.Token, 10), null);
+        while (!(Popups.CurrentPopup is FestivalRewardPopupState))
+            Popups.CurrentPopup.ClosePopup();
+        var cash = GameState.Balance.GetValue("Cash");
 
-        manager.GetFirstRequirement<FestivalRewardAcceptedRequirement>().AcceptReward();
+        ((FestivalRewardPopupView)Popups.CurrentPopup.View).OnContinueClicked();
 
-        Assert.False(manager.IsFestivalActive);
-        Assert.Equal(new[] { "funFairFestival1_delivery2", "funFairFestival1_delivery3", "funFairFestival1_end3", "end", "stopped" }, events);
-        _now = Festival.Props.ExpireDate;
-        PlayerLoop.Step(0.1f);
-        Assert.Null(Festival);
+        Assert.Equal(cash + 50, GameState.Balance.GetValue("Cash"));
+        Assert.Equal(1, SingletonMonobehaviour<PELNEZARewardBuildingInventory>.Instance.GetAmountAvailable("funFairFestival1_reward"));
+        Assert.False(Manager.IsFestivalActive);
+        Assert.Equal(new[] { "funFairFestival1_delivery1", "funFairFestival1_delivery2", "funFairFestival1_delivery3", "funFairFestival1_end3", "end", "stopped" }, events);
+        Pass(park.demolishTime + 1);
+        Assert.Null(City.isometricIsland.grid[2, 2].Tile);
     }
 
     [Fact]
-    public void MissedDeadlineEndsWithTheStarsOfTheDeliveriesMade()
+    public void MissedDeadlineEndsWithTheStarsOfTheDeliveriesMadeAndNoRewardBuilding()
     {
-        var manager = StartManager();
-        Deliver(manager);
-        PassTime(86400);
-
-        PassTime(3 * 86400);
+        BuildPark();
+        Deliver();
+        Pass(86400);
+        Pass(3 * 86400);
 
         Assert.Equal("funFairFestival1_end1", Phase);
         Assert.Equal(1, Festival.NumberOfStars);
+        Popups.CloseRecursive();
+        FestivalPopupRequest.DoRequestIfAvailable(FestivalPopupTab.Delivery);
+        ((FestivalRewardPopupState)Popups.CurrentPopup).OnClaimReward();
+        Assert.Equal(0, SingletonMonobehaviour<PELNEZARewardBuildingInventory>.Instance.GetAmountAvailable("funFairFestival1_reward"));
+        Assert.False(Manager.IsFestivalActive);
     }
 
     [Fact]
     public void WalletKeepsToThePhaseCapsAndGivesBackWhatDidNotFit()
     {
-        var wallet = StartManager().FestivalDirector.CurrentFestival.Wallet;
+        BuildPark();
+        var wallet = Festival.Wallet;
         var changes = new List<long>();
         wallet.BalanceChangedEvent += (oldBalance, newBalance, source) => changes.Add(newBalance.GetValue(FestivalCurrencyType.Crate));
 
@@ -134,26 +104,74 @@ public class FestivalTests : GameTest, IDisposable
     [Fact]
     public void SavedFestivalComesBackInTheMiddleOfAPhase()
     {
-        var manager = StartManager();
-        Deliver(manager);
-        PassTime(86400);
-        Deliver(manager);
+        BuildPark();
+        Deliver();
+        Pass(86400);
+        Deliver();
         Festival.Wallet.Earn(new FestivalCurrency(FestivalCurrencyType.Crate, 40), null);
         Festival.Wallet.IncreaseToHardCap(FestivalCurrencyType.Battery);
-        PassTime(3600);
-        manager.Serialize();
-        Storage.SaveAll();
+        Pass(3600);
 
-        Restart();
-        manager = StartManager();
+        Reload();
 
         Assert.Equal("funFairFestival1_delivery2", Phase);
-        Assert.True(manager.GetFirstRequirement<FestivalDeliveryRequirement>().IsCompleted);
+        Assert.True(Manager.GetFirstRequirement<FestivalDeliveryRequirement>().IsCompleted);
         Assert.Equal(25, Festival.Wallet.GetValue(FestivalCurrencyType.Crate));
         Assert.Equal(50, Festival.Wallet.SoftCap.GetValue(FestivalCurrencyType.Battery));
-        Assert.Equal(23 * 3600, FestivalTimeRequirement.GetEarliestTimeRequirement(Festival.CurrentPhase).RemainingTime);
-        Assert.NotNull(manager.GetFirstActivity<FestivalCurrenciesExchange>());
-        PassTime(23 * 3600);
+        Assert.Equal(23 * 3600, FestivalTimeRequirement.GetEarliestTimeRequirement(Festival.CurrentPhase).RemainingTime, 0);
+        Assert.NotNull(Manager.GetFirstActivity<FestivalCurrenciesExchange>());
+        Pass(23 * 3600);
         Assert.Equal("funFairFestival1_delivery3", Phase);
+    }
+
+    [Fact]
+    public void ParkShowsItsAttractionsAsItIsBuiltAndBreaksTheRideOfEachDelivery()
+    {
+        var park = Build<FestivalBuilding>("funFairFestival1_building", 2, 2);
+        var rides = park.GetComponentsInChildren<FestivalBuildingChild>(true);
+        Pass(park.constructionTime * 0.3);
+        Assert.Equal(new[] { true, true, false, false }, rides.Select(r => r.gameObject.activeSelf));
+
+        Pass(park.constructionTime);
+        PlayerLoop.Step(0.1f);
+        Assert.All(rides, r => Assert.True(r.gameObject.activeSelf));
+        System.Func<FestivalBuildingChild, bool> isBroken = r => r.GetComponent<SpriteRenderer>().material
+            == SingletonMonobehaviour<MaterialAssetCollection>.Instance.GetAsset(PELNEZAEnums.MaterialType.SpriteGreyScale);
+        Assert.Equal(new[] { true, false, false, false }, rides.Select(isBroken));
+
+        Deliver();
+        Pass(86400);
+        Assert.Equal(new[] { false, true, false, false }, rides.Select(isBroken));
+
+        Reload();
+        rides = City.isometricIsland.grid[2, 2].Tile.GetComponentsInChildren<FestivalBuildingChild>(true);
+        Assert.Equal(new[] { false, true, false, false }, rides.Select(isBroken));
+    }
+
+    [Fact]
+    public void CharacterMessageWaitsForTheWorldMapToCloseAndShowsOnce()
+    {
+        Popups.CloseRecursive();
+        var worldMap = SingletonMonobehaviour<WorldMapController>.Instance;
+        SetWorldMap(worldMap, true);
+        BuildPark();
+        Assert.Null(Popups.CurrentPopup);
+
+        SetWorldMap(worldMap, false);
+        var message = Assert.IsType<FestivalBuildingIntroPopupState>(Popups.CurrentPopup);
+        message.ClosePopup();
+        Assert.IsType<FestivalPopupState>(Popups.CurrentPopup);
+        Popups.CloseRecursive();
+
+        Reload();
+        Assert.Null(Popups.CurrentPopup is FestivalBuildingIntroPopupState ? Popups.CurrentPopup : null);
+    }
+
+    private static void SetWorldMap(WorldMapController worldMap, bool visible)
+    {
+        typeof(WorldMapController).GetProperty("IsWorldMapVisible").SetValue(worldMap, visible);
+        var handler = (System.MulticastDelegate)typeof(WorldMapController).GetField("WorldMapVisibilityEvent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(worldMap);
+        if (handler != null)
+            handler.DynamicInvoke(visible, false);
     }
 }
