@@ -108,7 +108,8 @@ public static class GameScene
             return (Vehicle.VehicleSprite)sprites;
         }).ToArray());
         car.AddComponent<AnimatedSprite>();
-        var carIcons = Child(car, "Icons").AddComponent<GridTileIconManager>();
+        Child(car, "Icons").AddComponent<GridTileIconManager>();
+        var carIcons = (GridTileIconManager)typeof(Vehicle).GetField("_gridTileIconManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(vehicle);
         var hintBalloon = Child(prefabs, "FestivalHintBalloon").AddComponent<FestivalHintBalloonView>();
         Set(carIcons, "_iconPrefabs", new[] { new GridTileIconManager.IconPrefab { type = GridTileIconType.FestivalHintBalloon, prefab = hintBalloon } });
         FestivalPopupPrefabs(prefabs);

@@ -1,4 +1,5 @@
 using IXBERO.Core;
+using IXBERO.Scheduling;
 using PELNEZA;
 
 namespace PELNEZAFestivalSystem
@@ -59,7 +60,13 @@ namespace PELNEZAFestivalSystem
         {
             base.ResolveDependencies(dependencies);
             _festival = ((Dependencies)dependencies).Festival;
-            Show(_festival.CurrentPhase);
+            // The phase is still being restored; the message waits for the next frame.
+            SingletonMonobehaviour<Scheduler>.Instance.ExecuteNextFrame(SingletonMonobehaviour<FestivalSystemManager>.Instance.gameObject, () =>
+            {
+                var phase = _festival.CurrentPhase;
+                if (phase != null && phase.GetFirstActivity<FestivalCharacterDeliveryIntroMessage>(x => x == this) != null)
+                    Show(phase);
+            });
         }
 
         public override StorageDictionary Serialize()

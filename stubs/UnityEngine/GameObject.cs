@@ -195,6 +195,10 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (f.FieldType.BaseType?.Namespace == "UnityEngine.Events" || f.FieldType.Namespace == "UnityEngine.Events")
                         f.SetValue(copy, Activator.CreateInstance(f.FieldType));
+                    // A collection the engine does not serialize starts empty in the copy, not shared.
+                    else if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && f.FieldType.IsGenericType
+                        && f.FieldType.Namespace == "System.Collections.Generic" && f.GetValue(this) != null)
+                        f.SetValue(copy, Activator.CreateInstance(f.FieldType));
             return copy;
         }
 
