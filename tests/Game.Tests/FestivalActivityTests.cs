@@ -65,6 +65,31 @@ public class FestivalActivityTests : FestivalTest
     }
 
     [Fact]
+    public void DeliveryIntroPresentsTheCharactersOnceThenTheDeliveryTabOpens()
+    {
+        Popups.CloseRecursive();
+        var park = Build<FestivalBuilding>("funFairFestival1_building", 2, 2);
+        Pass(park.constructionTime);
+        PlayerLoop.Step(0.1f);
+        Assert.IsType<FestivalBuildingIntroPopupState>(Popups.CurrentPopup).ClosePopup();
+        var intro = Assert.IsType<FestivalDeliveryIntroPopupState>(Popups.CurrentPopup);
+        var message = intro.GetComponentsInChildren<FestivalDeliveryCharacterMessageView>().Last();
+        Frames(20);
+        Assert.False(message.IsPlayingAnimation);
+
+        intro.View.GetComponent<FestivalDeliveryIntroPopupView>().OnCloseClicked();
+        Frames(5);
+
+        Assert.IsType<FestivalPopupState>(Popups.CurrentPopup);
+        Assert.True(Manager.GetFirstActivity<FestivalCharacterDeliveryIntroMessage>().Shown);
+        Popups.CloseRecursive();
+        Reload();
+        Popups.CloseRecursive();
+        Frames(2);
+        Assert.Null(Popups.CurrentPopup);
+    }
+
+    [Fact]
     public void DeliveryThatEndsThePhaseClosesTheTabOnce()
     {
         BuildPark();
