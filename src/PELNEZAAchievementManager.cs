@@ -18,8 +18,8 @@ public class PELNEZAAchievementManager : AchievementManager
 
     private static readonly Dictionary<AchievementType, Func<int>> Statistics = new Dictionary<AchievementType, Func<int>>
     {
-        { AchievementType.Buildings, () => CityIsland.Current != null ? CityIsland.Current.Buildings.Length : 0 },
-        { AchievementType.Population, () => CityIsland.Current != null ? CityIsland.Current.Buildings.OfType<PELNEZAResidentialBuilding>().Sum(b => b.People) : 0 },
+        { AchievementType.Buildings, () => CityIsland.Current != null ? CityIsland.Current.BuildingsOnIsland.Count : 0 },
+        { AchievementType.Population, () => CityIsland.Current != null ? CityIsland.Current.BuildingsOnIsland.OfType<PELNEZAResidentialBuilding>().Sum(b => b.People) : 0 },
         { AchievementType.MinutesPlayed, () => (int)PELNEZAGameState.Instance.TotalMinutesPlayed },
         { AchievementType.Speedups, () => Engine.DependencyTree.DependencyTree.Statistic("SpeedupsExecuted") },
         { AchievementType.WatchVideoAds, () => Engine.DependencyTree.DependencyTree.Statistic("QuestVideosWatched") },

@@ -21,7 +21,7 @@ public class PELNEZAIslandState : MonoBehaviour
 
     private void Update()
     {
-        var buildings = GetComponent<CityIsland>().Buildings;
+        var buildings = GetComponent<CityIsland>().BuildingsOnIsland;
         int jobs = buildings.OfType<CommercialFestivalBuilding>().Sum(b => b.Employees);
         Set("Population", Population, Population = buildings.OfType<PELNEZAResidentialBuilding>().Sum(b => b.People));
         Set("Housing", Housing, Housing = buildings.OfType<PELNEZAResidentialBuilding>().Sum(b => b.MaxPeople));

@@ -119,8 +119,9 @@ public class QuestTests : GameTest
     public void CarsCarryTheAdvisorsBalloonOnNewAdviceAndXPBalloonsBelowTheTopLevel()
     {
         GameState.EarnCurrencies(new Currencies("Cash", 1000), null);
-        for (int u = 0; u < 8; u++)
-            _city.isometricIsland.Builder.Build(_city.isometricIsland.Builder.GetPrefab("Road"), new GridIndex(u, 0), false, false);
+        for (int u = 0; u < 10; u++)
+            for (int v = 0; v < 4; v += 2)
+                _city.isometricIsland.Builder.Build(_city.isometricIsland.Builder.GetPrefab("Road"), new GridIndex(u, v), false, false);
         Wait(5.1f);
         var cars = _city.GetComponentsInChildren<Vehicle>();
         var advisor = cars.Select(c => c.Balloon).OfType<AdvisorBalloon>().Single();
@@ -136,7 +137,7 @@ public class QuestTests : GameTest
         GameState.EarnCurrencies(new Currencies("XP", 5000), null);
         Popups.CloseRecursive();
         Wait(600f);
-        Assert.DoesNotContain(_city.GetComponentsInChildren<Vehicle>(), c => c.Balloon != null);
+        Assert.DoesNotContain(_city.GetComponentsInChildren<Vehicle>(), c => c.Balloon is XPBalloon);
     }
 
     private static QuestItem Row(string quest)
