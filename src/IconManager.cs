@@ -8,11 +8,11 @@ public sealed class IconManager : SingletonMonobehaviour<IconManager> {
     [Serializable]
     public class SpeechIcon {
         [SerializeField]
-        private PELNEZAEnums.SpeechBaloonType _type;
+        private PELNEZAEnums.SpeechBalloonType _type;
         [SerializeField]
         private Sprite _sprite;
 
-        public PELNEZAEnums.SpeechBaloonType Type {
+        public PELNEZAEnums.SpeechBalloonType Type {
             get { return _type; }
         }
 
@@ -36,7 +36,7 @@ public sealed class IconManager : SingletonMonobehaviour<IconManager> {
         icon.Show(GetSprite(mission.Mission.MissionType), mission.Vehicle.transform, mission.EndTime - mission.StartTime, mission);
     }
 
-    private Sprite GetSprite(PELNEZAEnums.SpeechBaloonType speechBalloonType) {
+    private Sprite GetSprite(PELNEZAEnums.SpeechBalloonType speechBalloonType) {
         // First matching entry wins; with no match the icon gets a null sprite.
         SpeechIcon icon = _speeches.Find(p => p.Type == speechBalloonType);
         if (icon == null) {

@@ -34,6 +34,9 @@ public static class GameScene
         new GameObject("HUDVideos").AddComponent<VideoAds2Manager>();
         new GameObject("FestivalVideos").AddComponent<VideoAds3Manager>();
         new GameObject("Scheduler").AddComponent<Scheduler>();
+        var fadeIn = new GameObject("FadeIn");
+        fadeIn.AddComponent<Tweening.Tweener>();
+        fadeIn.AddComponent<GameSceneFadeInController>();
         new GameObject("GameState").AddComponent<PELNEZAGameState>();
         new GameObject("GameStats").AddComponent<PELNEZAGameStats>();
         new GameObject("AudioManager").AddComponent<PELNEZAAudioManager>();

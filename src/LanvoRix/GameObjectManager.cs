@@ -114,6 +114,7 @@ namespace LanvoRix
             if (!_additionalPrefabs.Contains(newPrefab))
             {
                 _additionalPrefabs.Add(newPrefab);
+                if (prefabsCollected) Register(newPrefab);
                 return true;
             }
 
@@ -139,8 +140,8 @@ namespace LanvoRix
         public List<GameObject> AdditionalPrefabs { get { return _additionalPrefabs; } }
 
         /// <summary>
-        /// Runs lazily so calls made before Awake still see the prefabs. It runs only once, so
-        /// prefabs added with AddAdditionalPrefab afterwards are not registered here.
+        /// Runs lazily so calls made before Awake still see the prefabs. It runs only once;
+        /// AddAdditionalPrefab registers the prefabs added afterwards.
         /// </summary>
         private void CollectPrefabs()
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using IXBERO.Storage;
-using IXBERO.Flip;
 using IXBERO.Core;
 using LanvoRix;
 

@@ -11,14 +11,14 @@ namespace PELNEZA {
 
         protected void Start()
         {
-            // Subscribe before Play so a tween that finishes immediately still hides the spinner.
-            _fadeInTweener.FinishedPlaying += OnTweenerFinished;
-            _fadeInTweener.Play();
-
             if (Singleton<MultiplatformManager>.IsAvailable)
             {
                 Singleton<MultiplatformManager>.Instance.NativeBindings.ShowSpinner();
             }
+
+            // Subscribe before Play so a tween that finishes immediately still hides the spinner.
+            _fadeInTweener.FinishedPlaying += OnTweenerFinished;
+            _fadeInTweener.Play();
         }
 
         private void OnTweenerFinished(Tweener tweener)

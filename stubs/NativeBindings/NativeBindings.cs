@@ -1,5 +1,5 @@
 // Stand-in of the platform's native bindings (not them): there is no app store on this machine, so
-// opening the store page only logs it; nothing draws the spinner.
+// opening the store page only logs it; nothing draws the spinner, it is only a flag.
 using UnityEngine;
 
 public class NativeBindings : LanvoRix.INativeBindings
@@ -9,11 +9,15 @@ public class NativeBindings : LanvoRix.INativeBindings
         Debug.Log("[Native stand-in] No app store here: the store page of " + appID + " stays closed.");
     }
 
+    public bool SpinnerShown { get; private set; }
+
     public void ShowSpinner()
     {
+        SpinnerShown = true;
     }
 
     public void HideSpinner()
     {
+        SpinnerShown = false;
     }
 }

@@ -119,6 +119,7 @@ namespace UnityEngine
         public float x, y, width, height;
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public Vector2 center => new Vector2(x + width / 2, y + height / 2);
+        public Vector2 position => new Vector2(x, y);
         public Vector2 size => new Vector2(width, height);
         public float xMin => x;
         public float yMin => y;

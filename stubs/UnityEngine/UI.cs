@@ -73,6 +73,19 @@ namespace UnityEngine
     public class Canvas : Behaviour
     {
         public int sortingOrder { get; set; }
+        public float scaleFactor { get; set; } = 1f;
+
+        /// <summary>The topmost canvas above this one, or this one.</summary>
+        public Canvas rootCanvas
+        {
+            get
+            {
+                var root = this;
+                for (var t = transform.parent; t != null; t = t.parent)
+                    root = t.GetComponent<Canvas>() ?? root;
+                return root;
+            }
+        }
     }
 }
 
@@ -107,7 +120,8 @@ namespace UnityEngine.UI
         public Color color { get; set; } = Color.white;
         public Material material { get; set; }
         public bool raycastTarget { get; set; } = true;
-        public RectTransform rectTransform => null;
+        public RectTransform rectTransform => GetComponent<RectTransform>() ?? gameObject.AddComponent<RectTransform>();
+        public Canvas canvas => GetComponentInParent<Canvas>();
     }
 
     public class MaskableGraphic : Graphic { }

@@ -43,10 +43,16 @@ namespace IXBERO.Core
 			}
 		}
 
+		/// <summary>
+		/// Whether Awake found this component the instance (false for a second copy).
+		/// </summary>
+		protected bool _isValidNewInstance;
+
 		protected virtual void Awake()
 		{
 			if (_instance == null)
 				_instance = (T)this;
+			_isValidNewInstance = _instance == this;
 		}
 
 		protected virtual void OnDestroy()
