@@ -1,6 +1,8 @@
 using System.Linq;
 using IXBERO.Cloud.Boomlagoon.JSON;
 using IXBERO.Storage;
+using LanvoRix;
+using PELNEZAFestivalSystem;
 using IXBERO.Core;
 using UnityEngine;
 
@@ -12,6 +14,8 @@ public class PELNEZAVisitingIslandsManager : SingletonMonobehaviour<PELNEZAVisit
     private const string StorageKey = "VisitedIslands";
 
     public GameObject[] readOnlyIslandPrefabs = new GameObject[0];
+
+    private GameObject _hotAirBalloon;
 
     /// <summary>
     /// The island's prefab; a blank one where its art is missing.
@@ -39,13 +43,32 @@ public class PELNEZAVisitingIslandsManager : SingletonMonobehaviour<PELNEZAVisit
         var visited = new VisitingIsland(player.Island, player.InstallUuid, data);
         Storage.Get(StorageLifecycle.Forever).GetDictionary(StorageKey)[player.InstallUuid] = visited.ToStorage();
         WorldMapController.Instance.SetWorldMapInVisitingMode(player);
+        ShowHotAirBalloon(player);
         var hud = FindObjectOfType<HUDState>();
         if (hud != null)
             hud.StartVisiting(player.Name, player.Score, player.Population, player.Level, player.Votes);
     }
 
+    /// <summary>
+    /// During a festival, a visited island may have a hot-air balloon; a tap collects its reward.
+    /// </summary>
+    private void ShowHotAirBalloon(VisitingPlayer player)
+    {
+        var balloons = FestivalSystemManager.IsAvailable ? FestivalSystemManager.Instance.GetFirstActivity<FestivalFindHotAirBalloons>() : null;
+        if (balloons == null || !balloons.MaySpawnBalloon(player.InstallUuid, player.Island))
+            return;
+        _hotAirBalloon = new GameObject("HotAirBalloon");
+        Clickable.Instance(_hotAirBalloon).OnClickEvent += target =>
+        {
+            balloons.CollectBalloon(player.InstallUuid);
+            Destroy(_hotAirBalloon);
+        };
+    }
+
     public void StopVisiting()
     {
+        if (_hotAirBalloon != null)
+            Destroy(_hotAirBalloon);
         WorldMapController.Instance.SetWorldMapInNormalMode();
         WorldMapController.Instance.HideWorldMap(SingletonMonobehaviour<PELNEZAIslandsManager>.Instance.CurrentIsland, true);
     }

@@ -244,7 +244,9 @@ public class FestivalActivityTests : FestivalTest
         var visits = Enumerable.Range(0, 50).SelectMany(player => Enum.GetValues(typeof(Island)).Cast<Island>().Skip(1).Select(island => new { uuid = "player" + player, island }));
         var found = visits.First(v => balloons.MaySpawnBalloon(v.uuid, v.island));
 
-        Assert.True(balloons.CollectBalloon(found.uuid).IsEmpty());
+        SingletonMonobehaviour<PELNEZAVisitingIslandsManager>.Instance.Visit(new VisitingPlayer { InstallUuid = found.uuid, Island = found.island });
+        EventSystem.Click(GameObject.Find("HotAirBalloon"));
+
         Assert.Equal(20, Wallet.GetValue(FestivalCurrencyType.Token));
         Assert.False(balloons.MaySpawnBalloon(found.uuid, found.island));
     }
