@@ -28,7 +28,7 @@ public static class GameScene
         ServiceLocator.RegistorServiceObject(new Messenger());
         ServiceLocator.RegistorServiceObject<IGameInterface>(new PELNEZAGameInterface());
         var services = new GameObject("Services").AddComponent<PELNEZAGameServiceLocatorRegisterer>();
-        ServiceLocator.RegistorServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, new NativeBindings()));
+        ServiceLocator.RegistorServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, Singleton<MultiplatformManager>.Instance.NativeBindings));
         new GameObject("Ads").AddComponent<PELNEZACurrentAdsManager>();
         new GameObject("QuestVideos").AddComponent<VideoAds1Manager>();
         new GameObject("HUDVideos").AddComponent<VideoAds2Manager>();
