@@ -12,15 +12,7 @@ public class PELNEZACommunityBuilding : PELNEZABuilding
 
     public override int Happiness
     {
-        get
-        {
-            if (!Activated || !IsConstructed)
-                return 0;
-            int happiness = baseHappinessValue;
-            for (int level = 2; level <= CurrentLevel; level++)
-                happiness += UpgradeHappiness(level);
-            return happiness;
-        }
+        get { return Activated && IsConstructed ? AtCurrentLevel(baseHappinessValue, happinessPerLevel) : 0; }
     }
 
     /// <summary>
@@ -28,6 +20,6 @@ public class PELNEZACommunityBuilding : PELNEZABuilding
     /// </summary>
     public int UpgradeHappiness(int level)
     {
-        return level > 1 && level <= maximumLevel ? happinessPerLevel : 0;
+        return AddedAtLevel(level, happinessPerLevel);
     }
 }

@@ -13,15 +13,7 @@ public class PELNEZAResidentialBuilding : PELNEZABuilding
 
     public int MaxPeople
     {
-        get
-        {
-            if (!Activated)
-                return 0;
-            int people = maxPeopleBaseValue;
-            for (int level = 2; level <= CurrentLevel; level++)
-                people += UpgradePeople(level);
-            return people;
-        }
+        get { return Activated ? AtCurrentLevel(maxPeopleBaseValue, peoplePerLevel) : 0; }
     }
 
     /// <summary>
@@ -34,6 +26,6 @@ public class PELNEZAResidentialBuilding : PELNEZABuilding
     /// </summary>
     public int UpgradePeople(int level)
     {
-        return level > 1 && level <= maximumLevel ? peoplePerLevel : 0;
+        return AddedAtLevel(level, peoplePerLevel);
     }
 }

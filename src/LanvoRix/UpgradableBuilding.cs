@@ -41,6 +41,25 @@ namespace LanvoRix
         }
 
         public bool Activated { get { return !activatable || CurrentLevel > 0; } }
+
+        /// <summary>
+        /// What reaching the level adds to a value that grows by perLevel from level 2 up to the top level.
+        /// </summary>
+        protected int AddedAtLevel(int level, int perLevel)
+        {
+            return level > 1 && level <= maximumLevel ? perLevel : 0;
+        }
+
+        /// <summary>
+        /// Such a value at the building's level: the base value and what each level reached has added.
+        /// </summary>
+        protected int AtCurrentLevel(int baseValue, int perLevel)
+        {
+            int value = baseValue;
+            for (int level = 2; level <= CurrentLevel; level++)
+                value += AddedAtLevel(level, perLevel);
+            return value;
+        }
         public bool IsUpgrading { get { return _upgradeEnd >= 0; } }
         public double UpgradeTimeLeft { get { return IsUpgrading ? Math.Max(0, _upgradeEnd - Timing.GameTime) : 0; } }
         public Currencies UpgradeCost { get { return upgradeCost; } }

@@ -94,15 +94,7 @@ namespace PELNEZAFestivalSystem
 
         public int MaxEmployees
         {
-            get
-            {
-                if (!Activated)
-                    return 0;
-                long employees = maxEmployeesBaseValue;
-                for (int level = 2; level <= CurrentLevel; level++)
-                    employees += CalcUpgradeJobs(level);
-                return (int)employees;
-            }
+            get { return Activated ? AtCurrentLevel(maxEmployeesBaseValue, employeesPerLevel) : 0; }
         }
 
         /// <summary>
@@ -115,7 +107,7 @@ namespace PELNEZAFestivalSystem
         /// </summary>
         public long CalcUpgradeJobs(int level)
         {
-            return level > 1 && level <= maximumLevel ? employeesPerLevel : 0;
+            return AddedAtLevel(level, employeesPerLevel);
         }
 
         public float ProfitTime { get { return IsFestivalProducer ? FestivalConversion.Props.ProductionTimeSeconds : profitTime; } }
