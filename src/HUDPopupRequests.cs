@@ -14,10 +14,6 @@ public class ShopPopupRequest : PopupRequest
     public bool ShowAll { get; private set; }
 }
 
-public class ShopPopupState : PopupBaseState
-{
-}
-
 public class QuanoTroMenuPopupRequest : PopupRequest
 {
     public QuanoTroMenuPopupRequest() : base(typeof(QuanoTroMenuPopupState), enqueue: false) { }

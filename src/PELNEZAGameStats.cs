@@ -13,6 +13,7 @@ public class PELNEZAGameStats : GameStats<PELNEZAGameStats>
     private const string SpeedupsExecutedKey = "SpeedupsExecuted";
     private const string GoldSpentOnSpeedupsKey = "GoldSpentOnSpeedups";
     private const string QuestVideosWatchedKey = "QuestVideosWatched";
+    private const string GoldSpentOnCashExchangeKey = "GoldSpent_CashExchange";
 
     /// <summary>
     /// How many times the game was started on this save, this start included.
@@ -51,6 +52,11 @@ public class PELNEZAGameStats : GameStats<PELNEZAGameStats>
     {
         SetValue(SpeedupsExecutedKey, GetValue(SpeedupsExecutedKey, 0) + 1);
         SetValue(GoldSpentOnSpeedupsKey, GetValue(GoldSpentOnSpeedupsKey, 0) + goldSpent);
+    }
+
+    public void AddGoldSpentOnCashExchange(int goldSpent)
+    {
+        SetValue(GoldSpentOnCashExchangeKey, GetValue(GoldSpentOnCashExchangeKey, 0) + goldSpent);
     }
 
     public void AddQuestVideoWatched()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Billing;
 using IXBERO.Core;
 using IXBERO.Storage;
 using PELNEZA;
@@ -76,11 +75,7 @@ public class StarterDealsManager : SingletonMonobehaviour<StarterDealsManager>, 
     /// </summary>
     public void Buy(TOCIStoreProduct product)
     {
-        BillingService.Purchase(product.Id, paid =>
-        {
-            if (paid && ConsumeProduct(product))
-                FireProductConsumedEvent(product);
-        });
+        product.Purchase(this);
     }
 
     /// <summary>

@@ -87,6 +87,7 @@ public static class GameScene
         var deals = new GameObject("StarterDeals").AddComponent<StarterDealsManager>();
         deals.cashProduct = new TOCIStoreProduct { Id = "starter_deal_cash", Currencies = new Currencies("Cash", 5000), CraneCount = 1 };
         deals.goldProduct = new TOCIStoreProduct { Id = "starter_deal_gold", Currencies = new Currencies("Gold", 50), LevelCount = 1 };
+        new GameObject("Shop").AddComponent<PELNEZAShopManager>();
         new GameObject("WebService").AddComponent<PELNEZAWebService>();
         new GameObject("RewardBuildings").AddComponent<PELNEZARewardBuildingInventory>().GetComponent<Serializing>().key = "RewardBuildingInventory";
         var camera = new GameObject("Camera").AddComponent<Camera>();
@@ -173,6 +174,7 @@ public static class GameScene
         var hintBalloon = Child(prefabs, "FestivalHintBalloon").AddComponent<FestivalHintBalloonView>();
         Set(carIcons, "_iconPrefabs", new[] { new GridTileIconManager.IconPrefab { type = GridTileIconType.FestivalHintBalloon, prefab = hintBalloon } });
         FestivalPopupPrefabs(prefabs);
+        ShopPopupPrefab(prefabs);
         traffic.civilianPrefabs = new[] { car };
 
         var horse = Child(prefabs, "Horse");
@@ -272,6 +274,16 @@ public static class GameScene
         Set(message, "_textTyper", label.gameObject.AddComponent<TextTyper>());
         Set(deliveryIntro, "_deliveryMessagePrefabs", new[] { message });
         popups[typeof(FestivalDeliveryIntroPopupState)] = deliveryIntro.gameObject;
+    }
+
+    /// <summary>
+    /// The shop popup with a tab for each of the shop's menus.
+    /// </summary>
+    private static void ShopPopupPrefab(GameObject prefabs)
+    {
+        var shopPopup = Child(prefabs, "ShopPopup").AddComponent<ShopPopupView>();
+        shopPopup.TabView.SetTabs(Enum.GetNames(typeof(ShopMenuTabs)).Select(name => Child(shopPopup.TabView.gameObject, name)).ToArray());
+        SingletonMonobehaviour<PopupManager>.Instance.PopupPrefabs[typeof(ShopPopupState)] = shopPopup.gameObject;
     }
 
     private static GameObject RoadPrefab(GameObject prefabs, string name, SurfaceType surface)
