@@ -14,8 +14,8 @@ using Xunit;
 /// <summary>
 /// Every key that the game shows has its English string, with the placeholders that its callers
 /// fill. The keys are read when the test runs: the Localization.Key calls of src/ (a literal, or a
-/// prefix whose endings Prefixes lists), the shipped data (Balance.json, Quests.json) and the game
-/// scene, so the keys of code added later are checked too.
+/// prefix whose endings Prefixes lists), the shipped data (src/'s JSON files: Balance.json,
+/// Quests.json) and the game scene, so the keys of code and data added later are checked too.
 /// </summary>
 public class TextsTests : GameTest
 {
@@ -64,10 +64,11 @@ public class TextsTests : GameTest
         uses.AddRange(GameCurrencies.Select(n => new Use { Key = n, Where = "ReceiveRewardPopupRequest, a reward" }));
         uses.AddRange(Enum.GetValues(typeof(FestivalCurrencyType)).Cast<FestivalCurrencyType>()
             .Select(t => new Use { Key = t.ToLocalizationKey(), Where = "FestivalCurrencyType.ToLocalizationKey" }));
+        uses.AddRange(new[] { "days", "hours", "minutes", "seconds" }.Select(unit => new Use { Key = "time." + unit, Where = "Localization.TimeSpan", Arguments = 1 }));
         uses.AddRange(Enum.GetNames(typeof(FestivalCharacterType)).Select(n => new Use { Key = n, Where = "FestivalCharacter.CharacterName" }));
 
         // The shipped data.
-        foreach (var data in new[] { "src/PELNEZA/Balance/Balance.json", "src/Engine/DependencyTree/Quests.json" })
+        foreach (var data in SourceFiles(root, "*.json"))
             uses.AddRange(DataKeys(JsonDocument.Parse(File.ReadAllText(Path.Combine(root, data))).RootElement, data));
 
         // The game scene: the buildings' names and the achievements' titles.
@@ -101,18 +102,15 @@ public class TextsTests : GameTest
     }
 
     /// <summary>
-    /// The keys of Key("...") calls in src/, each with the number of arguments that the Format
-    /// call around it passes (none where it is not Format's first argument).
+    /// The keys of Key("...") calls in src/ (or Key(name) of a constant or property that gives a
+    /// literal), each with the number of arguments that the Format call around it passes (none
+    /// where it is not Format's first argument).
     /// </summary>
     private static IEnumerable<Use> ScanCode(string root, List<string> problems)
     {
-        var src = Path.Combine(root, "src");
-        foreach (var file in Directory.EnumerateFiles(src, "*.cs", SearchOption.AllDirectories))
+        foreach (var path in SourceFiles(root, "*.cs"))
         {
-            var path = Path.GetRelativePath(root, file);
-            if (path.Split(Path.DirectorySeparatorChar).Any(part => part == "obj" || part == "bin"))
-                continue;
-            var text = File.ReadAllText(file);
+            var text = File.ReadAllText(Path.Combine(root, path));
             var calls = new Stack<Call>();
             for (int i = 0; i < text.Length; i++)
             {
@@ -132,7 +130,10 @@ public class TextsTests : GameTest
                 {
                     var call = calls.Pop();
                     var outer = calls.Count > 0 ? calls.Peek() : null;
-                    var literal = call.Name == "Key" ? Regex.Match(text.Substring(call.Start, i - call.Start), @"^\s*""([^""]*)""\s*(\.ToLower\(\))?\s*(\+)?") : Match.Empty;
+                    var argument = call.Name == "Key" ? text.Substring(call.Start, i - call.Start).Trim() : "";
+                    // A key named by a constant or a property of the same file that returns a literal.
+                    var named = Regex.IsMatch(argument, @"^\w+$") ? Regex.Match(text, @"string\s+" + argument + @"\s*(=>|=|\{\s*get\s*\{\s*return)\s*(""[^""]*"")") : Match.Empty;
+                    var literal = Regex.Match(named.Success ? named.Groups[2].Value : argument, @"^""([^""]*)""\s*(\.ToLower\(\))?\s*(\+)?");
                     if (literal.Success)
                     {
                         var where = path + ":" + (text.Take(i).Count(ch => ch == '\n') + 1);
@@ -159,6 +160,15 @@ public class TextsTests : GameTest
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// The files of src/ (not its build output), as paths from the root.
+    /// </summary>
+    private static IEnumerable<string> SourceFiles(string root, string pattern)
+    {
+        return Directory.EnumerateFiles(Path.Combine(root, "src"), pattern, SearchOption.AllDirectories).Select(f => Path.GetRelativePath(root, f))
+            .Where(path => !path.Split(Path.DirectorySeparatorChar).Any(part => part == "obj" || part == "bin"));
     }
 
     private static string NameBefore(string text, int i)
