@@ -18,9 +18,22 @@ public class ALDEFENLoginPopupState : PopupBaseState
     {
         if (!ValidDateInput(name, password))
             return;
-        if (SingletonMonobehaviour<PELNEZAQuanoTroServices>.Instance.Login(name.Trim(), password))
+        if (Send(name.Trim(), password))
             ClosePopup();
         else
-            SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(GenericPopupRequest.GetInfoPopup(Localization.Key("login"), Localization.Key("login_failed")));
+            SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(GenericPopupRequest.GetInfoPopup(Localization.Key(RefusalKeys[0]), Localization.Key(RefusalKeys[1])));
+    }
+
+    /// <summary>
+    /// The title and text of the message when the server refuses.
+    /// </summary>
+    protected virtual string[] RefusalKeys
+    {
+        get { return new[] { "login", "login_failed" }; }
+    }
+
+    protected virtual bool Send(string name, string password)
+    {
+        return SingletonMonobehaviour<PELNEZAQuanoTroServices>.Instance.Login(name, password);
     }
 }

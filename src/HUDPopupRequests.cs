@@ -23,10 +23,6 @@ public class QuanoTroMenuPopupRequest : PopupRequest
     public QuanoTroMenuPopupRequest() : base(typeof(QuanoTroMenuPopupState), enqueue: false) { }
 }
 
-public class QuanoTroMenuPopupState : PopupBaseState
-{
-}
-
 public class SpeedupPopupRequest : PopupRequest
 {
     public SpeedupPopupRequest() : base(typeof(SpeedupPopupState), enqueue: false) { }
@@ -50,17 +46,9 @@ public class SettingsPopupRequest : PopupRequest
     public SettingsPopupRequest() : base(typeof(SettingsPopupState), enqueue: false) { }
 }
 
-public class SettingsPopupState : PopupBaseState
-{
-}
-
 public class LeaderboardsPopupRequest : PopupRequest
 {
     public LeaderboardsPopupRequest() : base(typeof(LeaderboardsPopupState), enqueue: false) { }
-}
-
-public class LeaderboardsPopupState : PopupBaseState
-{
 }
 
 public class ALDEFENLoginPopupRequest : PopupRequest
@@ -74,8 +62,4 @@ public class ALDEFENLoginPopupRequest : PopupRequest
 public class ALDEFENCreatePopupRequest : PopupRequest
 {
     public ALDEFENCreatePopupRequest() : base(typeof(ALDEFENCreatePopupState), enqueue: false) { }
-}
-
-public class ALDEFENCreatePopupState : PopupBaseState
-{
 }

@@ -10,4 +10,6 @@ public class VisitingPlayer
     public int Score { get; set; }
     public int Votes { get; set; }
     public Island Island { get; set; }
+    /// <summary>The island's data as JSON text, as the server hands it out.</summary>
+    public string IslandData { get; set; }
 }

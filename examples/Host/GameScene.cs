@@ -76,7 +76,6 @@ public static class GameScene
         }).ToArray());
         var hud = hudObject.AddComponent<HUDState>();
         Child(hudObject, "BuildButton").AddComponent<HUDViewStateListener>().visibleStates = new[] { HUDViewState.Island };
-        new GameObject("IslandContainer").AddComponent<PELNEZAIslandContainer>();
         new GameObject("FestivalCharacters").AddComponent<FestivalCharacterAssetCollection>();
         new GameObject("FestivalCurrencies").AddComponent<FestivalCurrencyAssetCollection>();
         new GameObject("FestivalUISprites").AddComponent<FestivalUIAssetCollection>();

@@ -1,6 +1,7 @@
 // Stand-in of the game's server for players, their islands, votes and accounts (not the server): it
 // runs on this machine and keeps what is sent to it in a file of the data folder
-// (<data folder>/QuanoTroServer.json), answering from that.
+// (<data folder>/QuanoTroServer.json), answering from that. The other games that it hands out for
+// the cross-promotion are its data file QuanoTroGames.json, shipped with it.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -18,6 +19,13 @@ public class QuanoTroServer
         public int Score { get; set; }
         public int Votes { get; set; }
         public string Island { get; set; }
+        /// <summary>The island's data as JSON text: its tiles.</summary>
+        public string IslandData { get; set; }
+    }
+
+    public class Game
+    {
+        public string AppId { get; set; }
     }
 
     private class Data
@@ -56,6 +64,13 @@ public class QuanoTroServer
     public List<Player> GetPlayers()
     {
         return Load().Players.Values.ToList();
+    }
+
+    /// <summary>The other games of the cross-promotion.</summary>
+    public List<Game> GetGames()
+    {
+        using (var stream = typeof(QuanoTroServer).Assembly.GetManifestResourceStream("QuanoTroGames.json"))
+            return JsonSerializer.Deserialize<List<Game>>(stream);
     }
 
     /// <summary>One more vote for the player; false for a player the server does not know.</summary>

@@ -158,7 +158,7 @@ public class StoreTests : GameTest, IDisposable
         view = OpenGifts("WELCOME");
         view.OnRedeemClicked();
         Assert.Equal(500m, Cash);
-        Assert.Equal("social_code_already_used_giftcode", Popups.CurrentPopup.GetComponentsInChildren<LocalizedText>()[1].LocalizedString.Translate());
+        Assert.Equal("You have already used this gift code.", Popups.CurrentPopup.GetComponentsInChildren<LocalizedText>()[1].LocalizedString.Translate());
         Assert.True(view.RedeemButton.enabled);
     }
 
@@ -171,7 +171,7 @@ public class StoreTests : GameTest, IDisposable
 
         view.RedeemField.text = "NOSUCHCODE";
         view.OnRedeemClicked();
-        Assert.Equal("social_code_unknown", Popups.CurrentPopup.GetComponentsInChildren<LocalizedText>()[1].LocalizedString.Translate());
+        Assert.Equal("This code is unknown.", Popups.CurrentPopup.GetComponentsInChildren<LocalizedText>()[1].LocalizedString.Translate());
         Assert.True(GameState.Balance.IsEmpty());
     }
 }
