@@ -61,6 +61,7 @@ public class PELNEZAVisitingIslandsManager : SingletonMonobehaviour<PELNEZAVisit
     /// </summary>
     private void ShowVisitedIsland(VisitingIsland visited)
     {
+        EndVisit();
         var own = CityIsland.Current;
         own.gameObject.SetActive(false);
         _ownIsland = own.gameObject;
