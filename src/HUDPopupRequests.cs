@@ -19,10 +19,6 @@ public class QuanoTroMenuPopupRequest : PopupRequest
     public QuanoTroMenuPopupRequest() : base(typeof(QuanoTroMenuPopupState), enqueue: false) { }
 }
 
-public class QuanoTroMenuPopupState : PopupBaseState
-{
-}
-
 public class SpeedupPopupRequest : PopupRequest
 {
     public SpeedupPopupRequest() : base(typeof(SpeedupPopupState), enqueue: false) { }
@@ -46,17 +42,9 @@ public class SettingsPopupRequest : PopupRequest
     public SettingsPopupRequest() : base(typeof(SettingsPopupState), enqueue: false) { }
 }
 
-public class SettingsPopupState : PopupBaseState
-{
-}
-
 public class LeaderboardsPopupRequest : PopupRequest
 {
     public LeaderboardsPopupRequest() : base(typeof(LeaderboardsPopupState), enqueue: false) { }
-}
-
-public class LeaderboardsPopupState : PopupBaseState
-{
 }
 
 public class ALDEFENLoginPopupRequest : PopupRequest
@@ -70,8 +58,4 @@ public class ALDEFENLoginPopupRequest : PopupRequest
 public class ALDEFENCreatePopupRequest : PopupRequest
 {
     public ALDEFENCreatePopupRequest() : base(typeof(ALDEFENCreatePopupState), enqueue: false) { }
-}
-
-public class ALDEFENCreatePopupState : PopupBaseState
-{
 }
