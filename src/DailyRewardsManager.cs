@@ -33,6 +33,14 @@ public class DailyRewardsManager : SingletonMonobehaviour<DailyRewardsManager>
     }
 
     /// <summary>
+    /// Seconds until the next reward can be collected: 0 while today's can, else until tomorrow.
+    /// </summary>
+    public double SecondsUntilNextReward
+    {
+        get { return CanCollect ? 0 : new TimeSpan((Today + 1) * TimeSpan.TicksPerDay - DateTime.UtcNow.Ticks).TotalSeconds; }
+    }
+
+    /// <summary>
     /// The streak that collecting today makes: one more than yesterday's, else a new one.
     /// </summary>
     public int StreakIfCollectedToday

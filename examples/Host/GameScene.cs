@@ -81,6 +81,7 @@ public static class GameScene
         new GameObject("FestivalCurrencies").AddComponent<FestivalCurrencyAssetCollection>();
         new GameObject("FestivalUISprites").AddComponent<FestivalUIAssetCollection>();
         new GameObject("SessionRestarter").AddComponent<PELNEZASessionRestarter>();
+        new GameObject("LocalNotifications").AddComponent<PELNEZALocalNotifications>();
         new GameObject("Overlays").AddComponent<OverlayManager>();
         new GameObject("Builders").AddComponent<PELNEZABuilderManager>();
         new GameObject("IslandIcons").AddComponent<IslandIconAssetCollection>();

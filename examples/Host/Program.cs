@@ -8,6 +8,7 @@ using IXBERO.Core;
 using IXBERO.Scheduling;
 using LanvoRix;
 using LanvoRix.Ads;
+using net.obnevex.localnotificationscheduler;
 using PELNEZA;
 using PELNEZA.Translation;
 using UnityEngine;
@@ -62,6 +63,10 @@ public static class Program
         Console.WriteLine("Island:           " + city.island + ", " + city.GetComponentsInChildren<LanvoRix.GridTile>().Count(t => t.status == LanvoRix.GridTile.Status.Created) + " tiles");
         Console.WriteLine("Popup open:       " + (popups.CurrentPopup != null ? popups.CurrentPopup.name : "none"));
 
+        // The player sends the game to the background, then it quits.
+        PlayerLoop.Pause(true);
+        Console.WriteLine("Notifications:    " + LocalNotificationScheduler.Scheduled.Count + " scheduled");
+        LocalNotificationScheduler.Scheduled.ForEach(n => Console.WriteLine("  " + (n.Id.HasValue ? ((PELNEZAEnums.NotificationId)n.Id).ToString() : "festival") + " in " + n.Seconds + " s: " + n.Description));
         PlayerLoop.Quit();
         return 0;
     }

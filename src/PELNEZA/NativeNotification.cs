@@ -4,7 +4,7 @@ namespace PELNEZA
     /// A local notification for the platform to show after Seconds; Id, when set, is one of
     /// PELNEZAEnums.NotificationId.
     /// </summary>
-    public class NativeNotification
+    public class NativeNotification : PELNEZAFestivalSystem.IFestivalNotification
     {
         public int? Id { get; set; }
         public int Seconds { get; set; }

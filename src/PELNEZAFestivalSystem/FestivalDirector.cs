@@ -9,7 +9,7 @@ namespace PELNEZAFestivalSystem
     /// DateTimeWrapper clock, and passes on the current festival's events. A festival that ended
     /// early stays current, inactive, until it expires, so it does not start again.
     /// </summary>
-    public class FestivalDirector : ICanSerialize
+    public class FestivalDirector : ICanSerialize, IHaveFestivalNotifications
     {
         private const string CurrentFestivalKey = "CurrentFestival";
 
@@ -55,6 +55,18 @@ namespace PELNEZAFestivalSystem
 
             if (CurrentFestival != null)
                 CurrentFestival.Update();
+        }
+
+        /// <summary>
+        /// The notifications of the running festival's phase and the pre-festival ones of the
+        /// next festival to start.
+        /// </summary>
+        public IFestivalNotification[] GetNotifications<TTranslationArg>(CreateFestivalNotification createFestivalNotification, ILocalizer<TTranslationArg> localizer)
+        {
+            var coming = _props.FestivalProperties.Where(f => f.StartDate > DateTimeWrapper.UtcNow).OrderBy(f => f.StartDate).FirstOrDefault();
+            return (CurrentFestival != null && CurrentFestival.IsActive ? CurrentFestival.CurrentPhase.GetNotifications(createFestivalNotification, localizer) : new IFestivalNotification[0])
+                .Concat(coming != null ? coming.GetNotifications(createFestivalNotification, localizer) : new IFestivalNotification[0])
+                .ToArray();
         }
 
         private void SetCurrentFestival(Festival festival)

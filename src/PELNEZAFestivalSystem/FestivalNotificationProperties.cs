@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using PELNEZA;
 
@@ -30,5 +32,19 @@ namespace PELNEZAFestivalSystem
         public string StringReference { get; private set; }
         [BalanceProperty(StringReferenceArgsKey, RequiredKey = false)]
         public string[] StringReferenceArgs { get; private set; }
+
+        /// <summary>
+        /// Each notification at its ElapsedSeconds after the reference point, in seconds from now
+        /// by the DateTimeWrapper clock, with its translated text; those whose moment has passed
+        /// are left out.
+        /// </summary>
+        public static IFestivalNotification[] CreateNotifications<TTranslationArg>(FestivalNotificationProperties[] notifications, DateTime referencePoint, CreateFestivalNotification createFestivalNotification, ILocalizer<TTranslationArg> localizer)
+        {
+            return notifications
+                .Select(n => new { Props = n, Seconds = (int)(referencePoint.AddSeconds(n.ElapsedSeconds) - DateTimeWrapper.UtcNow).TotalSeconds })
+                .Where(n => n.Seconds > 0)
+                .Select(n => createFestivalNotification(n.Seconds, localizer.Translate(n.Props.StringReference, n.Props.StringReferenceArgs.Select(arg => localizer.TranslateArg(arg)).ToArray())))
+                .ToArray();
+        }
     }
 }

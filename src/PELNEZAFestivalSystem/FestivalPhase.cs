@@ -7,11 +7,13 @@ namespace PELNEZAFestivalSystem
 {
     /// <summary>
     /// One running phase of a festival: its activities and, for each transition, the requirements
-    /// that lead on. Entering a phase puts its wallet caps in force.
+    /// that lead on. Entering a phase puts its wallet caps in force. Its notifications count from
+    /// its start.
     /// </summary>
-    public class FestivalPhase : ICanSerialize
+    public class FestivalPhase : ICanSerialize, IHaveFestivalNotifications
     {
         private const string PhaseBaseKey = "PhaseBaseKey";
+        private const string StartTimeKey = "StartTime";
         private const string FestivalActivitiesKey = "FestivalActivities";
         private const string TransitionRequirementsKey = "TransitionRequirements";
 
@@ -22,6 +24,7 @@ namespace PELNEZAFestivalSystem
         {
             Props = props;
             Festival = festival;
+            StartTime = DateTimeWrapper.UtcNow;
             festival.Wallet.SetCaps(props.WalletSoftCap, props.WalletHardCap);
             _activities = props.Activities.Select(a => FestivalActivityFactory.Instance.CreateActivity(a, festival)).ToList();
             _transitionRequirements = props.Transitions
@@ -33,6 +36,7 @@ namespace PELNEZAFestivalSystem
         {
             Props = properties.GetProperties<FestivalPhaseProperties>(storage.Get(PhaseBaseKey, "unknown"));
             Festival = festival;
+            StartTime = storage.GetDateTime(StartTimeKey, DateTimeWrapper.UtcNow);
             _activities = storage.GetModels(FestivalActivitiesKey, s => FestivalActivityFactory.Instance.CreateActivity(s, properties));
             _activities.ForEach(a => FestivalActivityFactory.Instance.ResolveFestivalActivityDependencies(a, festival));
             _transitionRequirements = storage.GetList<List<object>>(TransitionRequirementsKey)
@@ -45,6 +49,8 @@ namespace PELNEZAFestivalSystem
         public FestivalPhaseProperties Props { get; private set; }
 
         public Festival Festival { get; private set; }
+
+        public DateTime StartTime { get; private set; }
 
         public IEnumerable<FestivalPhaseTransitionRequirement> Requirements
         {
@@ -73,10 +79,16 @@ namespace PELNEZAFestivalSystem
             return Requirements.OfType<T>().FirstOrDefault(r => match == null || match(r));
         }
 
+        public IFestivalNotification[] GetNotifications<TTranslationArg>(CreateFestivalNotification createFestivalNotification, ILocalizer<TTranslationArg> localizer)
+        {
+            return FestivalNotificationProperties.CreateNotifications(Props.Notifications, StartTime, createFestivalNotification, localizer);
+        }
+
         public StorageDictionary Serialize()
         {
             var storage = new StorageDictionary();
             storage.Set(PhaseBaseKey, Props.BaseKey);
+            storage.Set(StartTimeKey, StartTime);
             storage.Set(FestivalActivitiesKey, _activities);
             storage.Set(TransitionRequirementsKey, _transitionRequirements);
             return storage;

@@ -10,7 +10,7 @@ namespace PELNEZAFestivalSystem
     /// One festival: its dates, start phase, wallet settings and reward settings.
     /// </summary>
     [BalancePropertyClass("festival", false)]
-    public class FestivalProperties : BaseProperties
+    public class FestivalProperties : BaseProperties, IHaveFestivalNotifications
     {
         private const string StringReferenceKey = "stringReference";
         private const string StartDateKey = "startDate";
@@ -59,5 +59,13 @@ namespace PELNEZAFestivalSystem
         public FestivalCurrencies WalletLeftOversToCashRewardRatio { get; private set; }
         [BalanceProperty(PreFestivalNotificationsKey, RequiredKey = false)]
         public FestivalNotificationProperties[] PreFestivalNotifications { get; private set; }
+
+        /// <summary>
+        /// The pre-festival notifications, counted from the start date.
+        /// </summary>
+        public IFestivalNotification[] GetNotifications<TTranslationArg>(CreateFestivalNotification createFestivalNotification, ILocalizer<TTranslationArg> localizer)
+        {
+            return FestivalNotificationProperties.CreateNotifications(PreFestivalNotifications, StartDate, createFestivalNotification, localizer);
+        }
     }
 }

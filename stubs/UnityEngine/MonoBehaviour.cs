@@ -214,6 +214,12 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>Tells every active MonoBehaviour that the application pauses (or resumes).</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (var b in Live().ToList()) if (Alive(b)) Messages.Invoke(b, "OnApplicationPause", paused);
+        }
+
         /// <summary>Tells every active MonoBehaviour that the application quits.</summary>
         public static void Quit()
         {
