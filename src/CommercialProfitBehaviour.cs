@@ -23,9 +23,10 @@ public class CommercialProfitBehaviour : ProfitBehaviour
     public bool ProfitReady { get; private set; }
 
     /// <summary>
-    /// Whether a running cycle will make a profit: started, staffed and not yet ready.
+    /// Whether a running cycle will make a profit: started, staffed, not yet ready, and not
+    /// stopped while the building produces for a festival.
     /// </summary>
-    public bool ProfitPending { get { return !ProfitReady && _profitTime >= 0 && Building.Employees > 0; } }
+    public bool ProfitPending { get { return enabled && !ProfitReady && _profitTime >= 0 && Building.Employees > 0; } }
 
     public double ProfitTimeLeft { get { return _profitTime < 0 ? Building.ProfitTime : Math.Max(0, _profitTime - Timing.GameTime); } }
 
