@@ -64,9 +64,8 @@ namespace PELNEZAFestivalSystem
         public IFestivalNotification[] GetNotifications<TTranslationArg>(CreateFestivalNotification createFestivalNotification, ILocalizer<TTranslationArg> localizer)
         {
             var coming = _props.FestivalProperties.Where(f => f.StartDate > DateTimeWrapper.UtcNow).OrderBy(f => f.StartDate).FirstOrDefault();
-            return (CurrentFestival != null && CurrentFestival.IsActive ? CurrentFestival.CurrentPhase.GetNotifications(createFestivalNotification, localizer) : new IFestivalNotification[0])
-                .Concat(coming != null ? coming.GetNotifications(createFestivalNotification, localizer) : new IFestivalNotification[0])
-                .ToArray();
+            var owners = new IHaveFestivalNotifications[] { CurrentFestival != null ? CurrentFestival.CurrentPhase : null, coming };
+            return owners.Where(o => o != null).SelectMany(o => o.GetNotifications(createFestivalNotification, localizer)).ToArray();
         }
 
         private void SetCurrentFestival(Festival festival)
