@@ -9,7 +9,7 @@ namespace PELNEZAFestivalSystem
     /// DateTimeWrapper clock, and passes on the current festival's events. A festival that ended
     /// early stays current, inactive, until it expires, so it does not start again.
     /// </summary>
-    public class FestivalDirector : ICanSerialize
+    public class FestivalDirector : ICanSerialize, IHaveFestivalNotifications
     {
         private const string CurrentFestivalKey = "CurrentFestival";
 
@@ -55,6 +55,17 @@ namespace PELNEZAFestivalSystem
 
             if (CurrentFestival != null)
                 CurrentFestival.Update();
+        }
+
+        /// <summary>
+        /// The notifications of the running festival's phase and the pre-festival ones of the
+        /// next festival to start.
+        /// </summary>
+        public IFestivalNotification[] GetNotifications<TTranslationArg>(CreateFestivalNotification createFestivalNotification, ILocalizer<TTranslationArg> localizer)
+        {
+            var coming = _props.FestivalProperties.Where(f => f.StartDate > DateTimeWrapper.UtcNow).OrderBy(f => f.StartDate).FirstOrDefault();
+            var owners = new IHaveFestivalNotifications[] { CurrentFestival != null ? CurrentFestival.CurrentPhase : null, coming };
+            return owners.Where(o => o != null).SelectMany(o => o.GetNotifications(createFestivalNotification, localizer)).ToArray();
         }
 
         private void SetCurrentFestival(Festival festival)
