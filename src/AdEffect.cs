@@ -31,17 +31,18 @@ public class ExtraCollectAdEffect : AdEffect
 }
 
 /// <summary>
-/// The game clock runs at double speed.
+/// The game clock runs at double speed from the effect's start to its end, also when the effect
+/// starts or ends while the game is closed.
 /// </summary>
 public class TimeAdEffect : AdEffect
 {
     public override void OnStarted()
     {
-        IXBERO.Scheduling.Timing.SetTimeScale(2, 1);
+        IXBERO.Scheduling.Timing.SetTimeScale(2, 1, StartDateTime);
     }
 
     public override void OnEnded()
     {
-        IXBERO.Scheduling.Timing.SetTimeScale(1, 1);
+        IXBERO.Scheduling.Timing.SetTimeScale(1, 1, EndDateTime);
     }
 }

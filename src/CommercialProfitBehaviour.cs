@@ -58,7 +58,11 @@ public class CommercialProfitBehaviour : ProfitBehaviour
     {
         if (!ProfitReady)
             return;
-        SingletonMonobehaviour<PELNEZAGameState>.Instance.EarnCurrencies(Profit, this);
+        var profit = Profit;
+        // While a video's extra-collect effect runs, the profit counts its multiplier times.
+        if (PELNEZAAdEffectManager.IsAvailable && PELNEZAAdEffectManager.Instance.GetEffect<ExtraCollectAdEffect>() != null)
+            profit *= ExtraCollectAdEffect.Multiplier;
+        SingletonMonobehaviour<PELNEZAGameState>.Instance.EarnCurrencies(profit, this);
         var icons = GetComponentInChildren<GridTileIconManager>();
         if (icons != null)
             icons.RemoveIcon(GridTileIconType.Profit);

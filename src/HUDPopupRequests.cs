@@ -27,15 +27,6 @@ public class QuanoTroMenuPopupState : PopupBaseState
 {
 }
 
-public class SpeedupPopupRequest : PopupRequest
-{
-    public SpeedupPopupRequest() : base(typeof(SpeedupPopupState), enqueue: false) { }
-}
-
-public class SpeedupPopupState : PopupBaseState
-{
-}
-
 public class RoadSelectionPopupRequest : PopupRequest
 {
     public RoadSelectionPopupRequest() : base(typeof(RoadSelectionPopupState), enqueue: false) { }

@@ -288,6 +288,15 @@ public class HUDState : State
     }
 
     /// <summary>
+    /// The tap of an ad effect's button, which names its effect's class: the same as
+    /// OnAdEffectButtonPressed of that class.
+    /// </summary>
+    public void OnAdEffectButtonPressed(AdEffectButton button)
+    {
+        GetType().GetMethod("OnAdEffectButtonPressed", Type.EmptyTypes).MakeGenericMethod(Type.GetType(button.EffectType)).Invoke(this, null);
+    }
+
+    /// <summary>
     /// Move the value subscription to the new island so only the current island drives the bars.
     /// Either island may be null.
     /// </summary>
@@ -409,9 +418,12 @@ public class HUDState : State
         WorldMapController.Instance.ToggleWorldMap(PELNEZAIslandsManager.Instance.CurrentIsland, true);
     }
 
+    /// <summary>
+    /// Offers the video whose effect runs the game clock at double speed.
+    /// </summary>
     public void SpeedUpTime()
     {
-        PopupManager.Instance.RequestPopup(new SpeedupPopupRequest());
+        OnAdEffectButtonPressed<TimeAdEffect>();
     }
     public void OpenRoadSelectionPopup()
     {
@@ -564,6 +576,19 @@ public class HUDState : State
                 view.ShowWorldMapExclamationMark();
             }
 
+            return;
+        }
+
+        // The player's balance and level. The XP bar fills from the level's XP to the next
+        // level's; at the top level it is full.
+        if (key.Equals("Level") || key.Equals("GiftedBalance") || key.Equals("EarnedBalance"))
+        {
+            var balance = state.Balance;
+            var xp = balance.GetValue("XP");
+            var from = state.levelXP[state.Level - 1];
+            float progress = state.ReachedMaxLevel ? 1f : (float)(xp - from) / (state.levelXP[state.Level] - from);
+            view.UpdateBalance(balance.GetValue("Cash"), balance.GetValue("Gold"));
+            view.UpdateLevel(state.Level, progress, xp);
             return;
         }
 
@@ -800,7 +825,8 @@ public class HUDState : State
         for (int i = 0, childCount = questsDependency.Children.Count; i < childCount; i++)
         {
             var child = questsDependency.Children[i];
-            if (child.IsActive)
+            // The daily quests have their own badge.
+            if (child.IsActive && !PELNEZADailyQuestManager.Instance.IsActiveDailyQuest(child))
             {
                 for (int j = 0, grandChildCount = child.Children.Count; j < grandChildCount; j++)
                 {
@@ -814,5 +840,6 @@ public class HUDState : State
         }
         
         (View as HUDView).SetRewardBadge(count);
+        (View as HUDView).UpdateDailyQuestButtons();
     }
 }

@@ -9,8 +9,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The main screen's view: the player's bars, the badges and timers of the buttons, the festival
-/// button, the visiting bar, the tutorial arrow, and the view state that the HUD elements follow.
+/// The main screen's view: the player's balance, level and XP, the island's bars, the badges and
+/// timers of the buttons, the festival button, the visiting bar, the tutorial arrow, and the view
+/// state that the HUD elements follow.
 /// </summary>
 public class HUDView : StateView
 {
@@ -28,6 +29,11 @@ public class HUDView : StateView
     [SerializeField] private GameObject _worldMapExclamationMark;
     [SerializeField] private GameObject _arrow;
     [SerializeField] private Transform[] _arrowTargets = new Transform[0];
+    [SerializeField] private LocalizedText _cashLabel;
+    [SerializeField] private LocalizedText _goldLabel;
+    [SerializeField] private LocalizedText _levelLabel;
+    [SerializeField] private Slider _xpBar;
+    [SerializeField] private LocalizedText _xpLabel;
     [SerializeField] private Slider _happinessBar;
     [SerializeField] private LocalizedText _happinessLabel;
     [SerializeField] private Slider _populationBar;
@@ -139,6 +145,21 @@ public class HUDView : StateView
         _arrow.SetActive(false);
     }
 
+    public void UpdateBalance(decimal cash, decimal gold)
+    {
+        _cashLabel.LocalizedString = Localization.Integer(cash);
+        _goldLabel.LocalizedString = Localization.Integer(gold);
+    }
+
+    /// <summary>
+    /// The level, and the XP with its way from the level to the next.
+    /// </summary>
+    public void UpdateLevel(int level, float fraction, decimal xp)
+    {
+        _levelLabel.LocalizedString = Localization.Integer(level);
+        SetBar(_xpBar, _xpLabel, fraction, xp);
+    }
+
     public void UpdateHappiness(float fraction, int happiness, int housing)
     {
         SetBar(_happinessBar, _happinessLabel, fraction, happiness);
@@ -165,7 +186,7 @@ public class HUDView : StateView
     public void SetEyeButtonToggle(bool on) { _eyeButton.isOn = on; }
     public void SetUpgradeButtonToggle(bool on) { _upgradeButton.isOn = on; }
 
-    private static void SetBar(Slider bar, LocalizedText label, float fraction, int value)
+    private static void SetBar(Slider bar, LocalizedText label, float fraction, decimal value)
     {
         bar.value = fraction;
         label.LocalizedString = Localization.Integer(value);

@@ -34,6 +34,8 @@ public class PELNEZAAdEffectManager : SingletonMonobehaviour<PELNEZAAdEffectMana
             ActiveAdEffects.Add(effect);
             effect.OnStarted();
         }
+        // Effects that ended while the game was closed end now, before anything reads the clock.
+        Update();
     }
 
     public T GetEffect<T>() where T : AdEffect

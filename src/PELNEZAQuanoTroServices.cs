@@ -19,7 +19,7 @@ public class PELNEZAQuanoTroServices : SingletonMonobehaviour<PELNEZAQuanoTroSer
     {
         return _server.GetPlayers().Select(p => new VisitingPlayer
         {
-            InstallUuid = p.InstallUuid, Name = p.Name, Level = p.Level, Population = p.Population, Score = p.Score, Votes = p.Votes,
+            InstallUuid = p.InstallUuid, Name = p.Name, Level = p.Level, LevelProgress = p.LevelProgress, Population = p.Population, Score = p.Score, Votes = p.Votes,
             Island = System.Enum.TryParse(p.Island, out Island island) ? island : Island.None
         }).ToList();
     }

@@ -46,6 +46,15 @@ public class PELNEZASaleManager : SingletonMonobehaviour<PELNEZASaleManager>
             game.RegisterPullRequestCompletedHandler(() => ReadSale(game.GetServerSettings()));
     }
 
+    /// <summary>
+    /// A sale whose expiration has passed is announced as ended.
+    /// </summary>
+    private void Update()
+    {
+        if ((_currentSale.Cash || _currentSale.Gold) && !_currentSale.HasSale)
+            ReadSale(new Dictionary<string, object>());
+    }
+
     private void ReadSale(Dictionary<string, object> settings)
     {
         object type;

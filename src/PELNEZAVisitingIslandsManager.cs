@@ -46,7 +46,7 @@ public class PELNEZAVisitingIslandsManager : SingletonMonobehaviour<PELNEZAVisit
         ShowHotAirBalloon(player);
         var hud = FindObjectOfType<HUDState>();
         if (hud != null)
-            hud.StartVisiting(player.Name, player.Score, player.Population, player.Level, player.Votes);
+            hud.StartVisiting(player.Name, player.Score, player.Population, player.Level, player.LevelProgress);
     }
 
     /// <summary>

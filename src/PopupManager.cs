@@ -52,6 +52,16 @@ public class PopupManager : SingletonMonobehaviour<PopupManager>
     }
 
     /// <summary>
+    /// Back dismisses the popup on top. This runs after the frame's updates, so the main screen
+    /// under it does not take the same press.
+    /// </summary>
+    private void LateUpdate()
+    {
+        if (CurrentPopup != null && Input.GetKeyDown(KeyCode.Escape))
+            DismissPopup();
+    }
+
+    /// <summary>
     /// Closes every open popup, the top one first, and forgets the waiting requests.
     /// </summary>
     public void CloseRecursive()

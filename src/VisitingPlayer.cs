@@ -6,6 +6,10 @@ public class VisitingPlayer
     public string InstallUuid { get; set; }
     public string Name { get; set; }
     public int Level { get; set; }
+    /// <summary>
+    /// The way from the level to the next, in percent.
+    /// </summary>
+    public int LevelProgress { get; set; }
     public int Population { get; set; }
     public int Score { get; set; }
     public int Votes { get; set; }

@@ -72,10 +72,15 @@ public static class GameScene
         {
             var button = Child(hudObject, effect.Name).AddComponent<AdEffectButton>();
             button.EffectType = effect.Name;
+            button.GetComponentInChildren<UnityEngine.UI.Button>(true).onClick.AddListener(() => hudObject.GetComponent<HUDState>().OnAdEffectButtonPressed(button));
             return button;
         }).ToArray());
         var hud = hudObject.AddComponent<HUDState>();
-        Child(hudObject, "BuildButton").AddComponent<HUDViewStateListener>().visibleStates = new[] { HUDViewState.Island };
+        // The scene's fields are set before the object wakes.
+        var buildButton = Child(hudObject, "BuildButton");
+        buildButton.SetActive(false);
+        buildButton.AddComponent<HUDViewStateListener>().visibleStates = new[] { HUDViewState.Island };
+        buildButton.SetActive(true);
         new GameObject("IslandContainer").AddComponent<PELNEZAIslandContainer>();
         new GameObject("FestivalCharacters").AddComponent<FestivalCharacterAssetCollection>();
         new GameObject("FestivalCurrencies").AddComponent<FestivalCurrencyAssetCollection>();
@@ -179,7 +184,7 @@ public static class GameScene
         horse.AddComponent<SpriteRenderer>();
         horse.AddComponent<PELNEZAAnimatedCreature>().directions = Enum.GetValues(typeof(Vehicle.Direction)).Cast<Vehicle.Direction>()
             .Select(d => new PELNEZAAnimatedCreature.DirectionDefinition { directionEnum = d, vectorDir = new Vector2(d == Vehicle.Direction.East ? 1 : d == Vehicle.Direction.West ? -1 : 0, d == Vehicle.Direction.South ? 1 : d == Vehicle.Direction.North ? -1 : 0) }).ToArray();
-        horse.AddComponent<PELNEZAMovingUnit>();
+        horse.AddComponent<PELNEZAMovingUnit>()._movementSpeed = 1;
         horse.AddComponent<Boid>();
         horse.AddComponent<MirrorWalkAnimator>();
         horse.AddComponent<AttachedElementTypeList>().elementTypes = new[] { SurfaceType.Grass };
@@ -231,6 +236,9 @@ public static class GameScene
     private static GameObject FestivalParkPrefab(GameObject prefabs)
     {
         var park = BuildingPrefab<FestivalBuilding>(prefabs, "funFairFestival1_building", 3, SurfaceType.Grass);
+        // The entrance's tokens have icons of their own, apart from the park's (its first icon manager).
+        UnityEngine.Object.DestroyImmediate(park.transform.Find("_entranceGridTileIconManager").gameObject);
+        Set(park.GetComponent<FestivalBuilding>(), "_entranceGridTileIconManager", Child(park, "EntranceIcons").AddComponent<GridTileIconManager>());
         Set(park.GetComponent<FestivalBuilding>(), "_children", Enum.GetValues(typeof(FestivalBuildingChildType)).Cast<FestivalBuildingChildType>().Select((type, i) =>
         {
             var child = Child(park, type.ToString()).AddComponent<FestivalBuildingChild>();

@@ -52,6 +52,14 @@ namespace LanvoRix
             return sum;
         }
 
+        public static Currencies operator *(Currencies a, decimal factor)
+        {
+            var product = new Currencies();
+            foreach (var pair in a._values)
+                product._values[pair.Key] = pair.Value * factor;
+            return product;
+        }
+
         public override string ToString()
         {
             return string.Join(", ", _values.Select(p => p.Key + " " + p.Value));

@@ -14,6 +14,8 @@ public class QuanoTroServer
         public string InstallUuid { get; set; }
         public string Name { get; set; }
         public int Level { get; set; }
+        /// <summary>The way from the player's level to the next, in percent.</summary>
+        public int LevelProgress { get; set; }
         public int Population { get; set; }
         public int Score { get; set; }
         public int Votes { get; set; }

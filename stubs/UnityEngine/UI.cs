@@ -155,10 +155,12 @@ namespace UnityEngine.UI
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
     }
 
-    public class Button : Selectable
+    /// <summary>A tap on an interactable button calls its onClick.</summary>
+    public class Button : Selectable, UnityEngine.EventSystems.IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public void OnPointerClick(UnityEngine.EventSystems.PointerEventData eventData) { if (interactable && isActiveAndEnabled) onClick.Invoke(); }
     }
 
     public class Toggle : Selectable

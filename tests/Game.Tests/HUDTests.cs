@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>
 /// The main screen of the game scene, built as the host builds it.
 /// </summary>
-public class HUDTests : GameTest
+public partial class HUDTests : GameTest
 {
     private CityIsland _city;
 
@@ -70,7 +70,7 @@ public class HUDTests : GameTest
         {
             (Hud.OpenCashPopup, typeof(ShopPopupState)), (Hud.OpenRewardsPopup, typeof(QuestPopupState)),
             (Hud.OpenStarterDealsPopup, typeof(StarterDealsPopupState)), (Hud.OpenSocialPopup, typeof(QuanoTroMenuPopupState)),
-            (Hud.SpeedUpTime, typeof(SpeedupPopupState)), (Hud.OpenRoadSelectionPopup, typeof(RoadSelectionPopupState)),
+            (Hud.SpeedUpTime, typeof(GenericPopupState)), (Hud.OpenRoadSelectionPopup, typeof(RoadSelectionPopupState)),
             (Hud.OpenSettingsPopup, typeof(SettingsPopupState)), (Hud.OpenLeaderboardsPopup, typeof(LeaderboardsPopupState)),
             (Hud.OpenBuildDemolishPopup, typeof(BuildDemolishPopupState)), (Hud.OpenDailyQuest, typeof(QuestPopupState)),
             (Hud.OpenCityAdvisorPopup, typeof(GenericPopupState)), (Hud.QuitTutorial, typeof(GenericPopupState)),

@@ -129,9 +129,10 @@ namespace IXBERO.Scheduling
 		/// </summary>
 		/// <param name="scale"></param>
 		/// <param name="animationScaleMultiplier"></param>
-		public static void SetTimeScale(double scale, double animationScaleMultiplier)
+		/// <param name="from">The moment (UTC) from which the game time runs at the new scale; now when not given.</param>
+		public static void SetTimeScale(double scale, double animationScaleMultiplier, DateTime? from = null)
 		{
-			SetGameScale(scale);
+			SetGameScale(scale, (from ?? DateTime.UtcNow).Ticks);
 			// Example: scale 4 and multiplier 0.5 give an animation scale of 2.
 			SetAnimationScale(scale * animationScaleMultiplier);
 		}
@@ -202,16 +203,16 @@ namespace IXBERO.Scheduling
 		#region Private functions
 
 		/// <summary>
-		/// Order matters: BaseTime must be taken from GameTime under the old scale and start before
-		/// StartTicks and GameScale change, so game time carries on without a jump.
+		/// Order matters: BaseTime must be taken as the game time at fromTicks under the old scale
+		/// before StartTicks and GameScale change, so game time carries on without a jump.
 		/// </summary>
-		static void SetGameScale(double scale)
+		static void SetGameScale(double scale, long fromTicks)
 		{
-			// Устанавливаем базу для BaseTime текущим значением прошедшего игрового времени.
-			BaseTime = (long)(1e+7 * GameTime);
+			// Устанавливаем базу для BaseTime значением игрового времени на момент fromTicks.
+			BaseTime += (long)((fromTicks - StartTicks) * GameScale);
 
-			// Устанавливаем начало для расчета прошедшего времени как сейчас
-			StartTicks = DateTime.UtcNow.Ticks;
+			// Устанавливаем начало для расчета прошедшего времени на момент fromTicks
+			StartTicks = fromTicks;
 
 			// Устанавливаем скорость игрового времени.
 			GameScale = scale;
