@@ -163,9 +163,14 @@ public partial class HUDTests
     }
 
     [Fact]
-    public void TheBuildButtonShowsOnTheIslandAndTheHorsesWalk()
+    public void TheBuildButtonShowsOnTheIsland()
     {
         Assert.True(Shown("BuildButton"));
+    }
+
+    [Fact]
+    public void TheHorsesWalk()
+    {
         var horses = _city.isometricIsland.GetComponentsInChildren<PELNEZAMovingUnit>();
         var start = horses.Select(h => h.position).ToList();
         for (int i = 0; i < 50; i++)
