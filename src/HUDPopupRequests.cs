@@ -19,15 +19,6 @@ public class QuanoTroMenuPopupRequest : PopupRequest
     public QuanoTroMenuPopupRequest() : base(typeof(QuanoTroMenuPopupState), enqueue: false) { }
 }
 
-public class SpeedupPopupRequest : PopupRequest
-{
-    public SpeedupPopupRequest() : base(typeof(SpeedupPopupState), enqueue: false) { }
-}
-
-public class SpeedupPopupState : PopupBaseState
-{
-}
-
 public class RoadSelectionPopupRequest : PopupRequest
 {
     public RoadSelectionPopupRequest() : base(typeof(RoadSelectionPopupState), enqueue: false) { }

@@ -49,6 +49,18 @@ public class PELNEZAGameState : GameState<PELNEZAGameState>
     }
 
     /// <summary>
+    /// The way from the level's XP to the next level's, from 0 to 1; at the top level it is full.
+    /// </summary>
+    public float LevelProgress
+    {
+        get
+        {
+            var from = levelXP[Level - 1];
+            return ReachedMaxLevel ? 1f : (float)(Balance.GetValue("XP") - from) / (levelXP[Level] - from);
+        }
+    }
+
+    /// <summary>
     /// The currencies the player holds.
     /// </summary>
     public Currencies Balance

@@ -48,14 +48,14 @@ public class PELNEZAQuanoTroServices : SingletonMonobehaviour<PELNEZAQuanoTroSer
     {
         return _server.GetPlayers().Select(p => new VisitingPlayer
         {
-            InstallUuid = p.InstallUuid, Name = p.Name, Level = p.Level, Population = p.Population, Score = p.Score, Votes = p.Votes,
+            InstallUuid = p.InstallUuid, Name = p.Name, Level = p.Level, LevelProgress = p.LevelProgress, Population = p.Population, Score = p.Score, Votes = p.Votes,
             Island = System.Enum.TryParse(p.Island, out Island island) ? island : Island.None, IslandData = p.IslandData
         }).ToList();
     }
 
     /// <summary>
     /// Sends the player's figures and island to the server, so that others find them there: the
-    /// account's name (else the start of the install id), the level, the population, the XP as score.
+    /// account's name (else the start of the install id), the level and its progress in percent, the population, the XP as score.
     /// </summary>
     public void PublishPlayer()
     {
@@ -69,7 +69,7 @@ public class PELNEZAQuanoTroServices : SingletonMonobehaviour<PELNEZAQuanoTroSer
         _server.Publish(new QuanoTroServer.Player
         {
             InstallUuid = InstallUuid, Name = State.GetString(AccountNameKey, InstallUuid.Substring(0, 8)), Level = state.Level,
-            Population = state.GlobalPopulation, Score = (int)state.Balance.GetValue("XP"), Island = city.island.ToString(), IslandData = data.ToString()
+            LevelProgress = (int)(state.LevelProgress * 100), Population = state.GlobalPopulation, Score = (int)state.Balance.GetValue("XP"), Island = city.island.ToString(), IslandData = data.ToString()
         });
     }
 
