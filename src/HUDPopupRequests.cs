@@ -41,10 +41,6 @@ public class RoadSelectionPopupRequest : PopupRequest
     public RoadSelectionPopupRequest() : base(typeof(RoadSelectionPopupState), enqueue: false) { }
 }
 
-public class RoadSelectionPopupState : PopupBaseState
-{
-}
-
 public class SettingsPopupRequest : PopupRequest
 {
     public SettingsPopupRequest() : base(typeof(SettingsPopupState), enqueue: false) { }

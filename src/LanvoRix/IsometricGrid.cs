@@ -3,6 +3,7 @@ using System.Linq;
 using IXBERO.Core;
 using IXBERO.Storage;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace LanvoRix
 {
@@ -11,8 +12,15 @@ namespace LanvoRix
     /// footprint. The tiles are saved in the game storage: "{key}" maps each tile's key to its prefab,
     /// "{key}_Tile({tile key})" holds what the tile's components save.
     /// </summary>
-    public class IsometricGrid : MonoBehaviour
+    public class IsometricGrid : MonoBehaviour, IPointerClickHandler
     {
+        public delegate void CellTappedEventHandler(GridElement element);
+
+        /// <summary>
+        /// A tap on a cell of the grid, or on a tile that does not handle taps itself.
+        /// </summary>
+        public event CellTappedEventHandler CellTappedEvent;
+
         private const string IndexUKey = "u";
         private const string IndexVKey = "v";
         private const string MirroredKey = "mirrored";
@@ -62,6 +70,22 @@ namespace LanvoRix
         public Vector3 GetPositionForGridPoint(GridPoint point)
         {
             return new Vector3((point.u - point.v) * elementSize.x / 2, -(point.u + point.v) * elementSize.y / 2, 0);
+        }
+
+        /// <summary>
+        /// The cell under a local position: the inverse of GetPositionForGridPoint.
+        /// </summary>
+        public GridIndex GetGridIndexForPosition(Vector3 position)
+        {
+            float x = position.x / elementSize.x, y = position.y / elementSize.y;
+            return new GridIndex(Mathf.FloorToInt(x - y), Mathf.FloorToInt(-x - y));
+        }
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            var element = this[GetGridIndexForPosition(eventData.pointerCurrentRaycast.worldPosition - transform.position)];
+            if (element != null && CellTappedEvent != null)
+                CellTappedEvent(element);
         }
 
         /// <summary>

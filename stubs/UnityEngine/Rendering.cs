@@ -112,6 +112,13 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public GameObject pointerPress;
+        public RaycastResult pointerCurrentRaycast;
+    }
+
+    /// <summary>Where the tap hit the tapped object.</summary>
+    public struct RaycastResult
+    {
+        public Vector3 worldPosition;
     }
 
     public interface IPointerClickHandler
@@ -124,7 +131,16 @@ namespace UnityEngine.EventSystems
     {
         public static void Click(GameObject target)
         {
-            var data = new PointerEventData { pointerPress = target };
+            Click(target, target.transform.position);
+        }
+
+        /// <summary>A tap on the object at a point of the world.</summary>
+        public static void Click(GameObject target, Vector3 worldPosition)
+        {
+            // As the engine does, the tap goes to the nearest object up the hierarchy that handles it.
+            while (target.GetComponent<IPointerClickHandler>() == null && target.transform.parent != null)
+                target = target.transform.parent.gameObject;
+            var data = new PointerEventData { pointerPress = target, pointerCurrentRaycast = new RaycastResult { worldPosition = worldPosition } };
             foreach (var handler in target.GetComponents<IPointerClickHandler>())
                 handler.OnPointerClick(data);
         }
