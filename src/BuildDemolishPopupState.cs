@@ -44,6 +44,14 @@ public class BuildDemolishPopupState : PopupBaseState
             view.ShowBuildings(IsometricIsland.Current.destroyer.DemolishList.OfType<PELNEZABuilding>());
     }
 
+    /// <summary>
+    /// The bulldozer on the Demolish tab opens its queue.
+    /// </summary>
+    public void OpenBulldozerQueue()
+    {
+        ClosePopup(() => SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(new BulldozerQueuePopupRequest()));
+    }
+
     public void SelectBuilding(GameObject prefab, bool instant)
     {
         ClosePopup(() => SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(new BuildConfirmPopupRequest(prefab, false, instant)));

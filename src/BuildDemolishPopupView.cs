@@ -13,4 +13,9 @@ public class BuildDemolishPopupView : PopupBaseView
     {
         _list.LocalizedString = Localization.Lines(buildings.Select(b => b.LocalName));
     }
+
+    public void OnBulldozerQueueClicked()
+    {
+        ((BuildDemolishPopupState)State).OpenBulldozerQueue();
+    }
 }

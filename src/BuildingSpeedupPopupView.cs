@@ -14,4 +14,9 @@ public class BuildingSpeedupPopupView : PopupBaseView
         _timeLeft.LocalizedString = Localization.TimeSpan(TimeSpan.FromSeconds(Math.Ceiling(timeLeft)), true);
         _goldCost.LocalizedString = Localization.Integer(goldCost);
     }
+
+    public void OnSpeedupGoldClicked()
+    {
+        ((BuildingSpeedupPopupState)State).SpeedupGold();
+    }
 }

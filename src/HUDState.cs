@@ -377,6 +377,11 @@ public class HUDState : State
         }
     }
     
+    public void OpenCraneQueuePopup()
+    {
+        PopupManager.Instance.RequestPopup(new CraneQueuePopupRequest());
+    }
+
     public void OpenSocialPopup()
     {
         if (PELNEZAGameState.IsAvailable)

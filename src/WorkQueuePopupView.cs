@@ -12,16 +12,37 @@ public abstract class WorkQueuePopupView : PopupBaseView
     [SerializeField] private LocalizedText _list;
     #pragma warning restore 0649
 
+    private List<PELNEZABuilding> _buildings = new List<PELNEZABuilding>();
+
     public void SetItems(IEnumerable<PELNEZABuilding> buildings, System.Func<PELNEZABuilding, double> timeLeft)
     {
+        _buildings = buildings.ToList();
         _list.LocalizedString = Localization.Lines(buildings.Select(b => Localization.Format("{0} {1}", b.LocalName, Localization.TimeSpan(System.TimeSpan.FromSeconds(System.Math.Ceiling(timeLeft(b))), true))));
     }
+
+    /// <summary>
+    /// The speed-up button of the building on that line.
+    /// </summary>
+    public void OnSpeedupClicked(int index)
+    {
+        Speedup(_buildings[index]);
+    }
+
+    protected abstract void Speedup(PELNEZABuilding building);
 }
 
 public class CraneQueuePopupView : WorkQueuePopupView
 {
+    protected override void Speedup(PELNEZABuilding building)
+    {
+        ((CraneQueuePopupState)State).Speedup(building);
+    }
 }
 
 public class BulldozerQueuePopupView : WorkQueuePopupView
 {
+    protected override void Speedup(PELNEZABuilding building)
+    {
+        ((BulldozerQueuePopupState)State).Speedup(building);
+    }
 }

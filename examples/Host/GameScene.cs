@@ -76,6 +76,9 @@ public static class GameScene
         }).ToArray());
         var hud = hudObject.AddComponent<HUDState>();
         Child(hudObject, "BuildButton").AddComponent<HUDViewStateListener>().visibleStates = new[] { HUDViewState.Island };
+        var craneQueueButton = Child(hudObject, "CraneQueueButton");
+        craneQueueButton.AddComponent<CraneQueueButtonHUD>();
+        craneQueueButton.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(hud.OpenCraneQueuePopup);
         new GameObject("IslandContainer").AddComponent<PELNEZAIslandContainer>();
         new GameObject("FestivalCharacters").AddComponent<FestivalCharacterAssetCollection>();
         new GameObject("FestivalCurrencies").AddComponent<FestivalCurrencyAssetCollection>();
