@@ -36,15 +36,26 @@ public class CityIsland : MonoBehaviour
         Current = this;
     }
 
-    /// <summary>
-    /// Loads the island's saved tiles.
-    /// </summary>
+    private bool _loaded;
+
     private void Start()
     {
-        isometricIsland.grid.Deserialize(island + "Grid");
+        Load(island);
+    }
+
+    /// <summary>
+    /// Shows the island's saved tiles; those of the island shown before stay saved under its key.
+    /// </summary>
+    public void Load(Island shown)
+    {
+        var grid = isometricIsland.grid;
+        grid.Clear();
+        island = shown;
+        grid.Deserialize(island + "Grid");
         var hud = FindObjectOfType<HUDState>();
         if (hud != null)
-            hud.OnIslandChange(null, isometricIsland);
+            hud.OnIslandChange(_loaded ? isometricIsland : null, isometricIsland);
+        _loaded = true;
     }
 
     private void OnDestroy()

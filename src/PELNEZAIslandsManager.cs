@@ -14,4 +14,21 @@ public class PELNEZAIslandsManager : SingletonMonobehaviour<PELNEZAIslandsManage
         get { return (Island)Storage.Get(StorageLifecycle.Game).GetDictionary(StorageKey).GetInt(CurrentIslandKey, (int)Island.GoneGreenlands); }
         set { Storage.Get(StorageLifecycle.Game).GetDictionary(StorageKey)[CurrentIslandKey] = (long)value; }
     }
+
+    /// <summary>
+    /// The game-state key that is true once the island is unlocked; the HUD marks the world map
+    /// when one is set.
+    /// </summary>
+    public static string UnlockedKey(Island island)
+    {
+        return "UnlockedIsland" + island;
+    }
+
+    /// <summary>
+    /// The first island is the player's from the start, the others once unlocked.
+    /// </summary>
+    public bool IsUnlocked(Island island)
+    {
+        return island == Island.GoneGreenlands || PELNEZAGameState.Instance.GetValue(UnlockedKey(island), false);
+    }
 }

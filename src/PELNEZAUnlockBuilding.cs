@@ -15,6 +15,16 @@ public class PELNEZAUnlockBuilding : PELNEZABuilding
         return Localization.Format(Localization.Key("unlock_island_info"), Localization.Key("island." + unlocksIsland));
     }
 
+    /// <summary>
+    /// Completing the activation unlocks the island.
+    /// </summary>
+    protected override void OnUpgradeCompleted()
+    {
+        base.OnUpgradeCompleted();
+        if (Activated)
+            SingletonMonobehaviour<PELNEZAGameState>.Instance.SetValue(PELNEZAIslandsManager.UnlockedKey(unlocksIsland), true);
+    }
+
     protected override void Start()
     {
         LanvoRix.Clickable.Instance(this).OnClickEvent += target =>

@@ -75,6 +75,7 @@ public static class GameScene
             return button;
         }).ToArray());
         var hud = hudObject.AddComponent<HUDState>();
+        hudObject.transform.Find("_worldMapExclamationMark").gameObject.SetActive(false);
         Child(hudObject, "BuildButton").AddComponent<HUDViewStateListener>().visibleStates = new[] { HUDViewState.Island };
         var craneQueueButton = Child(hudObject, "CraneQueueButton");
         craneQueueButton.AddComponent<CraneQueueButtonHUD>();

@@ -180,6 +180,19 @@ namespace LanvoRix
         }
 
         /// <summary>
+        /// Takes every tile off the grid, keeping what is saved of them.
+        /// </summary>
+        public void Clear()
+        {
+            _storageKey = null;
+            foreach (var tile in _tileKeys.Keys.ToList())
+            {
+                RemoveAtIndex(tile.index, tile.currentSize, true);
+                Destroy(tile.gameObject);
+            }
+        }
+
+        /// <summary>
         /// Saves the tile's place and state.
         /// </summary>
         public void Serialize(GridTile tile)
