@@ -22,6 +22,7 @@ public class PELNEZAAchievementManager : AchievementManager
         { AchievementType.Population, () => CityIsland.Current != null ? CityIsland.Current.BuildingsOnIsland.OfType<PELNEZAResidentialBuilding>().Sum(b => b.People) : 0 },
         { AchievementType.MinutesPlayed, () => (int)PELNEZAGameState.Instance.TotalMinutesPlayed },
         { AchievementType.Speedups, () => Engine.DependencyTree.DependencyTree.Statistic("SpeedupsExecuted") },
+        { AchievementType.Expansions, () => CityIsland.Current != null ? CityIsland.Current.GetComponent<PELNEZAExpansions>().BoughtCount : 0 },
         { AchievementType.WatchVideoAds, () => Engine.DependencyTree.DependencyTree.Statistic("QuestVideosWatched") },
     };
 

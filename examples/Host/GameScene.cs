@@ -56,9 +56,11 @@ public static class GameScene
             Achievement(AchievementType.Buildings, new AchievementLevel(1, new Currencies("Cash", 100)), new AchievementLevel(10, new Currencies("Gold", 5))),
             Achievement(AchievementType.Speedups, new AchievementLevel(5, new Currencies("Gold", 2))),
             Achievement(AchievementType.MinutesPlayed, new AchievementLevel(60, new Currencies("Gold", 5))),
+            Achievement(AchievementType.Expansions, new AchievementLevel(1, new Currencies("Gold", 5))),
         };
         achievements.SetActive(true);
         new GameObject("WorldMap").AddComponent<WorldMapController>();
+        new GameObject("GameConstants").AddComponent<PELNEZAGameConstants>();
         new GameObject("Sales").AddComponent<PELNEZASaleManager>();
         new GameObject("AdEffects").AddComponent<PELNEZAAdEffectManager>();
         new GameObject("Tutorial").AddComponent<PELNEZATutorialManager>();
