@@ -16,15 +16,22 @@ public class BuildDemolishPopupState : PopupBaseState
     public BuildDemolishTabs Tab { get; private set; }
 
     /// <summary>
-    /// The prefabs of the buildings that the player's level has unlocked.
+    /// The prefabs of the buildings that the player's level has unlocked, and of those in the
+    /// player's stock of reward buildings.
     /// </summary>
     public List<GameObject> BuildableBuildings
     {
         get
         {
             int level = SingletonMonobehaviour<PELNEZAGameState>.Instance.Level;
-            return IsometricIsland.Current.Builder.prefabs.Where(p => p.GetComponent<PELNEZABuilding>() != null && p.GetComponent<PELNEZABuilding>().unlockLevels[0] <= level).ToList();
+            return IsometricIsland.Current.Builder.prefabs.Where(p => p.GetComponent<PELNEZABuilding>() != null
+                && (p.GetComponent<PELNEZABuilding>().unlockLevels[0] <= level || InStock(p) > 0)).ToList();
         }
+    }
+
+    private static int InStock(GameObject prefab)
+    {
+        return SingletonMonobehaviour<PELNEZARewardBuildingInventory>.Instance.GetAmountAvailable(prefab.name);
     }
 
     public override void OpenPopup(PopupRequest request)
@@ -39,9 +46,9 @@ public class BuildDemolishPopupState : PopupBaseState
         Tab = _lastTab = tab;
         var view = (BuildDemolishPopupView)View;
         if (tab == BuildDemolishTabs.Build)
-            view.ShowBuildings(BuildableBuildings.Select(p => p.GetComponent<PELNEZABuilding>()));
+            view.ShowBuildings(BuildableBuildings.Select(p => p.GetComponent<PELNEZABuilding>()), b => InStock(b.gameObject));
         else
-            view.ShowBuildings(IsometricIsland.Current.destroyer.DemolishList.OfType<PELNEZABuilding>());
+            view.ShowBuildings(IsometricIsland.Current.destroyer.DemolishList.OfType<PELNEZABuilding>(), b => 0);
     }
 
     /// <summary>

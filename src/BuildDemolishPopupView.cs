@@ -9,9 +9,12 @@ public class BuildDemolishPopupView : PopupBaseView
     [SerializeField] private LocalizedText _list;
     #pragma warning restore 0649
 
-    public void ShowBuildings(IEnumerable<PELNEZABuilding> buildings)
+    /// <summary>
+    /// A building in stock shows its count.
+    /// </summary>
+    public void ShowBuildings(IEnumerable<PELNEZABuilding> buildings, System.Func<PELNEZABuilding, int> inStock)
     {
-        _list.LocalizedString = Localization.Lines(buildings.Select(b => b.LocalName));
+        _list.LocalizedString = Localization.Lines(buildings.Select(b => inStock(b) > 0 ? Localization.Format(Localization.Key("in_stock"), b.LocalName, Localization.Integer(inStock(b))) : b.LocalName));
     }
 
     public void OnBulldozerQueueClicked()

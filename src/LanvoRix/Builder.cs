@@ -32,7 +32,8 @@ namespace LanvoRix
         /// <summary>
         /// Places a new tile of the prefab with its far corner at the index. A building is bought
         /// for its price and built on the game clock by a free crane, or at once for the price with
-        /// gold when instant. Returns null when it doesn't fit, no crane is free or it can't be paid.
+        /// gold when instant, or free from the stock of reward buildings. Returns null when it
+        /// doesn't fit, no crane is free or it can't be paid.
         /// </summary>
         public GridTile Build(GameObject prefab, GridIndex index, bool mirrored, bool instant)
         {
@@ -44,9 +45,11 @@ namespace LanvoRix
             tile.mirrored = mirrored;
             var building = tile.GetComponent<PELNEZABuilding>();
             var builders = PELNEZABuilderManager.Instance;
+            // A reward building in the player's stock costs nothing; placing it takes it from the stock.
+            bool fromStock = PELNEZARewardBuildingInventory.IsAvailable && PELNEZARewardBuildingInventory.Instance.GetAmountAvailable(prefab.name) > 0;
             bool refused = !grid.CanPlace(tile, index)
                 || (building != null && !instant && builders.CurrentBuildCount >= builders.MaxBuildCount)
-                || (building != null && !PELNEZAGameState.Instance.SpendCurrencies(instant ? building.GetImmediateConstructionCost() : building.PurchasePrice, null));
+                || (building != null && !fromStock && !PELNEZAGameState.Instance.SpendCurrencies(instant ? building.GetImmediateConstructionCost() : building.PurchasePrice, null));
             if (refused)
             {
                 Destroy(tile.gameObject);
