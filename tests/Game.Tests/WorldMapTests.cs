@@ -5,9 +5,9 @@ using Xunit;
 
 public class WorldMapTests : GameSceneTest
 {
-    private static GameObject Marker(Island island)
+    private static void TapMarker(Island island)
     {
-        return WorldMapController.Instance.transform.Find(island.ToString()).gameObject;
+        EventSystem.Click(WorldMapController.Instance.transform.Find(island.ToString()).gameObject);
     }
 
     private GridTile Build(string prefab, int u, int v)
@@ -17,36 +17,43 @@ public class WorldMapTests : GameSceneTest
     }
 
     [Fact]
-    public void ActivatingTheHarbourUnlocksTheIslandThatTheWorldMapThenShows()
+    public void ActivatingTheHarbourUnlocksItsIslandAndMarksTheWorldMap()
     {
         var mark = Hud.transform.Find("_worldMapExclamationMark").gameObject;
         Assert.False(mark.activeSelf);
-        Build("Harbour", 3, 3);
+        var harbour = Build("Harbour", 3, 3);
         PlayerLoop.Step(0.1f);
-        Hud.OpenWorldMap();
-        EventSystem.Click(Marker(global::Island.BountyBreeze));
-        Assert.IsType<GenericPopupState>(Popups.CurrentPopup);
-        Popups.CloseRecursive();
-        Hud.OpenWorldMap();
-
-        EventSystem.Click(Island.grid[3, 3].Tile.gameObject);
+        EventSystem.Click(harbour.gameObject);
         ((UnlockBuildingPopupState)Popups.CurrentPopup).BuyWithGold();
         Assert.True(mark.activeSelf);
         Reload();
 
+        Assert.True(IXBERO.Core.SingletonMonobehaviour<PELNEZAIslandsManager>.Instance.IsUnlocked(global::Island.BountyBreeze));
+    }
+
+    [Fact]
+    public void TheWorldMapGoesToAnUnlockedIslandWithItsOwnTilesAndRefusesALockedOne()
+    {
+        Build("House", 3, 3);
+        GameState.SetValue(PELNEZAIslandsManager.UnlockedKey(global::Island.BountyBreeze), true);
         Hud.OpenWorldMap();
-        EventSystem.Click(Marker(global::Island.BountyBreeze));
+        TapMarker(global::Island.DesertShore);
+        Assert.IsType<GenericPopupState>(Popups.CurrentPopup);
+        Assert.Equal(global::Island.GoneGreenlands, City.island);
+        Popups.CloseRecursive();
+        Assert.True(WorldMapController.Instance.IsWorldMapVisible);
+
+        TapMarker(global::Island.BountyBreeze);
         Assert.False(WorldMapController.Instance.IsWorldMapVisible);
-        Assert.Equal(global::Island.BountyBreeze, City.island);
         Assert.Null(Island.grid[3, 3].Tile);
-        Build("House", 5, 5);
+        Build("Park", 5, 5);
         Reload();
 
         Assert.Equal(global::Island.BountyBreeze, City.island);
-        Assert.Equal("House", Island.grid[5, 5].Tile.name);
+        Assert.Equal("Park", Island.grid[5, 5].Tile.name);
         Hud.OpenWorldMap();
-        EventSystem.Click(Marker(global::Island.GoneGreenlands));
-        Assert.True(Island.grid[3, 3].Tile.GetComponent<PELNEZAUnlockBuilding>().Activated);
+        TapMarker(global::Island.GoneGreenlands);
+        Assert.Equal("House", Island.grid[3, 3].Tile.name);
         Assert.Null(Island.grid[5, 5].Tile);
     }
 }
