@@ -48,7 +48,7 @@ public class BuildDemolishPopupState : PopupBaseState
         if (tab == BuildDemolishTabs.Build)
             view.ShowBuildings(BuildableBuildings.Select(p => p.GetComponent<PELNEZABuilding>()), b => InStock(b.gameObject));
         else
-            view.ShowBuildings(IsometricIsland.Current.destroyer.DemolishList.OfType<PELNEZABuilding>(), b => 0);
+            view.ShowBuildings(IsometricIsland.Current.destroyer.DemolishList.OfType<PELNEZABuilding>());
     }
 
     /// <summary>

@@ -12,9 +12,9 @@ public class BuildDemolishPopupView : PopupBaseView
     /// <summary>
     /// A building in stock shows its count.
     /// </summary>
-    public void ShowBuildings(IEnumerable<PELNEZABuilding> buildings, System.Func<PELNEZABuilding, int> inStock)
+    public void ShowBuildings(IEnumerable<PELNEZABuilding> buildings, System.Func<PELNEZABuilding, int> inStock = null)
     {
-        _list.LocalizedString = Localization.Lines(buildings.Select(b => inStock(b) > 0 ? Localization.Format(Localization.Key("in_stock"), b.LocalName, Localization.Integer(inStock(b))) : b.LocalName));
+        _list.LocalizedString = Localization.Lines(buildings.Select(b => inStock != null && inStock(b) > 0 ? Localization.Format(Localization.Key("in_stock"), b.LocalName, Localization.Integer(inStock(b))) : b.LocalName));
     }
 
     public void OnBulldozerQueueClicked()

@@ -11,6 +11,8 @@ public class CityIsland : MonoBehaviour
 {
     public Island island;
 
+    private bool _loaded;
+
     public static CityIsland Current { get; private set; }
 
     public IsometricIsland isometricIsland { get { return GetComponent<IsometricIsland>(); } }
@@ -35,8 +37,6 @@ public class CityIsland : MonoBehaviour
     {
         Current = this;
     }
-
-    private bool _loaded;
 
     private void Start()
     {
