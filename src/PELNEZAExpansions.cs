@@ -95,7 +95,7 @@ public class PELNEZAExpansions : MonoBehaviour
     {
         get
         {
-            decimal income = _grid.GetComponentsInChildren<CommercialProfitBehaviour>()
+            decimal income = _grid.GetComponentsInChildren<CommercialProfitBehaviour>().Where(p => p.enabled)
                 .Select(p => new { cash = p.Profit.GetValue("Cash"), time = p.GetComponent<PELNEZAFestivalSystem.CommercialFestivalBuilding>().ProfitTime })
                 .Where(p => p.time > 0).Sum(p => p.cash * 3600m / (decimal)p.time);
             var minimum = SingletonMonobehaviour<PELNEZAGameConstants>.Instance.minProfitPerHourForCashCost;

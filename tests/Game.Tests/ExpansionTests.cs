@@ -46,6 +46,19 @@ public class ExpansionTests : GameSceneTest
     }
 
     [Fact]
+    public void AnIncomeAboveTheMinimumIsScaledUpToTheFreeRoomOfTheLand()
+    {
+        var shop = Island.Builder.GetPrefab("Shop").GetComponent<PELNEZAFestivalSystem.CommercialFestivalBuilding>();
+        shop.baseProfitCurrencies = new Currencies("Cash", 200000);
+        shop.profitTime = 3600;
+        GameState.EarnCurrencies(new Currencies("Cash", 1000) + new Currencies("Gold", 100), null);
+        Island.Builder.Build(shop.gameObject, new GridIndex(1, 1), false, true);
+        Tap(15, 5);
+        // 200,000 an hour from 4 of the 100 cells of land: 5,000,000 an hour, for 0.75 hours.
+        Assert.Equal("3,750,000", Label("_cashCost"));
+    }
+
+    [Fact]
     public void APlayerFromBeforeTheNewCostsPaysTheGoldCostInCash()
     {
         new PELNEZAMigrator.MigratorToVersion5().Migrate(new Dictionary<StorageLifecycle, Storage> { { StorageLifecycle.Game, Storage.Get(StorageLifecycle.Game) } });
