@@ -11,6 +11,8 @@ public class CityIsland : MonoBehaviour
 {
     public Island island;
 
+    private bool _loaded;
+
     public static CityIsland Current { get; private set; }
 
     public IsometricIsland isometricIsland { get { return GetComponent<IsometricIsland>(); } }
@@ -36,15 +38,24 @@ public class CityIsland : MonoBehaviour
         Current = this;
     }
 
-    /// <summary>
-    /// Loads the island's saved tiles.
-    /// </summary>
     private void Start()
     {
-        isometricIsland.grid.Deserialize(island + "Grid");
+        Load(island);
+    }
+
+    /// <summary>
+    /// Shows the island's saved tiles; those of the island shown before stay saved under its key.
+    /// </summary>
+    public void Load(Island shown)
+    {
+        var grid = isometricIsland.grid;
+        grid.Clear();
+        island = shown;
+        grid.Deserialize(island + "Grid");
         var hud = FindObjectOfType<HUDState>();
         if (hud != null)
-            hud.OnIslandChange(null, isometricIsland);
+            hud.OnIslandChange(_loaded ? isometricIsland : null, isometricIsland);
+        _loaded = true;
     }
 
     private void OnDestroy()
