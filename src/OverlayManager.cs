@@ -39,6 +39,7 @@ public class OverlayManager : SingletonMonobehaviour<OverlayManager>
         _title.Initialize(building.LocalName, Localization.Format(Localization.Key("level_x"), Localization.Integer(building.CurrentLevel)));
         _title.ShowOpenAnimation();
         _buttons = OverlayButtons.Get(building.transform);
+        _buttons.DemolishButton.gameObject.SetActive(building.State != BuildingState.WaitingForDemolishing && building.State != BuildingState.Demolishing);
         _buttons.InfoButton.onClick.AddListener(() => Request(new BuildingPopupRequest(building, BuildingPopupContent.Info)));
         _buttons.UpgradeButton.onClick.AddListener(() => Request(new BuildingPopupRequest(building, building.Activated ? BuildingPopupContent.Upgrade : BuildingPopupContent.Activate)));
         _buttons.MoveButton.onClick.AddListener(() => Request(new BuildConfirmPopupRequest(building.gameObject, true, false)));
