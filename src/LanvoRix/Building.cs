@@ -28,6 +28,7 @@ namespace LanvoRix
         private const string ConstructionEndKey = "constructionEnd";
         private const string DemolishEndKey = "demolishEnd";
         private const string SpotKey = "spotInDestroyQueue";
+        private const string ConstructionLeftKey = "constructionLeft";
 
         public string stringReference;
         public double constructionTime = 60;
@@ -36,6 +37,7 @@ namespace LanvoRix
 
         private double _constructionEnd;
         private double _demolishEnd;
+        private double _constructionLeft;
         private IEnumerator _routine;
 
         public delegate void DestroyedEventHandler(Building building, double destroyedAtTime);
@@ -44,7 +46,7 @@ namespace LanvoRix
         public GridTile tile { get { return GetComponent<GridTile>(); } }
         public BuildingState State { get; private set; }
         public int SpotInDestroyQueue { get; private set; }
-        public bool IsConstructed { get { return State != BuildingState.Constructing; } }
+        public bool IsConstructed { get { return State != BuildingState.Constructing && _constructionLeft == 0; } }
         public string CachedName { get { return name.Replace("(Clone)", ""); } }
         public ILocalizedString LocalName { get { return Localization.Key(stringReference); } }
         public float InfoRefreshRate { get { return infoRefreshRate; } }
@@ -119,6 +121,7 @@ namespace LanvoRix
         // Demolition, driven by the island's Destroyer
         public void SetInDemolishingState(int spotInDestroyQueue)
         {
+            _constructionLeft = ConstructionTimeLeft;
             State = BuildingState.WaitingForDemolishing;
             SpotInDestroyQueue = spotInDestroyQueue;
             OnDemolishStarted();
@@ -146,12 +149,16 @@ namespace LanvoRix
         }
 
         /// <summary>
-        /// Keeps the building after all; the Destroyer has taken it out of its queue.
+        /// Keeps the building after all; the Destroyer has taken it out of its queue. One that was
+        /// under construction goes on with the time it had left.
         /// </summary>
         public void CancelDemolishing()
         {
             StopRoutine();
             State = BuildingState.Normal;
+            if (_constructionLeft > 0)
+                StartConstruction(Timing.GameTime + _constructionLeft - constructionTime);
+            _constructionLeft = 0;
             OnDemolishCancelled();
             Serialize();
         }
@@ -201,6 +208,7 @@ namespace LanvoRix
             values[ConstructionEndKey] = _constructionEnd;
             values[DemolishEndKey] = _demolishEnd;
             values[SpotKey] = (long)SpotInDestroyQueue;
+            values[ConstructionLeftKey] = _constructionLeft;
         }
 
         protected virtual void OnDeserialize(Dictionary<string, object> values)
@@ -209,6 +217,7 @@ namespace LanvoRix
             _constructionEnd = Convert.ToDouble(values.Get(ConstructionEndKey, (object)0d));
             _demolishEnd = Convert.ToDouble(values.Get(DemolishEndKey, (object)0d));
             SpotInDestroyQueue = values.GetInt(SpotKey, 0);
+            _constructionLeft = Convert.ToDouble(values.Get(ConstructionLeftKey, (object)0d));
         }
 
         /// <summary>

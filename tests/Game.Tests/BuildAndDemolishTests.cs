@@ -18,6 +18,11 @@ public class BuildAndDemolishTests : GameTest
 
     public BuildAndDemolishTests()
     {
+        Start();
+    }
+
+    private void Start()
+    {
         _city = GameScene.Build();
         PlayerLoop.Step(0.1f);
         Popups.CloseRecursive();
@@ -49,5 +54,32 @@ public class BuildAndDemolishTests : GameTest
         EventSystem.Click(house.gameObject);
 
         Assert.False(house.GetComponentInChildren<OverlayButtons>().DemolishButton.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AHouseKeptFromDemolitionDuringItsConstructionGoesOnWithTheTimeItHadLeft()
+    {
+        var house = Build<PELNEZAResidentialBuilding>("House", 3, 3, false);
+        Pass(20);
+        PlayerLoop.Step(0.1f);
+        EventSystem.Click(house.gameObject);
+        house.GetComponentInChildren<OverlayButtons>().DemolishButton.onClick.Invoke();
+        Assert.Equal(0, house.People);
+
+        Storage.SaveAll();
+        Restart();
+        Start();
+        house = Island.grid[3, 3].Tile.GetComponent<PELNEZAResidentialBuilding>();
+        Pass(10);
+        Popups.RequestPopup(new BulldozerQueuePopupRequest());
+        ((BulldozerQueuePopupState)Popups.CurrentPopup).CancelDemolish(house);
+
+        Assert.Equal(BuildingState.Constructing, house.State);
+        Assert.Equal(house.constructionTime - 20, house.ConstructionTimeLeft, 0);
+        Assert.Equal(0, house.People);
+        Pass(house.constructionTime - 19);
+        Assert.Equal(BuildingState.Normal, house.State);
+        Assert.Equal(10m, GameState.Balance.GetValue("XP"));
+        Assert.Equal(10, house.People);
     }
 }
