@@ -117,7 +117,8 @@ namespace Engine.DependencyTree
         }
 
         /// <summary>
-        /// Follows the statistic's value: a level is achieved at its target, a quest with its last level.
+        /// Follows the statistic's value: a level is achieved at its target, a quest with its last
+        /// level. Each level counts once the one before it is claimed, so they are claimed in turn.
         /// </summary>
         public void Update(Func<string, int> statistic)
         {
@@ -129,7 +130,11 @@ namespace Engine.DependencyTree
                 return;
             }
             foreach (var child in Children)
+            {
                 child.Update(statistic);
+                if (!child.RewardClaimed)
+                    break;
+            }
             IsAchieved = Children.All(c => c.IsAchieved);
         }
     }
