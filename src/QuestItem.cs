@@ -205,7 +205,7 @@ public class QuestItem : MonoBehaviour
 
         if (_quest != null)
         {
-            // Null once every child is complete. ShowLevel then leaves the row as it is.
+            // Null once every child is complete. ShowLevel then shows the quest done.
             _level = _quest.GetFirstIncompledChild();
         }
 
@@ -333,6 +333,10 @@ public class QuestItem : MonoBehaviour
                 _rewardLabel.LocalizedString = Localization.EmptyLocalizedString;
                 _rewardContainer.SetActive(false);
             }
+        }
+        else
+        {
+            UpdateLookQuestDone();
         }
     }
 

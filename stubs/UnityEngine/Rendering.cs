@@ -95,8 +95,10 @@ namespace UnityEngine
             public MinMaxCurve rateOverTime;
         }
 
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        // A played system stops once its duration has passed on the game's clock.
+        float _stopTime = float.NegativeInfinity;
+        public bool isPlaying => Time.time < _stopTime;
+        public void Play() => _stopTime = Time.time + main.duration;
         public MainModule main { get; } = new MainModule();
         public EmissionModule emission { get; } = new EmissionModule();
     }

@@ -69,4 +69,22 @@ public class QuestClaimTests : GameTest
         Assert.Equal(gold + 5, GameState.Balance.GetValue("Gold"));
         Assert.Null(OpenRow("build_houses"));
     }
+
+    [Fact]
+    public void AClaimedRowMovesOnToTheNextLevelAndShowsTheQuestDoneAfterTheLast()
+    {
+        BuildHouses(1);
+        var row = OpenRow("build_houses");
+        row.OnClaimRewardClicked();
+        Wait(8f);
+        Assert.Equal("1 / 3", Part<Text>(row, "_progressLabel").text);
+        Assert.False(Part<Transform>(row, "_claimRewardButton").gameObject.activeSelf);
+
+        BuildHouses(2);
+        Assert.True(Part<Transform>(row, "_claimRewardButton").gameObject.activeSelf);
+        row.OnClaimRewardClicked();
+        Wait(8f);
+
+        Assert.False(Part<Transform>(row, "_claimRewardButton").gameObject.activeSelf);
+    }
 }
