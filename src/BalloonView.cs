@@ -1,7 +1,8 @@
 using LanvoRix;
 
 /// <summary>
-/// The icon of a balloon; tapping it tells the balloon.
+/// The icon of a balloon; the first tap tells the balloon, while the icon shrinks away it takes no
+/// more.
 /// </summary>
 public class BalloonView : GridTileIcon
 {
@@ -10,6 +11,11 @@ public class BalloonView : GridTileIcon
     public virtual void Init(Balloon balloon)
     {
         Balloon = balloon;
-        Clickable.Instance(this).OnClickEvent += target => Balloon.OnIconClicked(this);
+        Clickable.Instance(this).OnClickEvent += target =>
+        {
+            if (Balloon != null)
+                Balloon.OnIconClicked(this);
+            Balloon = null;
+        };
     }
 }
