@@ -156,7 +156,8 @@ namespace PELNEZAFestivalSystem
 
             if (_conversionIcon != null && (conversion != _conversionIconActivity || !CanConvertToFestivalBuilding))
                 RemoveConversionIcon();
-            if (_conversionIcon == null && CanConvertToFestivalBuilding && conversion.PushConversionIcon())
+            // A placement preview takes no part: it would keep the festival's one offer when it goes.
+            if (_conversionIcon == null && tile.status == GridTile.Status.Created && CanConvertToFestivalBuilding && conversion.PushConversionIcon())
             {
                 _conversionIconActivity = conversion;
                 _conversionIcon = GetComponentInChildren<GridTileIconManager>().SetIcon<GridTileIcon>(GridTileIconType.FestivalCommercialConversion);

@@ -177,6 +177,22 @@ public class FestivalActivityTests : FestivalTest
     }
 
     [Fact]
+    public void AShopPlacedFromItsPreviewOffersTheConversion()
+    {
+        BuildPark();
+        GameState.EarnCurrencies(new Currencies("Cash", 1000) + new Currencies("Gold", 100), null);
+        Popups.RequestPopup(new BuildingPopupRequest(City.isometricIsland.Builder.GetPrefab("Shop").GetComponent<PELNEZABuilding>(), PELNEZAEnums.BuildingPopupContent.Preview));
+        ((BuildingPopupState)Popups.CurrentPopup).BuyOrUpgrade(true);
+        var placing = (BuildConfirmPopupState)Popups.CurrentPopup;
+        placing.MoveTo(new GridIndex(6, 6));
+        Frames(2);
+        placing.Confirm();
+        Frames(2);
+
+        Assert.NotNull(Icon(City.isometricIsland.grid[6, 6].Tile, PELNEZAEnums.GridTileIconType.FestivalCommercialConversion));
+    }
+
+    [Fact]
     public void AtMostMaxConversionsShopsAreConvertedAndOneOffersItAtATime()
     {
         BuildPark();
