@@ -10,16 +10,19 @@ namespace PELNEZAFestivalSystem
     /// <summary>
     /// The festival production of a converted commercial building. A tap on its icon starts a
     /// production of the conversion's time; when it is done, tapping the profit icon collects it
-    /// unit by unit, and the last unit puts the wallet currency into the wallet. A watched video
-    /// makes the production faster.
+    /// unit by unit, and the last unit puts the wallet currency into the wallet; what a full wallet
+    /// can't take is collected again once there is room. A watched video makes the production
+    /// faster.
     /// </summary>
     public class FestivalProfitBehaviour : ProfitBehaviour
     {
         private const string ConvertedKey = "festivalConverted";
         private const string ProductionEndKey = "festivalProductionEnd";
         private const string ProductionMultiplierKey = "festivalProductionMultiplier";
+        private const string WalletLeftOverKey = "festivalWalletLeftOver";
 
         private double _productionEnd = -1;
+        private long _walletLeftOver;
         private FestivalProducingGridTileIcon _producingIcon;
         private FestivalProfitGridTileIcon _profitIcon;
 
@@ -76,6 +79,7 @@ namespace PELNEZAFestivalSystem
         {
             RemoveIcons();
             _productionEnd = -1;
+            _walletLeftOver = 0;
             ProductionMultiplier = 1f;
             enabled = false;
         }
@@ -98,12 +102,16 @@ namespace PELNEZAFestivalSystem
             Icons.RemoveIcon(GridTileIconType.FestivalProfit);
             if (conversion == null || festival == null)
                 return;
-            var leftOver = festival.Wallet.Earn(conversion.Props.WalletCurrency, this);
-            // A full wallet keeps the rest, and the player may pay to make room.
+            var leftOver = festival.Wallet.Earn(_walletLeftOver > 0 ? new FestivalCurrency(conversion.Props.WalletCurrency.FestivalCurrencyType, _walletLeftOver) : conversion.Props.WalletCurrency, this);
+            // What a full wallet can't take stays ready here, and the player may pay to make room.
             if (leftOver.Amount > 0 && festival.Wallet.SoftCap.GetValue(leftOver.FestivalCurrencyType) < festival.Wallet.HardCap.GetValue(leftOver.FestivalCurrencyType))
                 PopupManager.Instance.RequestPopup(new FestivalIncreaseCapPopupRequest(festival, leftOver.FestivalCurrencyType));
-            _productionEnd = -1;
-            ProductionMultiplier = 1f;
+            _walletLeftOver = leftOver.Amount;
+            if (_walletLeftOver == 0)
+            {
+                _productionEnd = -1;
+                ProductionMultiplier = 1f;
+            }
             Building.tile.grid.Serialize(Building.tile);
         }
 
@@ -140,6 +148,7 @@ namespace PELNEZAFestivalSystem
             values[ConvertedKey] = enabled;
             values[ProductionEndKey] = _productionEnd;
             values[ProductionMultiplierKey] = (double)ProductionMultiplier;
+            values[WalletLeftOverKey] = _walletLeftOver;
         }
 
         private void OnDeserialize(Dictionary<string, object> values)
@@ -148,6 +157,7 @@ namespace PELNEZAFestivalSystem
             GetComponent<CommercialProfitBehaviour>().enabled = !enabled;
             _productionEnd = Convert.ToDouble(values.Get(ProductionEndKey, (object)-1d));
             ProductionMultiplier = (float)Convert.ToDouble(values.Get(ProductionMultiplierKey, (object)1d));
+            _walletLeftOver = Convert.ToInt64(values.Get(WalletLeftOverKey, (object)0L));
         }
     }
 }

@@ -131,7 +131,7 @@ public class FestivalActivityTests : FestivalTest
     }
 
     [Fact]
-    public void ConvertedShopProducesForTheWalletAndAFullWalletOffersMoreRoomForGold()
+    public void ConvertedShopProducesForTheWalletAndWhatAFullWalletCantTakeWaitsForMoreRoom()
     {
         BuildPark();
         var shop = BuildShop(6, 6);
@@ -170,10 +170,17 @@ public class FestivalActivityTests : FestivalTest
         room.GetType().GetMethod("OnGreenButtonClicked").Invoke(room, null);
         Assert.Equal(50, Wallet.SoftCap.GetValue(FestivalCurrencyType.Crate));
         Assert.Equal(0m, GameState.Balance.GetValue("Gold"));
-        Assert.NotNull(Icon(shop, PELNEZAEnums.GridTileIconType.FestivalProducing));
 
         Reload();
-        Assert.True(City.isometricIsland.grid[6, 6].Tile.GetComponent<CommercialFestivalBuilding>().IsFestivalProducer);
+        shop = City.isometricIsland.grid[6, 6].Tile.GetComponent<CommercialFestivalBuilding>();
+        Assert.True(shop.IsFestivalProducer);
+        Frames(2);
+        profit = (FestivalProfitGridTileIcon)Icon(shop, PELNEZAEnums.GridTileIconType.FestivalProfit);
+        for (int i = 0; i < 5; i++)
+            profit.OnClicked();
+        Frames(10);
+        Assert.Equal(27, Wallet.GetValue(FestivalCurrencyType.Crate));
+        Assert.NotNull(Icon(shop, PELNEZAEnums.GridTileIconType.FestivalProducing));
     }
 
     [Fact]
