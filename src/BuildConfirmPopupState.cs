@@ -79,7 +79,18 @@ public class BuildConfirmPopupState : PopupBaseState
         if (done)
             ClosePopup();
         else
-            SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(GenericPopupRequest.GetInfoPopup(Localization.Key("cant_build_title"), Localization.Key("cant_build_here")));
+            SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(GenericPopupRequest.GetInfoPopup(Localization.Key("cant_build_title"), Localization.Key(RefusalReason())));
+    }
+
+    /// <summary>
+    /// Why the builder refused, in its order: the place, a free crane, the price.
+    /// </summary>
+    private string RefusalReason()
+    {
+        var builders = PELNEZABuilderManager.Instance;
+        if (!IsometricIsland.Current.grid.CanPlace(_tile, _index))
+            return "cant_build_here";
+        return !_request.InstantBuild && builders.CurrentBuildCount >= builders.MaxBuildCount ? "no_free_crane" : "not_enough_money";
     }
 
     public override void ClosePopup(System.Action callback, bool animate, bool synchronous)

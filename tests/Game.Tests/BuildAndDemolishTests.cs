@@ -1,3 +1,4 @@
+using System.Linq;
 using IXBERO.Core;
 using IXBERO.Storage;
 using LanvoRix;
@@ -81,5 +82,36 @@ public class BuildAndDemolishTests : GameTest
         Assert.Equal(BuildingState.Normal, house.State);
         Assert.Equal(10m, GameState.Balance.GetValue("XP"));
         Assert.Equal(10, house.People);
+    }
+
+    /// <summary>
+    /// Confirms the placement where it is and reads the refusal, which it then closes.
+    /// </summary>
+    private static string Refusal(BuildConfirmPopupState placing)
+    {
+        placing.Confirm();
+        var refusal = (GenericPopupState)Popups.CurrentPopup;
+        var text = refusal.View.GetComponentsInChildren<LocalizedText>(true).Single(t => t.name == "_bodytext").LocalizedString.Translate();
+        refusal.CloseButton();
+        return text;
+    }
+
+    [Fact]
+    public void TheBuildRefusalSaysWhetherThePlaceTheCranesOrTheMoneyStandInTheWay()
+    {
+        Build<GridTile>("House", 2, 2, false);
+        Build<GridTile>("House", 2, 5, false);
+        GameState.SpendCurrencies(GameState.Balance, null);
+        Popups.RequestPopup(new BuildDemolishPopupRequest(PELNEZAEnums.BuildDemolishTabs.Build));
+        var menu = (BuildDemolishPopupState)Popups.CurrentPopup;
+        menu.SelectBuilding(menu.BuildableBuildings[0], false);
+        var placing = (BuildConfirmPopupState)Popups.CurrentPopup;
+
+        placing.MoveTo(new GridIndex(15, 15));
+        Assert.Equal("The building doesn't fit here.", Refusal(placing));
+        placing.MoveTo(new GridIndex(6, 6));
+        Assert.Equal("No crane is free. Wait for a construction or upgrade to end.", Refusal(placing));
+        Pass(Island.grid[2, 2].Tile.GetComponent<Building>().constructionTime);
+        Assert.Equal("Not enough money.", Refusal(placing));
     }
 }
