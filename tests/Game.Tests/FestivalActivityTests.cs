@@ -131,7 +131,7 @@ public class FestivalActivityTests : FestivalTest
     }
 
     [Fact]
-    public void ConvertedShopProducesForTheWalletAndAFullWalletOffersMoreRoomForGold()
+    public void ConvertedShopProducesForTheWalletAndWhatAFullWalletCantTakeWaitsForMoreRoom()
     {
         BuildPark();
         var shop = BuildShop(6, 6);
@@ -170,10 +170,33 @@ public class FestivalActivityTests : FestivalTest
         room.GetType().GetMethod("OnGreenButtonClicked").Invoke(room, null);
         Assert.Equal(50, Wallet.SoftCap.GetValue(FestivalCurrencyType.Crate));
         Assert.Equal(0m, GameState.Balance.GetValue("Gold"));
-        Assert.NotNull(Icon(shop, PELNEZAEnums.GridTileIconType.FestivalProducing));
 
         Reload();
-        Assert.True(City.isometricIsland.grid[6, 6].Tile.GetComponent<CommercialFestivalBuilding>().IsFestivalProducer);
+        shop = City.isometricIsland.grid[6, 6].Tile.GetComponent<CommercialFestivalBuilding>();
+        Assert.True(shop.IsFestivalProducer);
+        Frames(2);
+        profit = (FestivalProfitGridTileIcon)Icon(shop, PELNEZAEnums.GridTileIconType.FestivalProfit);
+        for (int i = 0; i < 5; i++)
+            profit.OnClicked();
+        Frames(10);
+        Assert.Equal(27, Wallet.GetValue(FestivalCurrencyType.Crate));
+        Assert.NotNull(Icon(shop, PELNEZAEnums.GridTileIconType.FestivalProducing));
+    }
+
+    [Fact]
+    public void AShopPlacedFromItsPreviewOffersTheConversion()
+    {
+        BuildPark();
+        GameState.EarnCurrencies(new Currencies("Cash", 1000) + new Currencies("Gold", 100), null);
+        Popups.RequestPopup(new BuildingPopupRequest(City.isometricIsland.Builder.GetPrefab("Shop").GetComponent<PELNEZABuilding>(), PELNEZAEnums.BuildingPopupContent.Preview));
+        ((BuildingPopupState)Popups.CurrentPopup).BuyOrUpgrade(true);
+        var placing = (BuildConfirmPopupState)Popups.CurrentPopup;
+        placing.MoveTo(new GridIndex(6, 6));
+        Frames(2);
+        placing.Confirm();
+        Frames(2);
+
+        Assert.NotNull(Icon(City.isometricIsland.grid[6, 6].Tile, PELNEZAEnums.GridTileIconType.FestivalCommercialConversion));
     }
 
     [Fact]
