@@ -26,11 +26,11 @@ public class CityIsland : MonoBehaviour
     }
 
     /// <summary>
-    /// The buildings placed on the island.
+    /// The buildings placed on the island, also while a visit hides it.
     /// </summary>
     public List<PELNEZABuilding> BuildingsOnIsland
     {
-        get { return isometricIsland.grid.GetComponentsInChildren<PELNEZABuilding>().Where(b => b.tile.status == GridTile.Status.Created).ToList(); }
+        get { return isometricIsland.grid.GetComponentsInChildren<PELNEZABuilding>(true).Where(b => b.tile.status == GridTile.Status.Created).ToList(); }
     }
 
     private void OnEnable()

@@ -39,10 +39,13 @@ public class PELNEZALocalNotifications : MonoBehaviour
 
     private void Schedule()
     {
+        // The game clock runs faster only until the speed effect ends, then at the plain pace.
+        var speed = PELNEZAAdEffectManager.IsAvailable ? PELNEZAAdEffectManager.Instance.GetEffect<TimeAdEffect>() : null;
+        var gained = speed == null ? 0 : Math.Max(0, (speed.EndDateTime - DateTime.UtcNow).TotalSeconds) * (Timing.GameScale - 1);
         var profits = CityIsland.Current == null ? new double[0] : CityIsland.Current.BuildingsOnIsland
             .Select(b => b.GetComponent<CommercialProfitBehaviour>())
             .Where(p => p != null && p.ProfitPending)
-            .Select(p => p.ProfitTimeLeft / Timing.GameScale).ToArray();
+            .Select(p => Math.Max(p.ProfitTimeLeft / Timing.GameScale, p.ProfitTimeLeft - gained)).ToArray();
         if (profits.Length > 0)
             Schedule(NotificationId.CommercialBuildingsReady, profits.Min(), "notification.commercial_buildings_ready");
         var dailyReward = SingletonMonobehaviour<DailyRewardsManager>.Instance.SecondsUntilNextReward;

@@ -67,6 +67,19 @@ public class NotificationTests : FestivalTest, IDisposable
     }
 
     [Fact]
+    public void AShopsProfitIsScheduledFromTheBackgroundOfAVisitAndAtTheSpeedEffectsPaceOnlyTillItEnds()
+    {
+        var shop = BuildShop(3, 3);
+        SingletonMonobehaviour<PELNEZAAdEffectManager>.Instance.CreateEffect<TimeAdEffect>(10);
+        SingletonMonobehaviour<PELNEZAVisitingIslandsManager>.Instance.Visit(new VisitingPlayer { InstallUuid = "p1", Name = "Ann" });
+
+        Pause(true);
+
+        // Twice as fast for the effect's ten seconds, then at the plain pace.
+        Assert.InRange(Scheduled(NotificationId.CommercialBuildingsReady).Seconds, shop.ProfitTime - 12, shop.ProfitTime - 8);
+    }
+
+    [Fact]
     public void NoProfitIsScheduledForAShopUnderConstructionWithItsProfitReadyOrProducingForTheFestival()
     {
         BuildPark();
