@@ -46,7 +46,7 @@ public static class Program
         var popups = SingletonMonobehaviour<PopupManager>.Instance;
         var interstitials = Singleton<PELNEZAInterstitialManager>.Instance;
 
-        for (var frame = 0; frame < playSeconds / FrameSeconds; frame++)
+        for (var frame = 0; frame < playSeconds / FrameSeconds && !Application.QuitRequested; frame++)
             PlayerLoop.Step(FrameSeconds);
 
         var gameState = SingletonMonobehaviour<PELNEZAGameState>.Instance;
