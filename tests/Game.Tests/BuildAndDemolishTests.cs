@@ -108,7 +108,7 @@ public class BuildAndDemolishTests : GameTest
         var placing = (BuildConfirmPopupState)Popups.CurrentPopup;
 
         placing.MoveTo(new GridIndex(15, 15));
-        Assert.Equal("This spot is taken or has the wrong ground. Pick another spot.", Refusal(placing));
+        Assert.Equal("The building doesn't fit here. Pick a free spot of the right ground on land you own.", Refusal(placing));
         placing.MoveTo(new GridIndex(6, 6));
         Assert.Equal("All your cranes are busy. Wait for one to finish or get another crane.", Refusal(placing));
         Pass(Island.grid[2, 2].Tile.GetComponent<Building>().constructionTime);

@@ -104,14 +104,15 @@ public class TextsTests : GameTest
 
     /// <summary>
     /// The keys of Key("...") calls in src/ (or Key(name) of a constant or property that gives a
-    /// literal), each with the number of arguments that the Format call around it passes (none
+    /// literal, or Key(Name()) and Key(Name[i]) of a method or property of any file that returns
+    /// literals), each with the number of arguments that the Format call around it passes (none
     /// where it is not Format's first argument).
     /// </summary>
     private static IEnumerable<Use> ScanCode(string root, List<string> problems)
     {
-        foreach (var path in SourceFiles(root, "*.cs"))
+        var texts = SourceFiles(root, "*.cs").ToDictionary(path => path, path => File.ReadAllText(Path.Combine(root, path)));
+        foreach (var (path, text) in texts)
         {
-            var text = File.ReadAllText(Path.Combine(root, path));
             var calls = new Stack<Call>();
             for (int i = 0; i < text.Length; i++)
             {
@@ -135,17 +136,19 @@ public class TextsTests : GameTest
                     // A key named by a constant or a property of the same file that returns a literal.
                     var named = Regex.IsMatch(argument, @"^\w+$") ? Regex.Match(text, @"string\s+" + argument + @"\s*(=>|=|\{\s*get\s*\{\s*return)\s*(""[^""]*"")") : Match.Empty;
                     var literal = Regex.Match(named.Success ? named.Groups[2].Value : argument, @"^""([^""]*)""\s*(\.ToLower\(\))?\s*(\+)?");
-                    if (literal.Success)
+                    var member = Regex.Match(argument, @"^(\w+)(\(\)|\[\d+\])$");
+                    if (literal.Success || member.Success)
                     {
                         var where = path + ":" + (text.Take(i).Count(ch => ch == '\n') + 1);
-                        var key = literal.Groups[2].Success ? literal.Groups[1].Value.ToLower() : literal.Groups[1].Value;
+                        var key = !literal.Success ? "" : literal.Groups[2].Success ? literal.Groups[1].Value.ToLower() : literal.Groups[1].Value;
                         IEnumerable<string> endings = new[] { "" };
                         if (literal.Groups[3].Success && !Prefixes.TryGetValue(key, out endings))
                         {
                             problems.Add(string.Format("key built from the prefix \"{0}\" at {1}: list its endings in TextsTests.Prefixes", key, where));
                             endings = new string[0];
                         }
-                        var keyUses = endings.Select(e => new Use { Key = key + e, Where = where }).ToList();
+                        var keyUses = (literal.Success ? endings.Select(e => key + e) : MemberLiterals(texts.Values, member.Groups[1].Value))
+                            .Select(k => new Use { Key = k, Where = where }).ToList();
                         if (outer != null && outer.Name == "Format" && outer.Commas == 0)
                             outer.FirstArgumentKeys.AddRange(keyUses);
                         else
@@ -161,6 +164,25 @@ public class TextsTests : GameTest
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// The literals in the bodies of the string or string[] members of that name.
+    /// </summary>
+    private static IEnumerable<string> MemberLiterals(IEnumerable<string> texts, string name)
+    {
+        foreach (var text in texts)
+            foreach (Match declaration in Regex.Matches(text, @"\bstring(\[\])?\s+" + name + @"\b[^;{=]*(\{|=>)"))
+            {
+                int start = declaration.Index + declaration.Length, end = start;
+                if (declaration.Groups[2].Value == "=>")
+                    end = text.IndexOf(';', start);
+                else
+                    for (int depth = 1; depth > 0; end++)
+                        depth += text[end] == '{' ? 1 : text[end] == '}' ? -1 : 0;
+                foreach (Match literal in Regex.Matches(text.Substring(start, end - start), @"""([^""]*)"""))
+                    yield return literal.Groups[1].Value;
+            }
     }
 
     /// <summary>
