@@ -30,6 +30,9 @@ public class BulldozerQueuePopupState : PopupBaseState
     {
         Destroyer.CancelDestroyBuilding(building);
         building.CancelDemolishing();
+        // The lines show the queue at once, so a second tap on the kept one's line reaches the next.
+        StopAllCoroutines();
+        StartCoroutine(UpdateInfoRoutine());
     }
 
     private IEnumerator UpdateInfoRoutine()

@@ -84,6 +84,29 @@ public class BuildAndDemolishTests : GameTest
         Assert.Equal(10, house.People);
     }
 
+    [Fact]
+    public void TheBulldozerQueueKeepsEachBuildingOnceAndAKeptConstructionGoesOn()
+    {
+        var house = Build<PELNEZABuilding>("House", 3, 3, false);
+        var other = Build<PELNEZABuilding>("House", 3, 6, true);
+        Pass(20);
+        foreach (var building in new[] { house, other })
+        {
+            EventSystem.Click(building.gameObject);
+            building.GetComponentInChildren<OverlayButtons>().DemolishButton.onClick.Invoke();
+        }
+        Object.FindObjectOfType<HUDState>().OpenBuildDemolishPopup();
+        Popups.CurrentPopup.GetComponent<BuildDemolishPopupView>().OnBulldozerQueueClicked();
+        var queue = Popups.CurrentPopup.GetComponent<BulldozerQueuePopupView>();
+
+        queue.OnKeepClicked(0);
+        queue.OnKeepClicked(0);
+
+        Assert.Equal(BuildingState.Constructing, house.State);
+        Assert.Equal(BuildingState.Normal, other.State);
+        Assert.Null(Popups.CurrentPopup);
+    }
+
     /// <summary>
     /// Confirms the placement where it is and reads the refusal, which it then closes.
     /// </summary>
