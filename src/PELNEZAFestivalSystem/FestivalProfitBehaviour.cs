@@ -102,7 +102,7 @@ namespace PELNEZAFestivalSystem
             Icons.RemoveIcon(GridTileIconType.FestivalProfit);
             if (conversion == null || festival == null)
                 return;
-            var leftOver = festival.Wallet.Earn(_walletLeftOver > 0 ? new FestivalCurrency(conversion.Props.WalletCurrency.FestivalCurrencyType, _walletLeftOver) : conversion.Props.WalletCurrency, this);
+            var leftOver = festival.Wallet.Earn(StillToCollect(conversion.Props.WalletCurrency), this);
             // What a full wallet can't take stays ready here, and the player may pay to make room.
             if (leftOver.Amount > 0 && festival.Wallet.SoftCap.GetValue(leftOver.FestivalCurrencyType) < festival.Wallet.HardCap.GetValue(leftOver.FestivalCurrencyType))
                 PopupManager.Instance.RequestPopup(new FestivalIncreaseCapPopupRequest(festival, leftOver.FestivalCurrencyType));
@@ -129,8 +129,16 @@ namespace PELNEZAFestivalSystem
             else if (ProfitReady && _profitIcon == null)
             {
                 _profitIcon = Icons.SetIcon<FestivalProfitGridTileIcon>(GridTileIconType.FestivalProfit);
-                _profitIcon.Init(conversion.Props.ProfitCurrency, conversion.Props, this, Collect);
+                _profitIcon.Init(StillToCollect(conversion.Props.ProfitCurrency), conversion.Props, this, Collect);
             }
+        }
+
+        /// <summary>
+        /// A production's whole amount, or what a full wallet left of it: the icon offers that again.
+        /// </summary>
+        private FestivalCurrency StillToCollect(FestivalCurrency currency)
+        {
+            return _walletLeftOver > 0 ? new FestivalCurrency(currency.FestivalCurrencyType, _walletLeftOver) : currency;
         }
 
         private void RemoveIcons()

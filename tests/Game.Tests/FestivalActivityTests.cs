@@ -176,7 +176,8 @@ public class FestivalActivityTests : FestivalTest
         Assert.True(shop.IsFestivalProducer);
         Frames(2);
         profit = (FestivalProfitGridTileIcon)Icon(shop, PELNEZAEnums.GridTileIconType.FestivalProfit);
-        for (int i = 0; i < 5; i++)
+        Assert.Equal("2", profit.GetComponentsInChildren<LocalizedText>(true).Single(t => t.name == "_profitAmountLabel").LocalizedString.Translate());
+        for (int i = 0; i < 2; i++)
             profit.OnClicked();
         Frames(10);
         Assert.Equal(27, Wallet.GetValue(FestivalCurrencyType.Crate));
