@@ -69,7 +69,7 @@ public class PELNEZAQuanoTroServices : SingletonMonobehaviour<PELNEZAQuanoTroSer
         _server.Publish(new QuanoTroServer.Player
         {
             InstallUuid = InstallUuid, Name = State.GetString(AccountNameKey, InstallUuid.Substring(0, 8)), Level = state.Level,
-            LevelProgress = (int)(state.LevelProgress * 100), Population = state.GlobalPopulation, Score = (int)state.Balance.GetValue("XP"), Island = city.island.ToString(), IslandData = data.ToString()
+            LevelProgress = Mathf.RoundToInt(state.LevelProgress * 100), Population = state.GlobalPopulation, Score = (int)state.Balance.GetValue("XP"), Island = city.island.ToString(), IslandData = data.ToString()
         });
     }
 
