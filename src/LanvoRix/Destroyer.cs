@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Engine.Models;
 using IXBERO.Core;
 using IXBERO.Scheduling;
@@ -213,8 +214,13 @@ namespace LanvoRix
 
         private void OnGridDeserialized()
         {
+            // The buildings of the island shown before went with their tiles; their demolitions stay saved.
+            foreach (var gone in _destroyQueue.List.Where(b => b == null).ToList())
+                _destroyQueue.Remove(gone);
             UpdateNotification();
-            // This subscription is added on grid deserialization and removed in OnDestroy.
+            // This subscription is added on grid deserialization, once for every island shown, and
+            // removed in OnDestroy.
+            TileDestroyedEvent -= PELNEZAGameStats.Instance.OnTileDestroyed;
             TileDestroyedEvent += PELNEZAGameStats.Instance.OnTileDestroyed;
         }
         #endregion
