@@ -12,7 +12,7 @@ public abstract class WorkQueuePopupView : PopupBaseView
     [SerializeField] private LocalizedText _list;
     #pragma warning restore 0649
 
-    private List<PELNEZABuilding> _buildings = new List<PELNEZABuilding>();
+    protected List<PELNEZABuilding> _buildings = new List<PELNEZABuilding>();
 
     public void SetItems(IEnumerable<PELNEZABuilding> buildings, System.Func<PELNEZABuilding, double> timeLeft)
     {
@@ -41,6 +41,14 @@ public class CraneQueuePopupView : WorkQueuePopupView
 
 public class BulldozerQueuePopupView : WorkQueuePopupView
 {
+    /// <summary>
+    /// The keep button of the building on that line: it is not demolished after all.
+    /// </summary>
+    public void OnKeepClicked(int index)
+    {
+        ((BulldozerQueuePopupState)State).CancelDemolish(_buildings[index]);
+    }
+
     protected override void Speedup(PELNEZABuilding building)
     {
         ((BulldozerQueuePopupState)State).Speedup(building);
