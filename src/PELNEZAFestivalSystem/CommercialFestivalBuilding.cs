@@ -187,6 +187,17 @@ namespace PELNEZAFestivalSystem
             }));
         }
 
+        /// <summary>
+        /// A shop that goes (demolished, or its island no longer shown) gives the offer back; its
+        /// icon goes with it, maybe before it.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            if ((object)_conversionIcon != null)
+                _conversionIconActivity.PopConversionIcon();
+        }
+
         private void RemoveConversionIcon()
         {
             if (_conversionIcon == null)
