@@ -214,7 +214,8 @@ namespace LanvoRix
 
         private void OnGridDeserialized()
         {
-            // The buildings of the island shown before went with their tiles; their demolitions stay saved.
+            // The buildings of the island shown before went with their tiles; their demolitions stay
+            // saved with them.
             foreach (var gone in _destroyQueue.List.Where(b => b == null).ToList())
                 _destroyQueue.Remove(gone);
             UpdateNotification();
