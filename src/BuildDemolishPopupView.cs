@@ -17,6 +17,11 @@ public class BuildDemolishPopupView : PopupBaseView
         _list.LocalizedString = Localization.Lines(buildings.Select(b => inStock != null && inStock(b) > 0 ? Localization.Format(Localization.Key("in_stock"), b.LocalName, Localization.Integer(inStock(b))) : b.LocalName));
     }
 
+    public void OnTabClicked(int tab)
+    {
+        ((BuildDemolishPopupState)State).ShowTab((PELNEZAEnums.BuildDemolishTabs)tab);
+    }
+
     public void OnBulldozerQueueClicked()
     {
         ((BuildDemolishPopupState)State).OpenBulldozerQueue();

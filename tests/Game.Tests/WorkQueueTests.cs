@@ -43,4 +43,20 @@ public class WorkQueueTests : GameSceneTest
         Popups.CurrentPopup.GetComponent<BuildingSpeedupPopupView>().OnSpeedupGoldClicked();
         Assert.Null(Island.grid[3, 3].Tile);
     }
+
+    [Fact]
+    public void WhileABuildingIsBuiltTheBuildMenuOpensOnBuildAndATabTapShowsTheDemolitions()
+    {
+        var house = BuildHouse(true);
+        PlayerLoop.Step(0.1f);
+        EventSystem.Click(house.gameObject);
+        house.GetComponentInChildren<OverlayButtons>().DemolishButton.onClick.Invoke();
+        Island.Builder.Build(Island.Builder.GetPrefab("House"), new GridIndex(3, 6), false, false);
+
+        Hud.OpenBuildDemolishPopup();
+        var menu = (BuildDemolishPopupState)Popups.CurrentPopup;
+        Assert.Equal(PELNEZAEnums.BuildDemolishTabs.Build, menu.Tab);
+        menu.GetComponent<BuildDemolishPopupView>().OnTabClicked((int)PELNEZAEnums.BuildDemolishTabs.Demolish);
+        Assert.Equal(PELNEZAEnums.BuildDemolishTabs.Demolish, menu.Tab);
+    }
 }
