@@ -9,39 +9,8 @@ using Xunit;
 /// <summary>
 /// Placing and demolishing buildings on the island of the game scene, as the player does it.
 /// </summary>
-public class BuildAndDemolishTests : GameTest
+public class BuildAndDemolishTests : GameSceneTest
 {
-    private CityIsland _city;
-
-    private static PELNEZAGameState GameState { get { return SingletonMonobehaviour<PELNEZAGameState>.Instance; } }
-    private static PopupManager Popups { get { return SingletonMonobehaviour<PopupManager>.Instance; } }
-    private IsometricIsland Island { get { return _city.isometricIsland; } }
-
-    public BuildAndDemolishTests()
-    {
-        Start();
-    }
-
-    private void Start()
-    {
-        _city = GameScene.Build();
-        PlayerLoop.Step(0.1f);
-        Popups.CloseRecursive();
-    }
-
-    private static void Pass(double seconds)
-    {
-        var timing = Storage.Get(StorageLifecycle.Game).GetDictionary("Timing");
-        timing["BaseTime"] = timing.GetLong("BaseTime", 0) + (long)(seconds * 1e7);
-        PlayerLoop.Step(0.1f);
-    }
-
-    private T Build<T>(string prefab, int u, int v, bool instant) where T : Component
-    {
-        GameState.EarnCurrencies(new Currencies("Cash", 1000) + new Currencies("Gold", 100), null);
-        return Island.Builder.Build(Island.Builder.GetPrefab(prefab), new GridIndex(u, v), false, instant).GetComponent<T>();
-    }
-
     [Fact]
     public void ABuildingBeingDemolishedOffersNoSecondDemolition()
     {
@@ -67,9 +36,7 @@ public class BuildAndDemolishTests : GameTest
         house.GetComponentInChildren<OverlayButtons>().DemolishButton.onClick.Invoke();
         Assert.Equal(0, house.People);
 
-        Storage.SaveAll();
-        Restart();
-        Start();
+        Reload();
         house = Island.grid[3, 3].Tile.GetComponent<PELNEZAResidentialBuilding>();
         Pass(10);
         Popups.RequestPopup(new BulldozerQueuePopupRequest());

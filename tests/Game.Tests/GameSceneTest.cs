@@ -36,6 +36,23 @@ public abstract class GameSceneTest : GameTest
     }
 
     /// <summary>
+    /// Moves the saved game clock on, as if the time had passed, then runs a frame.
+    /// </summary>
+    protected static void Pass(double seconds)
+    {
+        var timing = Storage.Get(StorageLifecycle.Game).GetDictionary("Timing");
+        timing["BaseTime"] = timing.GetLong("BaseTime", 0) + (long)(seconds * 1e7);
+        PlayerLoop.Step(0.1f);
+    }
+
+    protected T Build<T>(string prefab, int u, int v, bool instant = false) where T : Component
+    {
+        GameState.EarnCurrencies(new Currencies("Cash", 1000) + new Currencies("Gold", 100), null);
+        var tile = Island.Builder.Build(Island.Builder.GetPrefab(prefab), new GridIndex(u, v), false, instant);
+        return tile == null ? null : tile.GetComponent<T>();
+    }
+
+    /// <summary>
     /// A tap in the middle of the cell, on whatever lies there.
     /// </summary>
     protected void Tap(int u, int v)

@@ -11,50 +11,8 @@ using Xunit;
 /// <summary>
 /// The island of the game scene, built as the host builds it.
 /// </summary>
-public class IslandTests : GameTest
+public class IslandTests : GameSceneTest
 {
-    private CityIsland _city;
-
-    private static PELNEZAGameState GameState { get { return SingletonMonobehaviour<PELNEZAGameState>.Instance; } }
-    private static PopupManager Popups { get { return SingletonMonobehaviour<PopupManager>.Instance; } }
-    private IsometricIsland Island { get { return _city.isometricIsland; } }
-
-    public IslandTests()
-    {
-        Start();
-    }
-
-    private void Start()
-    {
-        _city = GameScene.Build();
-        PlayerLoop.Step(0.1f);
-        Popups.CloseRecursive();
-    }
-
-    private void Reload()
-    {
-        Storage.SaveAll();
-        Restart();
-        Start();
-    }
-
-    /// <summary>
-    /// Moves the saved game clock on, as if the time had passed, then runs a frame.
-    /// </summary>
-    private static void Pass(double seconds)
-    {
-        var timing = Storage.Get(StorageLifecycle.Game).GetDictionary("Timing");
-        timing["BaseTime"] = timing.GetLong("BaseTime", 0) + (long)(seconds * 1e7);
-        PlayerLoop.Step(0.1f);
-    }
-
-    private T Build<T>(string prefab, int u, int v, bool instant = false) where T : Component
-    {
-        GameState.EarnCurrencies(new Currencies("Cash", 1000) + new Currencies("Gold", 100), null);
-        var tile = Island.Builder.Build(Island.Builder.GetPrefab(prefab), new GridIndex(u, v), false, instant);
-        return tile == null ? null : tile.GetComponent<T>();
-    }
-
     [Fact]
     public void BuildingIsBuiltOnTheGameClockUpgradedAndComesBackAfterARestart()
     {

@@ -8,20 +8,9 @@ using Xunit;
 /// <summary>
 /// Claiming the levels of a quest from its row in the quest popup of the game scene.
 /// </summary>
-public class QuestClaimTests : GameTest
+public class QuestClaimTests : GameSceneTest
 {
-    private readonly CityIsland _city;
     private int _houses;
-
-    private static PELNEZAGameState GameState { get { return SingletonMonobehaviour<PELNEZAGameState>.Instance; } }
-    private static PopupManager Popups { get { return SingletonMonobehaviour<PopupManager>.Instance; } }
-
-    public QuestClaimTests()
-    {
-        _city = GameScene.Build();
-        PlayerLoop.Step(0.1f);
-        Popups.CloseRecursive();
-    }
 
     private static void Wait(float seconds)
     {
@@ -33,7 +22,7 @@ public class QuestClaimTests : GameTest
     {
         GameState.EarnCurrencies(new Currencies("Cash", 100 * count) + new Currencies("Gold", 10 * count), null);
         for (int i = 0; i < count; i++)
-            _city.isometricIsland.Builder.Build(_city.isometricIsland.Builder.GetPrefab("House"), new GridIndex(2 + 3 * _houses++, 2), false, true);
+            Island.Builder.Build(Island.Builder.GetPrefab("House"), new GridIndex(2 + 3 * _houses++, 2), false, true);
         Wait(1.1f);
     }
 
