@@ -6,8 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// Places a new building, or moves a placed one: the tile is shown where it would go, the player
-/// moves or mirrors it and confirms where it fits. The cells under it are tinted green where it
-/// fits, red where it doesn't.
+/// moves it (a tap on a cell of the island brings it there) or mirrors it and confirms where it
+/// fits. The cells under it are tinted green where it fits, red where it doesn't.
 /// </summary>
 public class BuildConfirmPopupState : PopupBaseState
 {
@@ -37,7 +37,13 @@ public class BuildConfirmPopupState : PopupBaseState
             _tile.status = GridTile.Status.Preview;
             MoveTo(FirstFreeIndex(grid));
         }
+        grid.CellTappedEvent += OnCellTapped;
         SingletonMonobehaviour<OverlayManager>.Instance.InteractionDisabled = true;
+    }
+
+    private void OnCellTapped(GridElement element)
+    {
+        MoveTo(element.Index);
     }
 
     public void MoveTo(GridIndex index)
@@ -96,6 +102,7 @@ public class BuildConfirmPopupState : PopupBaseState
     public override void ClosePopup(System.Action callback, bool animate, bool synchronous)
     {
         ClearTint();
+        IsometricIsland.Current.grid.CellTappedEvent -= OnCellTapped;
         if (_request.IsMoving)
         {
             if (_tile.status == GridTile.Status.Moving && _tile.mirrored != _wasMirrored)
