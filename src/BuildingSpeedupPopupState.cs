@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using PELNEZA;
+using PELNEZA.Translation;
 using IXBERO.Scheduling;
 
 public class BuildingSpeedupPopupState : PopupBaseState
@@ -48,10 +49,12 @@ public class BuildingSpeedupPopupState : PopupBaseState
 
         // Pay gold price. If enough gold was available speedup.
         var resourcePrice = new LanvoRix.Currencies("Gold", _goldcost);
-        // The popup closes only when SpendCurrencies returns true. The speedup itself runs in the
-        // callback.
+        // The popup closes only when SpendCurrencies returns true, else it stays and says so. The
+        // speedup itself runs in the callback.
         if(IXBERO.Core.SingletonMonobehaviour<PELNEZAGameState>.Instance.SpendCurrencies(resourcePrice, SpeedupBuildingAction(_building)))
             ClosePopup();
+        else
+            IXBERO.Core.SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(GenericPopupRequest.GetInfoPopup(Localization.Key("oops_three_dots"), Localization.Key("not_enough_gold")));
     }
 
     //--Speedup execution

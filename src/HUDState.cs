@@ -499,7 +499,8 @@ public class HUDState : State
 
     public void OpenSalePopup()
     {
-        PopupManager.Instance.RequestPopup(new ShopPopupRequest(PELNEZAEnums.ShopMenuTabs.Cash, false));
+        var sale = PELNEZASaleManager.InstanceIfAvailable;
+        PopupManager.Instance.RequestPopup(new ShopPopupRequest(sale != null && sale.CurrentSale.Gold ? PELNEZAEnums.ShopMenuTabs.Gold : PELNEZAEnums.ShopMenuTabs.Cash, false));
     }
     
 #region Tutorial

@@ -64,7 +64,7 @@ namespace LanvoRix
         public double UpgradeTimeLeft { get { return IsUpgrading ? Math.Max(0, _upgradeEnd - Timing.GameTime) : 0; } }
         public Currencies UpgradeCost { get { return upgradeCost; } }
         public double UpgradeTime { get { return upgradeTime; } }
-        public Currencies UpgradeImmediatelyCost { get { return upgradeCost + new Currencies("Gold", SpeedupCost(upgradeTime)); } }
+        public Currencies UpgradeImmediatelyCost { get { return new Currencies("Gold", SpeedupCost(upgradeTime)); } }
 
         public override decimal SpeedupCostGold
         {
@@ -101,7 +101,7 @@ namespace LanvoRix
         }
 
         /// <summary>
-        /// Pays the upgrade cost with the gold for its time and goes up a level at once.
+        /// Pays the gold for the upgrade's time instead of its cost and goes up a level at once.
         /// </summary>
         public bool UpgradeImmediately()
         {

@@ -106,6 +106,8 @@ public class IslandTests : GameSceneTest
 
         popup.SpeedupGold();
         Assert.Equal(BuildingState.Constructing, house.State);
+        Assert.Equal("You don't have enough gold for that.", Popups.CurrentPopup.GetComponentsInChildren<LocalizedText>()[1].LocalizedString.Translate());
+        Popups.CurrentPopup.ClosePopup();
         Assert.Same(popup, Popups.CurrentPopup);
 
         GameState.EarnCurrencies(new Currencies("Gold", 1), null);
