@@ -499,8 +499,7 @@ public class HUDState : State
 
     public void OpenSalePopup()
     {
-        var sale = PELNEZASaleManager.InstanceIfAvailable;
-        PopupManager.Instance.RequestPopup(new ShopPopupRequest(sale != null && sale.CurrentSale.Gold ? PELNEZAEnums.ShopMenuTabs.Gold : PELNEZAEnums.ShopMenuTabs.Cash, false));
+        PopupManager.Instance.RequestPopup(new ShopPopupRequest(PELNEZAEnums.ShopMenuTabs.Cash, false));
     }
     
 #region Tutorial

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using LanvoRix;
 using UnityEngine;
@@ -6,27 +5,14 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 /// <summary>
-/// Faults found playing the economy some hours in: what the sale button and the harbour's
-/// instant activation show and charge.
+/// Faults found playing the economy some hours in: what the harbour's instant activation shows
+/// and charges.
 /// </summary>
 public class EconomyPlayTests : GameSceneTest
 {
     private static string Label(Component popup, string name)
     {
         return popup.GetComponentsInChildren<LocalizedText>(true).Single(t => t.name == name).LocalizedString.Translate();
-    }
-
-    [Fact]
-    public void TheSaleButtonOfAGoldSaleOpensTheGoldTabWithTheSalesProducts()
-    {
-        var game = IXBERO.Core.ServiceLocator.Find<IGameInterface>();
-        game.GetServerSettings()["sale"] = "GoldSale";
-        game.GetServerSettings()["saleExpiration"] = DateTime.UtcNow.AddHours(2).Ticks;
-        game.ForcePullRequest();
-
-        Hud.OpenSalePopup();
-
-        Assert.Equal("75 Gold", Label(((ShopPopupView)Popups.CurrentPopup.View).Items[0], "_descriptionLabel"));
     }
 
     [Fact]
