@@ -23,9 +23,10 @@ namespace PELNEZAFestivalSystem
         }
 
         /// <summary>
-        /// Requests the popup while a festival is active; returns whether a request was made. The
-        /// WatchVideo tab is the video reward popup of the phase's video activity, and once the
-        /// festival has reached its end the reward popup stands for every tab.
+        /// Requests the popup while a festival is active and its phase has the tab; returns whether
+        /// a request was made. The WatchVideo tab is the video reward popup of the phase's video
+        /// activity, and once the festival has reached its end the reward popup stands for every
+        /// tab.
         /// </summary>
         public static bool DoRequestIfAvailable(FestivalPopupTab tab)
         {
@@ -42,8 +43,10 @@ namespace PELNEZAFestivalSystem
                     return false;
                 PopupManager.Instance.RequestPopup(new FestivalVideoRewardPopupRequest(videoWatching));
             }
-            else
+            else if (FestivalPopupState.IsTabAvailable(festival, tab))
                 PopupManager.Instance.RequestPopup(new FestivalPopupRequest(festival, tab));
+            else
+                return false;
             return true;
         }
     }

@@ -19,7 +19,7 @@ namespace PELNEZAFestivalSystem
             _contentManager = new ContentManager(view.TabView, view, index => view.GetContent((FestivalPopupTab)index),
                 index => new ContentParams(new FestivalContentParam(Festival)));
             for (int i = 0; i < _contentManager.TotalTabAmount(); i++)
-                _contentManager.SetTabActive(i, view.GetContent((FestivalPopupTab)i) != null && IsTabAvailable((FestivalPopupTab)i));
+                _contentManager.SetTabActive(i, view.GetContent((FestivalPopupTab)i) != null && IsTabAvailable(Festival, (FestivalPopupTab)i));
             _contentManager.OpenContent((int)festivalRequest.Tab);
         }
 
@@ -40,12 +40,12 @@ namespace PELNEZAFestivalSystem
             _contentManager.OpenContent((int)tab);
         }
 
-        private bool IsTabAvailable(FestivalPopupTab tab)
+        public static bool IsTabAvailable(Festival festival, FestivalPopupTab tab)
         {
             switch (tab)
             {
-                case FestivalPopupTab.Delivery: return DeliveryContent.CanContentBeActive(Festival);
-                case FestivalPopupTab.Exchange: return Festival.CurrentPhase.GetFirstActivity<FestivalCurrenciesExchange>() != null;
+                case FestivalPopupTab.Delivery: return DeliveryContent.CanContentBeActive(festival);
+                case FestivalPopupTab.Exchange: return festival.CurrentPhase.GetFirstActivity<FestivalCurrenciesExchange>() != null;
                 default: return true;
             }
         }
