@@ -159,6 +159,8 @@ public static class GameScene
             BuildingPrefab<PELNEZACommunityBuilding>(prefabs, "funFairFestival1_reward", 2, SurfaceType.Grass),
         };
         builder.prefabs[2].GetComponent<PELNEZACommunityBuilding>().activatable = true;
+        builder.prefabs[2].GetComponent<PELNEZACommunityBuilding>().baseHappinessValue = 10;
+        builder.prefabs[7].GetComponent<PELNEZACommunityBuilding>().baseHappinessValue = 20;
         builder.prefabs[1].GetComponent<PELNEZABuilding>().unlockLevels = new[] { 2, 4 };
         builder.prefabs[4].AddComponent<Bridge>();
         var harbour = builder.prefabs[5].GetComponent<PELNEZAUnlockBuilding>();

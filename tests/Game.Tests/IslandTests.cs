@@ -277,4 +277,17 @@ public class IslandTests : GameSceneTest
         Reload();
         Assert.Equal(new[] { "Park" }, SingletonMonobehaviour<PELNEZARewardBuildingInventory>.Instance.AvailableBuildings);
     }
+
+    [Fact]
+    public void AnActivatedParkMakesTheIslandHappier()
+    {
+        var park = Build<PELNEZACommunityBuilding>("Park", 3, 3, instant: true);
+        PlayerLoop.Step(1.1f);
+        Assert.Equal(0, GameState.GlobalHappiness);
+
+        park.UpgradeImmediately();
+        PlayerLoop.Step(1.1f);
+
+        Assert.Equal(10, GameState.GlobalHappiness);
+    }
 }
