@@ -11,7 +11,6 @@ using PELNEZAEnums;
 public class ShopPopupState : PopupBaseState
 {
     public ShopMenuTabs Tab { get; private set; }
-    public List<TOCIStoreProduct> Products { get; private set; }
 
     public override void OpenPopup(PopupRequest request)
     {
@@ -35,8 +34,7 @@ public class ShopPopupState : PopupBaseState
     public void ShowTab(ShopMenuTabs tab)
     {
         Tab = tab;
-        Products = ProductsOf(tab);
-        ((ShopPopupView)View).ShowProducts(tab, Products);
+        ((ShopPopupView)View).ShowProducts(tab, ProductsOf(tab));
     }
 
     /// <summary>
