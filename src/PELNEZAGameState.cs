@@ -55,8 +55,10 @@ public class PELNEZAGameState : GameState<PELNEZAGameState>
     {
         get
         {
+            if (ReachedMaxLevel)
+                return 1f;
             var from = levelXP[Level - 1];
-            return ReachedMaxLevel ? 1f : (float)(Balance.GetValue("XP") - from) / (levelXP[Level] - from);
+            return UnityEngine.Mathf.Clamp01((float)(Balance.GetValue("XP") - from) / (levelXP[Level] - from));
         }
     }
 

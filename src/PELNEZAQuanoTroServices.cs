@@ -103,10 +103,11 @@ public class PELNEZAQuanoTroServices : SingletonMonobehaviour<PELNEZAQuanoTroSer
     }
 
     /// <summary>
-    /// The game sends its figures when it quits.
+    /// The game sends its figures when it quits, and saves the install id it may have made for them.
     /// </summary>
     private void OnApplicationQuit()
     {
         PublishPlayer();
+        StorageController.SaveAll();
     }
 }

@@ -14,6 +14,7 @@ public class PopupManager : SingletonMonobehaviour<PopupManager>
 {
     private readonly List<PopupBaseState> _open = new List<PopupBaseState>();
     private readonly Queue<PopupRequest> _queue = new Queue<PopupRequest>();
+    private int _openedFrame = -1;
 
     /// <summary>
     /// The popups laid out in the scene, by their state's type; the others are made bare.
@@ -53,11 +54,11 @@ public class PopupManager : SingletonMonobehaviour<PopupManager>
 
     /// <summary>
     /// Back dismisses the popup on top. This runs after the frame's updates, so the main screen
-    /// under it does not take the same press.
+    /// under it does not take the same press, and a popup that opened in this frame stays.
     /// </summary>
     private void LateUpdate()
     {
-        if (CurrentPopup != null && Input.GetKeyDown(KeyCode.Escape))
+        if (CurrentPopup != null && _openedFrame != Time.frameCount && Input.GetKeyDown(KeyCode.Escape))
             DismissPopup();
     }
 
@@ -112,6 +113,7 @@ public class PopupManager : SingletonMonobehaviour<PopupManager>
         if (_open.Count == 0 && BaseState != null)
             BaseState.Leave(popup, false);
         _open.Add(popup);
+        _openedFrame = Time.frameCount;
         popup.Init();
         popup.OpenPopup(request);
     }

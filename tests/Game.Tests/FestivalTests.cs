@@ -167,6 +167,20 @@ public class FestivalTests : FestivalTest
         Assert.Null(Popups.CurrentPopup is FestivalBuildingIntroPopupState ? Popups.CurrentPopup : null);
     }
 
+    [Fact]
+    public void OneBackClosesTheWorldMapAndTheMessageWaitingBehindItStaysOpen()
+    {
+        Popups.CloseRecursive();
+        Object.FindObjectOfType<HUDState>().OpenWorldMap();
+        BuildPark();
+        Assert.Null(Popups.CurrentPopup);
+
+        Input.PressKey(KeyCode.Escape);
+        PlayerLoop.Step(0.1f);
+        Assert.False(SingletonMonobehaviour<WorldMapController>.Instance.IsWorldMapVisible);
+        Assert.IsType<FestivalBuildingIntroPopupState>(Popups.CurrentPopup);
+    }
+
     private static void SetWorldMap(WorldMapController worldMap, bool visible)
     {
         typeof(WorldMapController).GetProperty("IsWorldMapVisible").SetValue(worldMap, visible);

@@ -46,6 +46,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         PlayerLoop.Reset();
+        net.obnevex.localnotificationscheduler.LocalNotificationScheduler.cancelAllNotifications();
         if (Directory.Exists(DataFolder))
             Directory.Delete(DataFolder, true);
     }

@@ -169,13 +169,16 @@ public partial class HUDTests
     }
 
     [Fact]
-    public void TheHorsesWalk()
+    public void TheHorsesKeepWandering()
     {
         var horses = _city.isometricIsland.GetComponentsInChildren<PELNEZAMovingUnit>();
-        var start = horses.Select(h => h.position).ToList();
-        for (int i = 0; i < 50; i++)
-            PlayerLoop.Step(0.1f);
-        Assert.Contains(horses, h => !h.position.Equals(start[Array.IndexOf(horses, h)]));
+        for (int minute = 0; minute < 3; minute++)
+        {
+            var start = horses.Select(h => h.position).ToList();
+            for (int i = 0; i < 600; i++)
+                PlayerLoop.Step(0.1f);
+            Assert.Contains(horses, h => !h.position.Equals(start[Array.IndexOf(horses, h)]));
+        }
     }
 }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using IXBERO.Storage;
 using PELNEZAMigrator;
 using Xunit;
@@ -61,5 +62,21 @@ public class MigratorTests : GameTest
         WriteSave(StorageLifecycle.Forever, "{}");
         Assert.Empty(Migrator.Migrate());
         Assert.False(Storage.Get(StorageLifecycle.Game).Root.ContainsKey("PELNEZAExpansionCostProperties"));
+    }
+
+    [Fact]
+    public void APlayerAboveTheLevelTableStartsTwiceWithAFullLevelBar()
+    {
+        WriteSave(StorageLifecycle.Game, @"{ ""GameState"": { ""dictionary"": { ""Level"": 130 } } }");
+        for (int run = 0; run < 2; run++)
+        {
+            Restart();
+            new UnityEngine.GameObject("First").AddComponent<PELNEZAFirst>();
+            GameScene.Build();
+            UnityEngine.PlayerLoop.Step(0.1f);
+            Assert.Equal(1f, UnityEngine.Object.FindObjectOfType<HUDView>().GetComponentsInChildren<UnityEngine.UI.Slider>(true).Single(s => s.name == "_xpBar").value);
+            Assert.Equal(130, IXBERO.Core.SingletonMonobehaviour<PELNEZAGameState>.Instance.Level);
+            UnityEngine.PlayerLoop.Quit();
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using LanvoRix;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -20,5 +21,33 @@ public class PublishedPlayerTests : GameSceneTest
         var published = new QuanoTroServer().GetPlayers().Single();
         Assert.Equal(2, published.Level);
         Assert.Equal(53, published.LevelProgress);
+    }
+
+    [Fact]
+    public void RunsOnOneDataFolderLeaveThePlayerOnceOnTheServer()
+    {
+        for (int run = 0; run < 3; run++)
+        {
+            Restart();
+            GameScene.Build();
+            PlayerLoop.Step(0.1f);
+            StorageController.Initialize();
+            PlayerLoop.Quit();
+        }
+
+        Assert.Single(new QuanoTroServer().GetPlayers());
+    }
+
+    [Fact]
+    public void ALevelBoughtWithoutItsXPKeepsTheProgressWithinItsRange()
+    {
+        Popups.RequestPopup(new StarterDealsPopupRequest());
+        Billing.BillingService.PayNextPurchase();
+        ((StarterDealsPopupState)Popups.CurrentPopup).HandleGoldIAPClicked();
+        Assert.Equal(2, GameState.Level);
+
+        Assert.Equal(0f, Object.FindObjectOfType<HUDView>().GetComponentsInChildren<UnityEngine.UI.Slider>(true).Single(s => s.name == "_xpBar").value);
+        Hud.OpenLeaderboardsPopup();
+        Assert.Equal(0, new QuanoTroServer().GetPlayers().Single().LevelProgress);
     }
 }
