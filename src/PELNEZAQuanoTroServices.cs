@@ -32,16 +32,19 @@ public class PELNEZAQuanoTroServices : SingletonMonobehaviour<PELNEZAQuanoTroSer
     }
 
     /// <summary>
-    /// The id that the server knows this install by, made on first use.
+    /// The id that the server knows this install by, made when the services first start, so that
+    /// the game's saves keep it.
     /// </summary>
     public string InstallUuid
     {
-        get
-        {
-            if (!State.ContainsKey(InstallUuidKey))
-                State[InstallUuidKey] = Guid.NewGuid().ToString("N");
-            return (string)State[InstallUuidKey];
-        }
+        get { return (string)State[InstallUuidKey]; }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        if (!State.ContainsKey(InstallUuidKey))
+            State[InstallUuidKey] = Guid.NewGuid().ToString("N");
     }
 
     public List<VisitingPlayer> GetPlayers()
@@ -103,11 +106,10 @@ public class PELNEZAQuanoTroServices : SingletonMonobehaviour<PELNEZAQuanoTroSer
     }
 
     /// <summary>
-    /// The game sends its figures when it quits, and saves the install id it may have made for them.
+    /// The game sends its figures when it quits.
     /// </summary>
     private void OnApplicationQuit()
     {
         PublishPlayer();
-        StorageController.SaveAll();
     }
 }
