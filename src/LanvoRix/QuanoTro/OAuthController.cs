@@ -98,6 +98,7 @@ namespace LanvoRix.QuanoTro
 
                 // Listeners receive GRANT_TYPE_PASSWORD, which matches the grant_type sent in the
                 // form.
+                _loginBusy[type] = true;
                 _http.Post(loginEndpoint, 
                             form.data, 
                             headers,
@@ -125,6 +126,7 @@ namespace LanvoRix.QuanoTro
 
                 // Listeners receive GRANT_TYPE_REFRESHTOKEN ("refreshtoken"), which differs from
                 // the form value "refresh_token". Compare against the constant.
+                _loginBusy[type] = true;
                 _http.Post(loginEndpoint, 
                            form.data, 
                            headers,
@@ -158,12 +160,13 @@ namespace LanvoRix.QuanoTro
 
             // We have an access token
             string tokenType = result.GetString("token_type");
-            // With an unexpected token type the busy flag is cleared but no event fires, so
-            // listeners get neither success nor failure.
-            if(tokenType != "bearer")
+            // The token type is compared ignoring case; with any other type the busy flag is
+            // cleared and the failure event fires with code 0.
+            if(!string.Equals(tokenType, "bearer", StringComparison.OrdinalIgnoreCase))
             {
                 Debug.LogWarning("OAuth server returned unexpected token type: " + tokenType);
                 _loginBusy[type] = false;
+                FireLoginFailedEvent(type, 0, "OAuth server returned unexpected token type: " + tokenType, grantType);
             }
             else
             {

@@ -16,19 +16,20 @@ namespace LanvoRix.QuanoTro
     {
         private HttpRequest _request;
         /// <summary>
-        /// Shared across all instances and keyed by the endpoint before "unity=1" is appended. A
-        /// second request to the same endpoint while one is in flight reuses it, whatever its
-        /// credentials or grant type.
+        /// Shared across all instances and keyed by the endpoint before "unity=1" is appended, the
+        /// grant type, the credentials and the scope. A second request with the same key while one
+        /// is in flight reuses it; a request with other credentials or another grant gets its own.
         /// </summary>
         private static Dictionary<string, HttpRequest> _busy = new Dictionary<string, HttpRequest>();
 
         private OAuthRequest(string endPoint, string username, string password, string scope)
         {
-            if(IsBusy(endPoint))
+            string busyKey = endPoint + "\npassword\n" + username + "\n" + password + "\n" + scope;
+            if(IsBusy(busyKey))
             {
-                // Reusing the in-flight request means this caller receives the response to the
-                // earlier caller's credentials.
-                _request = _busy[endPoint];
+                // Reusing the in-flight request of the same credentials, so this caller receives
+                // the response to its own login.
+                _request = _busy[busyKey];
             }
             else
             {
@@ -47,15 +48,16 @@ namespace LanvoRix.QuanoTro
                 _request = HttpRequest.Post(loginEndpoint, form.data, headers);
 
                 // Entries are never removed; a finished entry is overwritten by the next request
-                // to the same endpoint.
-                _busy[endPoint] = _request;
+                // with the same key.
+                _busy[busyKey] = _request;
             }
         }
         private OAuthRequest(string endPoint, string refreshToken, string scope)
         {
-            if(IsBusy(endPoint))
+            string busyKey = endPoint + "\nrefresh_token\n" + refreshToken + "\n" + scope;
+            if(IsBusy(busyKey))
             {
-                _request = _busy[endPoint];
+                _request = _busy[busyKey];
             }
             else
             {
@@ -72,7 +74,7 @@ namespace LanvoRix.QuanoTro
 
                 _request = HttpRequest.Post(loginEndpoint, form.data, headers);
 
-                _busy[endPoint] = _request;
+                _busy[busyKey] = _request;
             }
         }
 
@@ -119,7 +121,7 @@ namespace LanvoRix.QuanoTro
 			        
 			        // We have an access token
 			        string tokenType = result.GetString("token_type");
-			        if(tokenType != "bearer")
+			        if(!string.Equals(tokenType, "bearer", System.StringComparison.OrdinalIgnoreCase))
 			        {
 			            // An unexpected token type is also reported as code 0.
 			            return new OAuthResponse{Code=0, Error="OAuth server returned unexpected token type: " + tokenType};
@@ -174,10 +176,10 @@ namespace LanvoRix.QuanoTro
         #endregion
 
 
-        private bool IsBusy(string endPoint)
+        private bool IsBusy(string busyKey)
         {
-            // An endpoint counts as busy only while its last request is still running.
-            return _busy.ContainsKey(endPoint) && !_busy[endPoint].IsDone;
+            // A key counts as busy only while its last request is still running.
+            return _busy.ContainsKey(busyKey) && !_busy[busyKey].IsDone;
         }
 
         public class OAuthResponse
