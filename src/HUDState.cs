@@ -183,6 +183,13 @@ public class HUDState : State
             PELNEZABuilderManager.Instance.BuildCountChangedEvent -= OnBuildCountChanged;
         }
 
+        // PELNEZAAdEffectManager
+        if (PELNEZAAdEffectManager.IsAvailable)
+        {
+            PELNEZAAdEffectManager.Instance.OnEffectStarted -= OnAdEffectStart;
+            PELNEZAAdEffectManager.Instance.OnEffectEnded -= OnAdEffectEnd;
+        }
+
         if (_festivalDirector != null)
         {
             _festivalDirector.FestivalStartedEvent -= OnFestivalStarted;

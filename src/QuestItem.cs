@@ -402,6 +402,7 @@ public class QuestItem : MonoBehaviour
         // The banner and its text use another material during the animation. The original is kept
         // here and put back once the animation ends.
         Material oldMat = _claimRewardBanner.material;
+        Material oldTextMat = _claimRewardBannerText.material;
         Material noClipMat = MaterialAssetCollection.Instance.GetAsset(PELNEZAEnums.MaterialType.UITransparent);
         _claimRewardBanner.material = noClipMat;
         _claimRewardBannerText.material = noClipMat;
@@ -454,7 +455,7 @@ public class QuestItem : MonoBehaviour
         _progressBar.gameObject.SetActive(false);
         _claimRewardButton.gameObject.SetActive(true);
         _claimRewardBanner.material = oldMat;
-        _claimRewardBannerText.material = oldMat;
+        _claimRewardBannerText.material = oldTextMat;
         
         // A finished quest is redrawn in full. Otherwise the row moves on to the next incomplete
         // level.

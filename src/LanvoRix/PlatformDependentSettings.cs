@@ -74,10 +74,27 @@ namespace LanvoRix
 			var index = _keys.FindIndex(match => match.Equals(key));
 			string setting = string.Empty;
 			
-			// Only the Android list is read, whatever the running platform.
-			setting = GetInternalSetting(index, _androidValues);
+			// The running platform's list is read. Amazon's devices report Android, and any other
+			// platform reads the Android list too.
+			switch(Application.platform)
+			{
+				case RuntimePlatform.IPhonePlayer:
+					setting = GetInternalSetting(index, _iosValues);
+					break;
+				case RuntimePlatform.WSAPlayerX86:
+				case RuntimePlatform.WSAPlayerX64:
+				case RuntimePlatform.WSAPlayerARM:
+					setting = GetInternalSetting(index, _windowsStoreValues);
+					break;
+				case RuntimePlatform.OSXPlayer:
+					setting = GetInternalSetting(index, _osxStoreValues);
+					break;
+				default:
+					setting = GetInternalSetting(index, _androidValues);
+					break;
+			}
 			
-			// An empty Android value falls back to _values. If both are empty, the result is
+			// An empty platform value falls back to _values. If both are empty, the result is
 			// string.Empty.
 			return string.IsNullOrEmpty(setting) ? GetInternalSetting(index, _values) : setting;
 		}

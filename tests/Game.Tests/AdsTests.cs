@@ -97,6 +97,27 @@ public class AdsTests : GameTest
     }
 
     [Fact]
+    public void ASettingIsReadFromTheRunningPlatformsValues()
+    {
+        var settings = new PlatformDependentSettings(new List<string> { "appId" });
+        foreach (var (list, value) in new[] { ("_iosValues", "ios"), ("_androidValues", "android"), ("_windowsStoreValues", "wsa") })
+            ((List<string>)typeof(PlatformDependentSettings).GetField(list, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(settings))[0] = value;
+        try
+        {
+            Application.platform = RuntimePlatform.IPhonePlayer;
+            Assert.Equal("ios", settings.GetSetting("appId"));
+            Application.platform = RuntimePlatform.WSAPlayerARM;
+            Assert.Equal("wsa", settings.GetSetting("appId"));
+            Application.platform = RuntimePlatform.Android;
+            Assert.Equal("android", settings.GetSetting("appId"));
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.LinuxPlayer;
+        }
+    }
+
+    [Fact]
     public void TrackersLogTheGameEventsInEachFormTheyHave()
     {
         Singleton<Trackers>.Instance.Track(new Tutorial("step", "build_house"));

@@ -181,12 +181,9 @@ namespace LanvoRix.Ads
 			}
 			catch(Exception ex)
 			{
-				// Unsubscribes before dropping the reference so the discarded ad cannot call back
-				// into this provider.
-				_interstitialAd.OnAdClosed -= OnAdClosed;
-				_interstitialAd.OnAdFailedToLoad -= OnAdFailedToLoad;
-				_interstitialAd.OnAdLeavingApplication -= OnInterstitialAdLeavingApplication;
-				_interstitialAd = null;
+				// Unsubscribes and destroys the ad before dropping the reference, so the discarded
+				// ad cannot call back into this provider and its native resources are released.
+				DestroyAd();
 				Debug.LogErrorFormat("[AdMobProvider] InterstitalAd.LoadAd() failed. Error: {0}\r\nStacktrace:\r\n{1}", ex.Message, ex.StackTrace);
 			}
 		}

@@ -17,11 +17,11 @@ namespace PELNEZA.Translation.ArabicSupport
             // calls from any caller.
             ArabicFixerTool.showTashkeel = showTashkeel;
             ArabicFixerTool.useHinduNumbers = useHinduNumbers;
-            // Bare \n becomes the platform newline so each line is fixed on its own; results are
-            // rejoined with Environment.NewLine.
+            // CRLF and bare \n become the platform newline so each line is fixed on its own;
+            // results are rejoined with Environment.NewLine.
             if (str.Contains("\n"))
             {
-                str = str.Replace("\n", Environment.NewLine);
+                str = str.Replace("\r\n", "\n").Replace("\n", Environment.NewLine);
             }
 
             if (!str.Contains(Environment.NewLine))
