@@ -128,7 +128,8 @@ public class FestivalRewardPopupView : PopupBaseView
 
         if (isFestivalSuccess)
         {
-            _buildingRewardLabel.LocalizedString = PELNEZA.Translation.Localization.Key(building.stringReference);
+            if (building != null)
+                _buildingRewardLabel.LocalizedString = PELNEZA.Translation.Localization.Key(building.stringReference);
             _characterMessageText.LocalizedString =
                 PELNEZA.Translation.Localization.Concat(
                     PELNEZA.Translation.Localization.Format(PELNEZA.Translation.Localization.Key("festival_success"), PELNEZA.Translation.Localization.Key(props.StringReference)),
@@ -149,7 +150,8 @@ public class FestivalRewardPopupView : PopupBaseView
 
 
 
-        _buildingRewardImage.sprite = building.tile.spriteRenderer.sprite;
+        if (building != null)
+            _buildingRewardImage.sprite = building.tile.spriteRenderer.sprite;
 
         // PlayNextStarTween reads _success.enabled to choose between opening the giftbox and
         // showing the hint, so this image also acts as the outcome flag.

@@ -315,7 +315,14 @@ namespace PELNEZAFestivalSystem
                         item = _deliveryCompletedItems[i];
                     }
 
+                    item.gameObject.SetActive(true);
                     item.Init(_delivery.Props.Deliveries[i]);
+                }
+
+                // Pooled views beyond the current count are hidden so no earlier goods show.
+                for (int i = _delivery.Props.Deliveries.Length; i < _deliveryCompletedItems.Count; i++)
+                {
+                    _deliveryCompletedItems[i].gameObject.SetActive(false);
                 }
 
                 _deliveryCompletedLabel.LocalizedString = Localization.Format(Localization.Key("delivery_completed"), Localization.Integer(deliveryNumber));
@@ -346,6 +353,7 @@ namespace PELNEZAFestivalSystem
                         // added twice.
                         item.Deinit();
                     }
+                    item.gameObject.SetActive(true);
                     item.Init(_delivery.Props.Deliveries[i], _festival.Wallet);
                     ++filledListEntriesCount;
                 }
@@ -356,6 +364,7 @@ namespace PELNEZAFestivalSystem
                 for (int i = _deliveryItems.Count; filledListEntriesCount < i; ++filledListEntriesCount)
                 {
                     _deliveryItems[filledListEntriesCount].Deinit();
+                    _deliveryItems[filledListEntriesCount].gameObject.SetActive(false);
                 }
 
                 _deliveryProgress.Init(deliveryNumber, deliveryCompletionPercentage);

@@ -101,6 +101,8 @@ namespace PELNEZAFestivalSystem
             if (_isAnimating)
             {
                 StopAnimating();
+                // The flag stays set so ShowBuilding starts the animations again.
+                _isAnimating = true;
             }
             else
             {

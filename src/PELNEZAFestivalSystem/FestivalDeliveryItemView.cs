@@ -126,7 +126,7 @@ namespace PELNEZAFestivalSystem
             _progressLabel.LocalizedString = Localization.Format(Localization.Key("progress"), currentOrRequiredAmountLocalized, requiredAmountLocalized);
 
 
-            _messageLabel.LocalizedString = _inProgressMessage;
+            _messageLabel.LocalizedString = deliveryCompleted ? _deliveryProperties.SuccessMessageProperties.FormattedMessage : _inProgressMessage;
         }
     }
 }

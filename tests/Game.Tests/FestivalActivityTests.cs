@@ -65,6 +65,16 @@ public class FestivalActivityTests : FestivalTest
     }
 
     [Fact]
+    public void DeliveryItemThanksOnceTheWalletHoldsItsGoods()
+    {
+        BuildPark();
+        var item = Content<DeliveryContent>(FestivalPopupTab.Delivery).GetComponentsInChildren<FestivalDeliveryItemView>().Last();
+        Wallet.Earn(new FestivalCurrency(FestivalCurrencyType.Crate, 10), null);
+
+        Assert.Equal("Thanks! The stalls have all the boxes they need.", item.GetComponentsInChildren<LocalizedText>(true).Single(t => t.name == "_messageLabel").LocalizedString.Translate());
+    }
+
+    [Fact]
     public void DeliveryIntroPresentsTheCharactersOnceThenTheDeliveryTabOpens()
     {
         Popups.CloseRecursive();

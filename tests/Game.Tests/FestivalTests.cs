@@ -79,6 +79,32 @@ public class FestivalTests : FestivalTest
     }
 
     [Fact]
+    public void RewardPopupOpensOnAnIslandWithoutTheRewardBuilding()
+    {
+        var builder = City.isometricIsland.Builder;
+        builder.prefabs = builder.prefabs.Where(p => p.name != "funFairFestival1_reward").ToArray();
+        BuildPark();
+        Pass(4 * 86400);
+        Popups.CloseRecursive();
+
+        Assert.True(FestivalPopupRequest.DoRequestIfAvailable(FestivalPopupTab.Delivery));
+        Assert.IsType<FestivalRewardPopupState>(Popups.CurrentPopup);
+    }
+
+    [Fact]
+    public void ARideHiddenAndShownAgainMovesAgain()
+    {
+        var ride = BuildPark().GetComponentsInChildren<FestivalBuildingChild>().Last();
+        var tween = ride.gameObject.AddComponent<Tweening.Tweener>();
+        typeof(FestivalBuildingChild).GetField("_buildingTweeners", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ride, new[] { tween });
+        ride.StartAnimating();
+
+        ride.HideBuilding();
+        ride.ShowBuilding();
+        Assert.True(tween.IsPlaying);
+    }
+
+    [Fact]
     public void WalletKeepsToThePhaseCapsAndGivesBackWhatDidNotFit()
     {
         BuildPark();
