@@ -413,8 +413,8 @@ public class BuildingPopupState : PopupBaseState
                     ((BuildingPopupView) View).SetSubtitle(Localization.Key("building_activate"));
                 else
                     ((BuildingPopupView) View).HideSubtitle();
-                ((BuildingPopupView) View).SetSurfaceType(_pelnezaBuilding, false);
-                ((BuildingPopupView) View).SetSize(_pelnezaBuilding.tile.size);
+                ((BuildingPopupView) View).SetSurfaceType(_building, false);
+                ((BuildingPopupView) View).SetSize(_building.tile.size);
                 BonusField = BonusFieldContent.Empty;
                 break;
 

@@ -49,7 +49,7 @@ public class BuildingPopupView : PopupBaseView
     /// <summary>
     /// The surface the building stands on, or for a preview the one it needs, in grey.
     /// </summary>
-    public void SetSurfaceType(PELNEZABuilding building, bool preview)
+    public void SetSurfaceType(Building building, bool preview)
     {
         var surface = preview || building.tile.element == null ? building.tile.requiredGridType : building.tile.element.Type;
         _surfaceImage.sprite = SingletonMonobehaviour<SurfaceSpriteGrayAssetCollection>.Instance.GetAsset((SurfaceType)surface);

@@ -21,8 +21,9 @@ public class BuildingSpeedupPopupState : PopupBaseState
         // popup at once if nothing is left to speed up.
         UpdateInfo();
 
-        // The routine is started only once, even if OpenPopup runs again while it is live.
-        if(_updateInfoRoutine == null)
+        // The routine is started only once, even if OpenPopup runs again while it is live, and
+        // not when UpdateInfo has closed the popup already.
+        if(_updateInfoRoutine == null && _building != null)
             _updateInfoRoutine = StartCoroutine(UpdateInfoRoutine());
     }
 

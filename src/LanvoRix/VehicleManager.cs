@@ -350,10 +350,10 @@ namespace LanvoRix
 						{
 							Debug.LogError("Failed to instantiate a vehicle for " + registration + " because prefab " + prefab + " is not a Vehicle.");
 							GameObject.Destroy(instance);
-							// The failed instance is destroyed and the loop retries with another
-							// random prefab. If every prefab lacks a Vehicle, this loop never
-							// ends.
-							continue;
+							// The failed instance is destroyed and this registration spawns no more
+							// until the next refresh, so prefabs that all lack a Vehicle cannot
+							// keep the loop going.
+							break;
 						}
 
 						component.transform.parent = grid.transform;

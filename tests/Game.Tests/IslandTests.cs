@@ -75,6 +75,19 @@ public class IslandTests : GameSceneTest
     }
 
     [Fact]
+    public void TheInfoPopupOfAPlainBuildingShowsItsSize()
+    {
+        var plain = new GameObject("Plain");
+        plain.SetActive(false);
+        plain.AddComponent<GridTile>().gridSizeU = 2;
+        plain.GetComponent<GridTile>().gridSizeV = 1;
+        plain.AddComponent<Building>().stringReference = "house";
+        plain.SetActive(true);
+        Popups.RequestPopup(new BuildingPopupRequest(plain.GetComponent<Building>(), BuildingPopupContent.Info));
+        Assert.Contains("2x1", Popups.CurrentPopup.GetComponentsInChildren<LocalizedText>().Select(t => t.LocalizedString.Translate()));
+    }
+
+    [Fact]
     public void TheBuildMenuPlacesAnUnlockedBuildingWhereThePlayerMovesIt()
     {
         GameState.EarnCurrencies(new Currencies("Cash", 1000), null);

@@ -23,4 +23,16 @@ public class RoadTests : GameSceneTest
         Tap(3, 0);
         Assert.Null(Island.grid[3, 0].Tile);
     }
+
+    [Fact]
+    public void PrefabsWithoutAVehicleSpawnNoCarAndTheGameGoesOn()
+    {
+        Object.FindObjectOfType<PELNEZAVehicleManager>().GetStatsForRoadType((int)PELNEZAEnums.RoadType.Road)
+            .RegisterVehicle(Vehicle.VehicleType.Civilian, new GameObject("NoCar")).PreferredCount = 1;
+        Hud.OpenRoadSelectionPopup();
+        for (int u = 0; u < 4; u++)
+            Tap(u, 0);
+        PlayerLoop.Step(0.1f);
+        Assert.Single(Island.grid.GetComponentsInChildren<Vehicle>());
+    }
 }
