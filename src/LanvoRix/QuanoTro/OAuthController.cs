@@ -160,13 +160,12 @@ namespace LanvoRix.QuanoTro
 
             // We have an access token
             string tokenType = result.GetString("token_type");
-            // The token type is compared ignoring case; with any other type the busy flag is
-            // cleared and the failure event fires with code 0.
+            // The token type is compared ignoring case; any other type is handled as an error
+            // with code 0.
             if(!string.Equals(tokenType, "bearer", StringComparison.OrdinalIgnoreCase))
             {
                 Debug.LogWarning("OAuth server returned unexpected token type: " + tokenType);
-                _loginBusy[type] = false;
-                FireLoginFailedEvent(type, 0, "OAuth server returned unexpected token type: " + tokenType, grantType);
+                HandleError(0, "OAuth server returned unexpected token type: " + tokenType, type, grantType);
             }
             else
             {
