@@ -4,7 +4,7 @@ namespace LanvoRix
 {
     public abstract class GameState : DailyAbstractState<GameState>
     {
-        private const int MAGIC_ELEVEN_SECONDS = 11;
+        private const int SessionSecondsStep = 11;
         /// <summary>
         /// These keys name the saved values; changing one reads and writes a different entry.
         /// </summary>
@@ -46,12 +46,12 @@ namespace LanvoRix
             // Unscaled time keeps counting while timeScale is zero or slowed.
             _secondsTimer += Time.unscaledDeltaTime;
             _minuteTimerInSeconds += Time.unscaledDeltaTime;
-            if (_secondsTimer > MAGIC_ELEVEN_SECONDS)
+            if (_secondsTimer > SessionSecondsStep)
             {
-                SecondPlayed11();
+                SessionSecondsStepPlayed();
                 // Modulo carries the overshoot into the next period, but a single frame longer
                 // than a period still counts once.
-                _secondsTimer %= MAGIC_ELEVEN_SECONDS;
+                _secondsTimer %= SessionSecondsStep;
             }
             if (_minuteTimerInSeconds > 60)
             {
@@ -70,10 +70,10 @@ namespace LanvoRix
                 TotalFiveMinuteSessions++;
             }
         }
-        private void SecondPlayed11()
+        private void SessionSecondsStepPlayed()
         {
             // Session seconds grow in steps of 11, so they trail real time by up to 11 seconds.
-            SecondsPlayedInThisSession += MAGIC_ELEVEN_SECONDS;
+            SecondsPlayedInThisSession += SessionSecondsStep;
         }
     }
 }

@@ -4,7 +4,7 @@ namespace LanvoRix
 {
     public abstract class GameState<T> : DailyAbstractState<T> where T : GameState<T>
     {
-		public const int MAGIC_ELEVEN_SECONDS = 11;
+		public const int SessionSecondsStep = 11;
 		public const string TotalMinutesPlayedKey = "TotalMinutesPlayed";
 		public const string TotalFiveMinuteSessionsKey = "TotalFiveMinuteSessions";
 
@@ -41,10 +41,10 @@ namespace LanvoRix
 
             // Unscaled time keeps counting while timeScale is zero. At most one 11 s step is taken
             // per frame. The modulo keeps the overshoot, e.g. 11.3 leaves 0.3.
-            if (_secondsTimer > MAGIC_ELEVEN_SECONDS)
+            if (_secondsTimer > SessionSecondsStep)
             {
-                SecondPlayed11();
-                _secondsTimer %= MAGIC_ELEVEN_SECONDS;
+                SessionSecondsStepPlayed();
+                _secondsTimer %= SessionSecondsStep;
             }
             if (_minuteTimerInSeconds > 60)
             {
@@ -64,7 +64,7 @@ namespace LanvoRix
 			long oldMinutesPlayed = MinutesPlayedInThisSession;
 			TotalMinutesPlayed++;
 			MinutesPlayedInThisSession++;
-			long newMinutesPlayed = (long) MinutesPlayedInThisSession;
+			long newMinutesPlayed = MinutesPlayedInThisSession;
 			// Counted once per session, when the session reaches exactly five minutes.
 			if (MinutesPlayedInThisSession == 5)
 				TotalFiveMinuteSessions++;
@@ -88,9 +88,9 @@ namespace LanvoRix
 			}
 		}
 		
-		private void SecondPlayed11()
+		private void SessionSecondsStepPlayed()
 		{
-			SecondsPlayedInThisSession += MAGIC_ELEVEN_SECONDS;
+			SecondsPlayedInThisSession += SessionSecondsStep;
 		}
     }
 }
