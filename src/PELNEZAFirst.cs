@@ -15,7 +15,7 @@ public class PELNEZAFirst : MonoBehaviour
         // repeated Awake, is kept.
         if (!ServiceLocator.WasRegistered<IScheduler>())
         {
-            ServiceLocator.RegistorServiceObject<IScheduler>(new UnityScheduler());
+            ServiceLocator.RegisterServiceObject<IScheduler>(new UnityScheduler());
         }
 
         // Re-applies the stored culture.

@@ -25,10 +25,10 @@ public static class GameScene
     public static CityIsland Build()
     {
         // The services that the ads, the tracking and the rating prompt find, then their managers.
-        ServiceLocator.RegistorServiceObject(new Messenger());
-        ServiceLocator.RegistorServiceObject<IGameInterface>(new PELNEZAGameInterface());
+        ServiceLocator.RegisterServiceObject(new Messenger());
+        ServiceLocator.RegisterServiceObject<IGameInterface>(new PELNEZAGameInterface());
         var services = new GameObject("Services").AddComponent<PELNEZAGameServiceLocatorRegisterer>();
-        ServiceLocator.RegistorServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, Singleton<MultiplatformManager>.Instance.NativeBindings));
+        ServiceLocator.RegisterServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, Singleton<MultiplatformManager>.Instance.NativeBindings));
         new GameObject("Ads").AddComponent<PELNEZACurrentAdsManager>();
         new GameObject("QuestVideos").AddComponent<VideoAds1Manager>();
         new GameObject("HUDVideos").AddComponent<VideoAds2Manager>();

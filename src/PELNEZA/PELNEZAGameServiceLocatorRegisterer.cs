@@ -21,8 +21,8 @@ namespace PELNEZA
                 // The scheduler is supposed to be the one initialized as soon as a new scene is loaded and never destroyed.
                 var sceneScheduler = SingletonMonobehaviour<Scheduler>.Instance;
 
-                ServiceLocator.RegistorServiceObject<IScheduler>(sceneScheduler); // Overwrites the existing Scheduler in the serviceLocator.
-                ServiceLocator.RegistorServiceObject(new PELNEZAInterestingEventFlagging(messenger, sceneScheduler, ratingRequestManager));
+                ServiceLocator.RegisterServiceObject<IScheduler>(sceneScheduler); // Overwrites the existing Scheduler in the serviceLocator.
+                ServiceLocator.RegisterServiceObject(new PELNEZAInterestingEventFlagging(messenger, sceneScheduler, ratingRequestManager));
             }
         }
     }

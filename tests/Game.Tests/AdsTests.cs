@@ -25,8 +25,8 @@ public class AdsTests : GameTest
     public static void StartServices()
     {
         ((IDictionary)typeof(ServiceLocator).GetField("_services", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        ServiceLocator.RegistorServiceObject(new Messenger());
-        ServiceLocator.RegistorServiceObject<IGameInterface>(new PELNEZAGameInterface());
+        ServiceLocator.RegisterServiceObject(new Messenger());
+        ServiceLocator.RegisterServiceObject<IGameInterface>(new PELNEZAGameInterface());
     }
 
     private static void StartVideoScene()

@@ -15,7 +15,7 @@ public class RatingTests : GameTest
         AdsTests.StartServices();
         new GameObject("Scheduler").AddComponent<Scheduler>();
         var services = new GameObject("Services").AddComponent<PELNEZAGameServiceLocatorRegisterer>();
-        ServiceLocator.RegistorServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, new NativeBindings()));
+        ServiceLocator.RegisterServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, new NativeBindings()));
         PlayerLoop.Step(0.1f);
     }
 

@@ -73,7 +73,7 @@ public class StartTests : GameTest
         }
 
         var routine = Routine();
-        ServiceLocator.RegistorServiceObject<IScheduler>(new UnityScheduler());
+        ServiceLocator.RegisterServiceObject<IScheduler>(new UnityScheduler());
         ServiceLocator.Find<IScheduler>().StartRoutine(routine, owner);
         PlayerLoop.Step(0.01f);
         Assert.InRange(Scheduler.TimeLeft(routine), 0.01, 0.2);

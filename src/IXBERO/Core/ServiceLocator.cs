@@ -16,7 +16,7 @@ namespace IXBERO.Core
 			return _services.ContainsKey(typeof(T));
 		}
 
-		public static void RegistorServiceObject<T>(T service)
+		public static void RegisterServiceObject<T>(T service)
 		{
 			_services[typeof(T)] = service;
 		}
