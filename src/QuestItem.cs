@@ -206,7 +206,7 @@ public class QuestItem : MonoBehaviour
         if (_quest != null)
         {
             // Null once every child is complete. ShowLevel then shows the quest done.
-            _level = _quest.GetFirstIncompledChild();
+            _level = _quest.GetFirstIncompleteChild();
         }
 
         if (_level != null)

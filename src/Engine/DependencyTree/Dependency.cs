@@ -111,7 +111,7 @@ namespace Engine.DependencyTree
         /// <summary>
         /// The first level that is not done with its reward claimed; null when all are.
         /// </summary>
-        public Dependency GetFirstIncompledChild()
+        public Dependency GetFirstIncompleteChild()
         {
             return Children.FirstOrDefault(c => !c.IsAchieved || !c.RewardClaimed);
         }
