@@ -45,9 +45,9 @@ namespace PELNEZAMigrator
             long startTicks = timingData.GetLong(StartTicksKey, DateTime.UtcNow.Ticks);
             long baseTime = timingData.GetLong(BaseTimeKey, 0);
 
-            for (int islands = 0, islandsCount = IslandKeys.Length; islands < islandsCount; islands++)
+            for (int islandIndex = 0, islandsCount = IslandKeys.Length; islandIndex < islandsCount; islandIndex++)
             {
-                string islandKey = IslandKeys[islands];
+                string islandKey = IslandKeys[islandIndex];
                 object islandGridObj;
 
                 if (!gameStorage.Root.TryGetValue(islandKey + GridKey, out islandGridObj) ||

@@ -50,7 +50,7 @@ namespace PELNEZAMigrator
                             var activities = (List<object>)current;
                             // Every activity whose base key equals the intro value is removed.
                             // Activities without that key compare as an empty string and stay.
-                            activities.RemoveAll((aso) => (string)((Dictionary<string, object>)aso).Get<string, object>(FestivalActivityBaseKeyKey, string.Empty) == FestivalBuildingIntroValue);
+                            activities.RemoveAll((activity) => (string)((Dictionary<string, object>)activity).Get<string, object>(FestivalActivityBaseKeyKey, string.Empty) == FestivalBuildingIntroValue);
                         }
                     }
                 }

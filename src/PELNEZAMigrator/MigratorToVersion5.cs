@@ -22,10 +22,10 @@ namespace PELNEZAMigrator
         public void Migrate(Dictionary<StorageLifecycle, Storage> storages)
         {
             var gameStorage = storages[StorageLifecycle.Game];
-            var islandDictionary = gameStorage.GetDictionary(ExpansionCostPropertiesKey);
+            var expansionCostDictionary = gameStorage.GetDictionary(ExpansionCostPropertiesKey);
             // This overwrites any stored value, so every save that reaches this migrator ends with
             // the new expansion costs off.
-            islandDictionary[FeatureEnabledKey] = false;
+            expansionCostDictionary[FeatureEnabledKey] = false;
         }
     }
 }
