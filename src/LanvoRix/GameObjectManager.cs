@@ -36,9 +36,7 @@ namespace LanvoRix
                 return;
             }
 
-            GameObjectStore store = new GameObjectStore(prefab);
-
-            stores.Add(prefab.name.ToLower(), store);
+            stores.Add(prefab.name.ToLower(), new GameObjectStore(prefab));
         }
 
         public void ReturnToStore(GameObject obj)

@@ -86,8 +86,7 @@ namespace IXBERO.Scheduling
 			{
 				// The stored value is never below 1. Example: scale 0.5 with multiplier 1 stores
 				// 1.
-				var clamped = Math.Max(1d, value);
-				_state[AnimationScaleKey] = clamped;
+				_state[AnimationScaleKey] = Math.Max(1d, value);
 			}
 		}
 
