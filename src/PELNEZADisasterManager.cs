@@ -29,14 +29,14 @@ public class PELNEZADisasterManager : MonoBehaviour {
             {
                 // The four neighbours are (i-1,j-1), (i,j-1), (i-1,j) and (i,j); off-map cells
                 // read as type 0.
-                bool myIndex1 = getElementType(i - 1, j - 1) == (int)elementType;
-                bool myIndex2 = getElementType(i, j - 1) == (int)elementType;
-                bool myIndex3 = getElementType(i - 1, j) == (int)elementType;
-                bool myIndex4 = getElementType(i, j) == (int)elementType;
+                bool prevUPrevVMatches = getElementType(i - 1, j - 1) == (int)elementType;
+                bool thisUPrevVMatches = getElementType(i, j - 1) == (int)elementType;
+                bool prevUThisVMatches = getElementType(i - 1, j) == (int)elementType;
+                bool thisUThisVMatches = getElementType(i, j) == (int)elementType;
 
                 // Example: only (i,j) and (i-1,j) match gives 8 + 2 = 10, so sprites[10] is used;
                 // sprites needs at least 16 entries.
-                int spriteNumber = GetSpriteNumber(myIndex1, myIndex2, myIndex3, myIndex4);    //sprite number of child
+                int spriteNumber = GetSpriteNumber(prevUPrevVMatches, thisUPrevVMatches, prevUThisVMatches, thisUThisVMatches);    //sprite number of child
 
                 // 0 means no neighbour matches, so no tile is placed there.
                 if (spriteNumber > 0)
@@ -81,23 +81,23 @@ public class PELNEZADisasterManager : MonoBehaviour {
     /// <summary>
     /// Bit weights: (i-1,j-1)=1, (i-1,j)=2, (i,j-1)=4, (i,j)=8, giving 0..15.
     /// </summary>
-    private int GetSpriteNumber(bool index1, bool index2, bool index3, bool index4)
+    private int GetSpriteNumber(bool prevUPrevVMatches, bool thisUPrevVMatches, bool prevUThisVMatches, bool thisUThisVMatches)
     {
         int TileNumber = 0;
 
-        if (index4)
+        if (thisUThisVMatches)
         {
             TileNumber += 8; ;
         }
-        if (index3)
+        if (prevUThisVMatches)
         {
             TileNumber += 2;
         }
-        if (index2)
+        if (thisUPrevVMatches)
         {
             TileNumber += 4;
         }
-        if (index1)
+        if (prevUPrevVMatches)
         {
             TileNumber += 1;
         }
