@@ -307,11 +307,11 @@ namespace LanvoRix
 				// preferred count never scans the grid. The list shrinks as roads without enough
 				// exits are discarded during this pass.
 				List<Road> roads = null;
-				// abortStats starts true and becomes false only when no spawnable road is left;
+				// roadsLeft starts true and becomes false only when no spawnable road is left;
 				// once that happens, the remaining registrations of this road type are skipped
 				// until the next refresh, because they would draw from the same exhausted road
 				// list.
-				bool abortStats = true;
+				bool roadsLeft = true;
 
 				foreach (var registration in stats.Registrations)
 				{
@@ -327,7 +327,7 @@ namespace LanvoRix
 						if (!road)
 						{
 							// No road left to spawn on. Stop looking for more roads of this type on this iteration.
-							abortStats = false;
+							roadsLeft = false;
 							break;
 						}
 
@@ -369,7 +369,7 @@ namespace LanvoRix
 						component.SpawnAt(index, stats.Type);
 					}
 
-					if (!abortStats)
+					if (!roadsLeft)
 					{
 						break;
 					}
