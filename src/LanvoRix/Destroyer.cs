@@ -65,8 +65,8 @@ namespace LanvoRix
             // The new building goes one spot behind the last queued one, or behind the current one
             // if the queue is empty. Spots start at 1 when idle, and the comparer orders the queue
             // by spot.
-            var whenToStart = IsDestroying ? GetLastInDestroyQueue().SpotInDestroyQueue + 1 : 1;
-            building.SetInDemolishingState(whenToStart);
+            var spot = IsDestroying ? GetLastInDestroyQueue().SpotInDestroyQueue + 1 : 1;
+            building.SetInDemolishingState(spot);
             EnqueueBuilding(building, true);
         }
 
