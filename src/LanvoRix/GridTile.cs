@@ -146,8 +146,8 @@ namespace LanvoRix
                 GridPoint point;
                 // The index is treated as the far corner. For index (5,3) and current size 2x1
                 // this gives (5, 3.5).
-                point.u = (float)index.u + 1 - .5f * gridSize.u;
-                point.v = (float)index.v + 1 - .5f * gridSize.v;
+                point.u = index.u + 1 - .5f * gridSize.u;
+                point.v = index.v + 1 - .5f * gridSize.v;
                 return point;
             }
         }

@@ -432,7 +432,7 @@ namespace LanvoRix
 			int dirInt = (int)direction;
 			// Offsets are optional and are only applied when an entry exists for the current
 			// direction.
-			if (offsets != null && dirInt >= 0 && dirInt < (int)offsets.Length)
+			if (offsets != null && dirInt >= 0 && dirInt < offsets.Length)
 			{
 				pos.u += offsets[dirInt].x;
 				pos.v += offsets[dirInt].y;

@@ -75,7 +75,7 @@ public class WaterTiler : MonoBehaviour {
 					if(y < x / 2) continue;
 				
 				// Create clone
-				GameObject clone = (GameObject)Object.Instantiate(parent, 
+				GameObject clone = Object.Instantiate(parent, 
 					                  new Vector3(parentPos.x + (x * scaleX), parentPos.y + (y * scaleY) - 279 * x, parentPos.z), 
 					                  Quaternion.identity);
 				
