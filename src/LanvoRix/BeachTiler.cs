@@ -36,9 +36,9 @@ namespace LanvoRix
 
             Vector3 startPosition = source.transform.position;
 
-            float xX = 580;
+            float scaleX = 580;
             if (reverseX)
-                xX = -xX;
+                scaleX = -scaleX;
 
             for (int x = 0; x < tilesX; x++)
             {
@@ -49,9 +49,9 @@ namespace LanvoRix
 
                 // Each tile steps along a fixed diagonal: tile 2 sits 1160 across (negated by
                 // reverseX) and 580 down from the original.
-                var position = new Vector3(startPosition.x + xX * x, startPosition.y - 290 * x, startPosition.z);
+                var position = new Vector3(startPosition.x + scaleX * x, startPosition.y - 290 * x, startPosition.z);
 
-                GameObject newTile = Instantiate(source, position, Quaternion.identity) as GameObject;
+                GameObject newTile = Instantiate(source, position, Quaternion.identity);
 
                 if (doNotCopyScripts)
                 {
