@@ -23,7 +23,6 @@ public class Bridge : MonoBehaviour
                 IsometricGrid grid = IsometricIsland.GetParent(this).grid;
                 GridIndex index = tile.index;
                 index.v += 2;
-                float z = grid.GetZForGridIndex(index);
 
                 Vector3 pos = front.transform.localPosition;
                 // Subtracting the bridge's own local z keeps the front at the world depth of the
