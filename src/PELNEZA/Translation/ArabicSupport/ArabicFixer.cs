@@ -30,22 +30,22 @@ namespace PELNEZA.Translation.ArabicSupport
             }
 
             string[] separator = new string[] { Environment.NewLine };
-            string[] strArray2 = str.Split(separator, StringSplitOptions.None);
-            if ((strArray2.Length == 0) || (strArray2.Length == 1))
+            string[] lines = str.Split(separator, StringSplitOptions.None);
+            if ((lines.Length == 0) || (lines.Length == 1))
             {
                 return ArabicFixerTool.FixLine(str);
             }
-            string str2 = ArabicFixerTool.FixLine(strArray2[0]);
+            string fixedText = ArabicFixerTool.FixLine(lines[0]);
             int index = 1;
-            if (strArray2.Length > 1)
+            if (lines.Length > 1)
             {
-                while (index < strArray2.Length)
+                while (index < lines.Length)
                 {
-                    str2 = str2 + Environment.NewLine + ArabicFixerTool.FixLine(strArray2[index]);
+                    fixedText = fixedText + Environment.NewLine + ArabicFixerTool.FixLine(lines[index]);
                     index++;
                 }
             }
-            return str2;
+            return fixedText;
         }
     }
 }
