@@ -484,9 +484,9 @@ public class HUDState : State
         RefreshUpgradeButtonToggleFill();
     }
 
-    public void StartVisiting(string playername, int score1, int score2, int score3, int score4)
+    public void StartVisiting(string playerName, int score, int population, int level, int levelProgress)
     {
-        (View as HUDView).SetVisitingInfo(playername, score1, score2, score3, score4);
+        (View as HUDView).SetVisitingInfo(playerName, score, population, level, levelProgress);
     }
 
     public void StopVisiting()

@@ -113,9 +113,9 @@ public class HUDView : StateView
         _festivalButton.SetActive(active && festival != null);
     }
 
-    public void SetVisitingInfo(string playerName, int score1, int score2, int score3, int score4)
+    public void SetVisitingInfo(string playerName, int score, int population, int level, int levelProgress)
     {
-        _visitingBar.SetData(playerName, score1, score2, score3, score4);
+        _visitingBar.SetData(playerName, score, population, level, levelProgress);
     }
 
     public void ShowWorldMapExclamationMark()
