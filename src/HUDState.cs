@@ -42,7 +42,7 @@ public class HUDState : State
         var time = Localization.TimeSpan(new TimeSpan(0, 0, AdEffectDuration), true);
         _adEffectLocalizations = new Dictionary<Type, ILocalizedString>
         {
-            { typeof(ExtraCollectAdEffect), Localization.Format(Localization.Key("ad_effect_collect"), Localization.Integer(2), time) },
+            { typeof(ExtraCollectAdEffect), Localization.Format(Localization.Key("ad_effect_collect"), Localization.Integer(ExtraCollectAdEffect.Multiplier), time) },
             { typeof(TimeAdEffect), Localization.Format(Localization.Key("ad_effect_speed"), Localization.Float(2.0, 0, false), time) }
         };
     }
@@ -253,7 +253,7 @@ public class HUDState : State
     /// </summary>
     public void OnAdEffectButtonPressed<T>() where T : AdEffect , new()
     {
-        var ae = (AdEffect)PELNEZAAdEffectManager.Instance.GetEffect<T>();
+        var ae = PELNEZAAdEffectManager.Instance.GetEffect<T>();
         if (ae != null)
         {
             PopupManager.Instance.RequestPopup(GenericPopupRequest.GetOkPopup(
