@@ -188,7 +188,7 @@ public class BuildingPopupState : PopupBaseState
                 profit = commercial.baseProfitCurrencies;
             else
             {
-                var profitBehaviour = (CommercialProfitBehaviour) commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
+                var profitBehaviour = commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
                 if(Content == BuildingPopupContent.Upgrade)
                     profit = profitBehaviour.CurrentProfit;
                 else
@@ -203,7 +203,7 @@ public class BuildingPopupState : PopupBaseState
         get
         {
             var commercial     = (CommercialFestivalBuilding) Building;
-            var profitBehaviour = (CommercialProfitBehaviour) commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
+            var profitBehaviour = commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
             // The gain is computed from the current to the next level and takes the building's
             // maximum level and activatable flag into account.
             var upgrade        = profitBehaviour.CalcUpgradeProfit(
@@ -231,7 +231,7 @@ public class BuildingPopupState : PopupBaseState
                 profit = commercial.baseProfitCurrencies;
             else
             {
-                var profitBehaviour = (CommercialProfitBehaviour) commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
+                var profitBehaviour = commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
                 if(Content == BuildingPopupContent.Upgrade)
                     profit = profitBehaviour.CurrentProfit;
                 else
@@ -246,7 +246,7 @@ public class BuildingPopupState : PopupBaseState
         get
         {
             var commercial     = (CommercialFestivalBuilding) Building;
-            var profitBehaviour = (CommercialProfitBehaviour) commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
+            var profitBehaviour = commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
             var upgrade        = profitBehaviour.CalcUpgradeProfit(
                 commercial.CurrentLevel,
                 commercial.CurrentLevel + 1, commercial.maximumLevel, commercial.activatable);
