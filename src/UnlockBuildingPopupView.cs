@@ -72,10 +72,10 @@ public class UnlockBuildingPopupView : PopupBaseView
     {
         // True while the building is not yet activated. The cost labels are refreshed only then
         // and left unchanged otherwise.
-        bool activated = !building.Activated;
-        _buyButtonsRoot.SetActive(activated);
+        bool notActivated = !building.Activated;
+        _buyButtonsRoot.SetActive(notActivated);
         
-        if (activated)
+        if (notActivated)
         {
             _goldCost.LocalizedString = Localization.Integer(building.UpgradeImmediatelyCost.GetValue("Gold"));
             _cashCost.LocalizedString = Localization.Integer(building.UpgradeCost.GetValue("Cash"));
