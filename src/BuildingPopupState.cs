@@ -433,9 +433,9 @@ public class BuildingPopupState : PopupBaseState
                 // Activatable buildings count activation as a level, so one is subtracted before
                 // display. Activatable at CurrentLevel 1 gives 0 and reads "level 1";
                 // non-activatable at CurrentLevel 1 reads "level 2".
-                var info = _pelnezaBuilding.CurrentLevel - (_pelnezaBuilding.activatable ? 1 : 0);
+                var shownLevel = _pelnezaBuilding.CurrentLevel - (_pelnezaBuilding.activatable ? 1 : 0);
                 ((BuildingPopupView) View).SetSubtitle(
-                    Localization.Format(Localization.Key("upgrade_to_level_x"), Localization.Integer(info + 1)));
+                    Localization.Format(Localization.Key("upgrade_to_level_x"), Localization.Integer(shownLevel + 1)));
 
                 // Only Upgrade fills the delta column with the next-level gain. Every other
                 // content leaves it empty.
