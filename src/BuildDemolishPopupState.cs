@@ -37,8 +37,8 @@ public class BuildDemolishPopupState : PopupBaseState
     public override void OpenPopup(PopupRequest request)
     {
         base.OpenPopup(request);
-        var demolishRequest = (BuildDemolishPopupRequest)request;
-        ShowTab(demolishRequest.ReopenLastTab ? _lastTab : demolishRequest.Tab);
+        var buildDemolishRequest = (BuildDemolishPopupRequest)request;
+        ShowTab(buildDemolishRequest.ReopenLastTab ? _lastTab : buildDemolishRequest.Tab);
     }
 
     public void ShowTab(BuildDemolishTabs tab)
