@@ -14,8 +14,7 @@ public class BuildingSpeedupPopupState : PopupBaseState
     {
         base.OpenPopup(request);
 
-        BuildingSpeedupPopupRequest buildingRequest = (BuildingSpeedupPopupRequest) request;
-        _building = buildingRequest.Building;
+        _building = ((BuildingSpeedupPopupRequest) request).Building;
 
         // The view is filled once right away instead of after the first wait. This may close the
         // popup at once if nothing is left to speed up.

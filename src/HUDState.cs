@@ -465,8 +465,7 @@ public class HUDState : State
 
     public void OpenCityAdvisorPopup()
     {
-        var state = PELNEZAGameState.Instance;
-        state.SetValue("cityAdvisorOpened", true);
+        PELNEZAGameState.Instance.SetValue("cityAdvisorOpened", true);
         PELNEZACityAdvisor.Instance.Show();
     }
 

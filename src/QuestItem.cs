@@ -423,9 +423,7 @@ public class QuestItem : MonoBehaviour
         // An empty reward grants nothing and sends no rating event.
         if (!reward.IsEmpty())
         {
-            PELNEZAGameState gameState = PELNEZAGameState.Instance;
-            
-            gameState.EarnCurrencies(reward, this);
+            PELNEZAGameState.Instance.EarnCurrencies(reward, this);
             ServiceLocator.Find<Messenger>().Invoke(new InterestingRatingTriggerEvent<PELNEZAInterestingRatingTriggerEventType>(PELNEZAInterestingRatingTriggerEventType.ClaimedAchievementAward));
         }
 
