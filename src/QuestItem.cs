@@ -231,36 +231,36 @@ public class QuestItem : MonoBehaviour
     {
         if (_level != null)
         {
-            Dependency title = _level;
+            Dependency titleSource = _level;
             // The title comes from the level, falls back to the quest, and is empty if neither has
             // one.
-            if (!title.HasTitle)
+            if (!titleSource.HasTitle)
             {
-                title = _quest;
+                titleSource = _quest;
             }
 
-            if (!title.HasTitle)
+            if (!titleSource.HasTitle)
             {
                 _description.LocalizedString = Localization.EmptyLocalizedString;
             }
             else
             {
-                if (title.IsQuantityTitle)
+                if (titleSource.IsQuantityTitle)
                 {
                     // Singular or plural is chosen from the level's maximum value, not its current
                     // progress.
                     if (PELNEZAUtilities.IsSingular(_level.ProgressMaximumValue))
                     {
-                        SetDescription(Localization.Format(Localization.Key(title.TitleSingular), _level.TitleArguments));
+                        SetDescription(Localization.Format(Localization.Key(titleSource.TitleSingular), _level.TitleArguments));
                     }
                     else
                     {
-                        SetDescription(Localization.Format(Localization.Key(title.TitlePlural), _level.TitleArguments));
+                        SetDescription(Localization.Format(Localization.Key(titleSource.TitlePlural), _level.TitleArguments));
                     }
                 }
                 else
                 {
-                    SetDescription(Localization.Format(Localization.Key(title.Title), _level.TitleArguments));
+                    SetDescription(Localization.Format(Localization.Key(titleSource.Title), _level.TitleArguments));
                 }
             }
 
