@@ -188,7 +188,7 @@ public class BuildingPopupState : PopupBaseState
                 profit = commercial.baseProfitCurrencies;
             else
             {
-                var profitBehaviour = (CommercialProfitBehaviour) commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
+                var profitBehaviour = commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
                 if(Content == BuildingPopupContent.Upgrade)
                     profit = profitBehaviour.CurrentProfit;
                 else
@@ -203,7 +203,7 @@ public class BuildingPopupState : PopupBaseState
         get
         {
             var commercial     = (CommercialFestivalBuilding) Building;
-            var profitBehaviour = (CommercialProfitBehaviour) commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
+            var profitBehaviour = commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
             // The gain is computed from the current to the next level and takes the building's
             // maximum level and activatable flag into account.
             var upgrade        = profitBehaviour.CalcUpgradeProfit(
@@ -231,7 +231,7 @@ public class BuildingPopupState : PopupBaseState
                 profit = commercial.baseProfitCurrencies;
             else
             {
-                var profitBehaviour = (CommercialProfitBehaviour) commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
+                var profitBehaviour = commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
                 if(Content == BuildingPopupContent.Upgrade)
                     profit = profitBehaviour.CurrentProfit;
                 else
@@ -246,7 +246,7 @@ public class BuildingPopupState : PopupBaseState
         get
         {
             var commercial     = (CommercialFestivalBuilding) Building;
-            var profitBehaviour = (CommercialProfitBehaviour) commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
+            var profitBehaviour = commercial.GetProfitBehaviour<CommercialProfitBehaviour>();
             var upgrade        = profitBehaviour.CalcUpgradeProfit(
                 commercial.CurrentLevel,
                 commercial.CurrentLevel + 1, commercial.maximumLevel, commercial.activatable);
@@ -433,9 +433,9 @@ public class BuildingPopupState : PopupBaseState
                 // Activatable buildings count activation as a level, so one is subtracted before
                 // display. Activatable at CurrentLevel 1 gives 0 and reads "level 1";
                 // non-activatable at CurrentLevel 1 reads "level 2".
-                var info = _pelnezaBuilding.CurrentLevel - (_pelnezaBuilding.activatable ? 1 : 0);
+                var shownLevel = _pelnezaBuilding.CurrentLevel - (_pelnezaBuilding.activatable ? 1 : 0);
                 ((BuildingPopupView) View).SetSubtitle(
-                    Localization.Format(Localization.Key("upgrade_to_level_x"), Localization.Integer(info + 1)));
+                    Localization.Format(Localization.Key("upgrade_to_level_x"), Localization.Integer(shownLevel + 1)));
 
                 // Only Upgrade fills the delta column with the next-level gain. Every other
                 // content leaves it empty.

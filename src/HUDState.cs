@@ -42,7 +42,7 @@ public class HUDState : State
         var time = Localization.TimeSpan(new TimeSpan(0, 0, AdEffectDuration), true);
         _adEffectLocalizations = new Dictionary<Type, ILocalizedString>
         {
-            { typeof(ExtraCollectAdEffect), Localization.Format(Localization.Key("ad_effect_collect"), Localization.Integer(2), time) },
+            { typeof(ExtraCollectAdEffect), Localization.Format(Localization.Key("ad_effect_collect"), Localization.Integer(ExtraCollectAdEffect.Multiplier), time) },
             { typeof(TimeAdEffect), Localization.Format(Localization.Key("ad_effect_speed"), Localization.Float(2.0, 0, false), time) }
         };
     }
@@ -253,7 +253,7 @@ public class HUDState : State
     /// </summary>
     public void OnAdEffectButtonPressed<T>() where T : AdEffect , new()
     {
-        var ae = (AdEffect)PELNEZAAdEffectManager.Instance.GetEffect<T>();
+        var ae = PELNEZAAdEffectManager.Instance.GetEffect<T>();
         if (ae != null)
         {
             PopupManager.Instance.RequestPopup(GenericPopupRequest.GetOkPopup(
@@ -465,8 +465,7 @@ public class HUDState : State
 
     public void OpenCityAdvisorPopup()
     {
-        var state = PELNEZAGameState.Instance;
-        state.SetValue("cityAdvisorOpened", true);
+        PELNEZAGameState.Instance.SetValue("cityAdvisorOpened", true);
         PELNEZACityAdvisor.Instance.Show();
     }
 
@@ -484,9 +483,9 @@ public class HUDState : State
         RefreshUpgradeButtonToggleFill();
     }
 
-    public void StartVisiting(string playername, int score1, int score2, int score3, int score4)
+    public void StartVisiting(string playerName, int score, int population, int level, int levelProgress)
     {
-        (View as HUDView).SetVisitingInfo(playername, score1, score2, score3, score4);
+        (View as HUDView).SetVisitingInfo(playerName, score, population, level, levelProgress);
     }
 
     public void StopVisiting()
