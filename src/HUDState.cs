@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VideoAds = PELNEZA.VideoAds2Manager;
+using VideoAds = PELNEZA.HUDVideoAdsManager;
 using PELNEZAFestivalSystem;
 using PELNEZA.Translation;
 using Engine.DependencyTree;

@@ -61,7 +61,7 @@ public class QuestItem : MonoBehaviour
 
         if (IsVideoQuest)
         {
-            VideoAds1Manager.Instance.AvailabilityChangedEvent += OnVideoAvailabilityChanged;
+            QuestVideoAdsManager.Instance.AvailabilityChangedEvent += OnVideoAvailabilityChanged;
             // Called once right away so the button matches the current ad readiness without
             // waiting for the next change.
             OnVideoAvailabilityChanged();
@@ -95,7 +95,7 @@ public class QuestItem : MonoBehaviour
                 // next availability change turns it back on.
                 _claimRewardButton.Interactable = false;
                 
-                VideoAds1Manager.Instance.ShowVideoQuestAd();
+                QuestVideoAdsManager.Instance.ShowVideoQuestAd();
             }
         }
     }
@@ -163,9 +163,9 @@ public class QuestItem : MonoBehaviour
 
         // Checked so teardown still works when the ad manager no longer exists. Removing a handler
         // that was never added does nothing.
-        if (VideoAds1Manager.IsAvailable)
+        if (QuestVideoAdsManager.IsAvailable)
         {
-            VideoAds1Manager.Instance.AvailabilityChangedEvent -= OnVideoAvailabilityChanged;
+            QuestVideoAdsManager.Instance.AvailabilityChangedEvent -= OnVideoAvailabilityChanged;
         }
         
         _quest = null;
@@ -180,7 +180,7 @@ public class QuestItem : MonoBehaviour
             // only when nothing is waiting.
             if (_level != null && (!_level.IsAchieved || _level.RewardClaimed))
             {
-                if (VideoAds1Manager.Instance.IsReady)
+                if (QuestVideoAdsManager.Instance.IsReady)
                 {
                     UpdateLookCanPlayVideo();
                 }
@@ -303,7 +303,7 @@ public class QuestItem : MonoBehaviour
             }
             else if (IsVideoQuest)
             {
-                if (VideoAds1Manager.Instance.IsReady)
+                if (QuestVideoAdsManager.Instance.IsReady)
                 {
                     UpdateLookCanPlayVideo();
                 }

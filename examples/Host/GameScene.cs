@@ -30,9 +30,9 @@ public static class GameScene
         var services = new GameObject("Services").AddComponent<PELNEZAGameServiceLocatorRegisterer>();
         ServiceLocator.RegistorServiceObject<IRatingRequestManager>(new PELNEZARatingRequestManager(services, Singleton<MultiplatformManager>.Instance.NativeBindings));
         new GameObject("Ads").AddComponent<PELNEZACurrentAdsManager>();
-        new GameObject("QuestVideos").AddComponent<VideoAds1Manager>();
-        new GameObject("HUDVideos").AddComponent<VideoAds2Manager>();
-        new GameObject("FestivalVideos").AddComponent<VideoAds3Manager>();
+        new GameObject("QuestVideos").AddComponent<QuestVideoAdsManager>();
+        new GameObject("HUDVideos").AddComponent<HUDVideoAdsManager>();
+        new GameObject("FestivalVideos").AddComponent<FestivalVideoAdsManager>();
         new GameObject("Scheduler").AddComponent<Scheduler>();
         var fadeIn = new GameObject("FadeIn");
         fadeIn.AddComponent<Tweening.Tweener>();

@@ -54,7 +54,7 @@ public static class Program
         Console.WriteLine("Level:            " + gameState.Level);
         Console.WriteLine("Balance:          " + gameState.Balance);
         Console.WriteLine("Video ads:        " + SingletonMonobehaviour<PELNEZACurrentAdsManager>.Instance.AdDisplayerName
-            + ", reward ready: " + VideoAds2Manager.Instance.IsReady);
+            + ", reward ready: " + HUDVideoAdsManager.Instance.IsReady);
         Console.WriteLine("Interstitial due: " + interstitials.InterstitialAllowed);
         var festival = SingletonMonobehaviour<PELNEZAFestivalSystem.FestivalSystemManager>.Instance.FestivalDirector.CurrentFestival;
         Console.WriteLine("Festival:         " + (festival == null ? "none" : festival.Props.BaseKey + (festival.IsActive ? ", phase " + festival.CurrentPhase.Props.BaseKey + ", wallet " + festival.Wallet.Balance : ", ended")));

@@ -80,7 +80,7 @@ namespace PELNEZAFestivalSystem {
 				return false;
 			}
 
-			return SingletonMonobehaviour<PELNEZA.VideoAds3Manager>.Instance.ShowAd(callback);
+			return SingletonMonobehaviour<PELNEZA.FestivalVideoAdsManager>.Instance.ShowAd(callback);
 		}
 
 		public override FestivalActivityType Type => FestivalActivityType.CommercialConversion;
@@ -103,7 +103,7 @@ namespace PELNEZAFestivalSystem {
 			private set;
 		}
 
-		public bool ProductionBoostVideoAvailable => Props.ProductionBoostAvailable && SingletonMonobehaviour<PELNEZA.VideoAds3Manager>.Instance.IsReady;
+		public bool ProductionBoostVideoAvailable => Props.ProductionBoostAvailable && SingletonMonobehaviour<PELNEZA.FestivalVideoAdsManager>.Instance.IsReady;
 
 		public override PELNEZA.StorageDictionary Serialize() {
 			_storage = base.Serialize();

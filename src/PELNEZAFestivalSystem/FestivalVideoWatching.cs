@@ -39,7 +39,7 @@ namespace PELNEZAFestivalSystem {
 
 			ClearVideoWatchStreak();
 
-			SingletonMonobehaviour<VideoAds3Manager>.Instance.AvailabilityChangedEvent += FireVideoAvailabilityChangedEvent;
+			SingletonMonobehaviour<FestivalVideoAdsManager>.Instance.AvailabilityChangedEvent += FireVideoAvailabilityChangedEvent;
 		}
 		
 		/// <summary>
@@ -77,7 +77,7 @@ namespace PELNEZAFestivalSystem {
 				return false;
 			}
 
-			return SingletonMonobehaviour<VideoAds3Manager>.Instance.ShowAd((bool success, bool clicked) => {
+			return SingletonMonobehaviour<FestivalVideoAdsManager>.Instance.ShowAd((bool success, bool clicked) => {
 				if(success) {
 					// The first ad keeps the base reward (multiplier 1); the second multiplies it,
 					// e.g. 10 with RewardMultiplier 2 gives 20.
@@ -90,7 +90,7 @@ namespace PELNEZAFestivalSystem {
 			});
 		}
 
-		public bool CanShowVideoAd => _videoStreak < MaxVideoStreak && SingletonMonobehaviour<VideoAds3Manager>.Instance.IsReady;
+		public bool CanShowVideoAd => _videoStreak < MaxVideoStreak && SingletonMonobehaviour<FestivalVideoAdsManager>.Instance.IsReady;
 		public bool CanCollectReward => _videoStreak > 0;
 		public bool CanMultiplyReward => _videoStreak >= 0 && _videoStreak < MaxVideoStreak;
 		public float VideoRewardMultiplier => ((_videoStreak > 0) ? _props.RewardMultiplier : 1.0f);
@@ -116,7 +116,7 @@ namespace PELNEZAFestivalSystem {
 
 			// Subscribes again on every call; a settings-built instance resolved this way is
 			// subscribed twice.
-			SingletonMonobehaviour<VideoAds3Manager>.Instance.AvailabilityChangedEvent += FireVideoAvailabilityChangedEvent;
+			SingletonMonobehaviour<FestivalVideoAdsManager>.Instance.AvailabilityChangedEvent += FireVideoAvailabilityChangedEvent;
 
 			ClearVideoWatchStreak();
 		}

@@ -32,7 +32,7 @@ public class AdsTests : GameTest
     private static void StartVideoScene()
     {
         new GameObject("Ads").AddComponent<PELNEZACurrentAdsManager>();
-        new GameObject("HUDVideos").AddComponent<VideoAds2Manager>();
+        new GameObject("HUDVideos").AddComponent<HUDVideoAdsManager>();
         PlayerLoop.Step(0.1f);
     }
 
@@ -45,16 +45,16 @@ public class AdsTests : GameTest
         Singleton<VideoRewards2Manager>.Instance.Initialize(TimeSpan.FromDays(1), 2, TimeSpan.Zero, TimeSpan.FromMinutes(10));
         var paid = new List<bool>();
         var changes = 0;
-        VideoAds2Manager.Instance.AvailabilityChangedEvent += () => changes++;
+        HUDVideoAdsManager.Instance.AvailabilityChangedEvent += () => changes++;
 
-        Assert.True(VideoAds2Manager.Instance.ShowAd((complete, clicked) => paid.Add(complete)));
-        Assert.True(VideoAds2Manager.Instance.ShowAd((complete, clicked) => paid.Add(complete)));
-        Assert.False(VideoAds2Manager.Instance.ShowAd((complete, clicked) => paid.Add(complete)));
+        Assert.True(HUDVideoAdsManager.Instance.ShowAd((complete, clicked) => paid.Add(complete)));
+        Assert.True(HUDVideoAdsManager.Instance.ShowAd((complete, clicked) => paid.Add(complete)));
+        Assert.False(HUDVideoAdsManager.Instance.ShowAd((complete, clicked) => paid.Add(complete)));
         PlayerLoop.Step(0.1f);
 
         Assert.Equal(new[] { true, true }, paid);
         Assert.Equal(1, changes);
-        Assert.False(VideoAds2Manager.Instance.IsReady);
+        Assert.False(HUDVideoAdsManager.Instance.IsReady);
 
         // The count is saved and still holds after a restart.
         Storage.SaveAll();
@@ -68,7 +68,7 @@ public class AdsTests : GameTest
         StartVideoScene();
 
         Assert.True(SingletonMonobehaviour<PELNEZACurrentAdsManager>.Instance.AdAvailable);
-        Assert.False(VideoAds2Manager.Instance.ShowAd((complete, clicked) => throw new InvalidOperationException()));
+        Assert.False(HUDVideoAdsManager.Instance.ShowAd((complete, clicked) => throw new InvalidOperationException()));
     }
 
     [Fact]

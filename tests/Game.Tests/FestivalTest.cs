@@ -45,7 +45,7 @@ public abstract class FestivalTest : GameTest, IDisposable
         AdsTests.StartServices();
         City = GameScene.Build();
         new GameObject("Ads").AddComponent<LanvoRix.Ads.PELNEZACurrentAdsManager>();
-        new GameObject("FestivalVideos").AddComponent<VideoAds3Manager>();
+        new GameObject("FestivalVideos").AddComponent<FestivalVideoAdsManager>();
         PlayerLoop.Step(0.1f);
     }
 

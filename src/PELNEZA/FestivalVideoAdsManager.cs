@@ -3,7 +3,7 @@ namespace PELNEZA
 	/// <summary>
 	/// The videos of the festivals.
 	/// </summary>
-	public sealed class VideoAds3Manager : VideoAdsManager<VideoAds3Manager>
+	public sealed class FestivalVideoAdsManager : VideoAdsManager<FestivalVideoAdsManager>
 	{
 	}
 }

@@ -3,7 +3,7 @@ namespace PELNEZA
 	/// <summary>
 	/// The videos of the video quests.
 	/// </summary>
-	public sealed class VideoAds1Manager : VideoAdsManager<VideoAds1Manager>
+	public sealed class QuestVideoAdsManager : VideoAdsManager<QuestVideoAdsManager>
 	{
 		/// <summary>
 		/// Shows a quest video when one is ready; one watched to the end counts for the video quests.
