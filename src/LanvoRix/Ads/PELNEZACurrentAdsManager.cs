@@ -25,8 +25,8 @@ namespace LanvoRix.Ads
 
                 // Before a manager is chosen, or when none exists, the name comes from the lowest
                 // provider; null gives a placeholder name.
-                var defaultManager = Singleton<PELNEZAVideoManager>.Instance.GetLowestVideoProvider();
-                var providerName = defaultManager != null ? defaultManager.GetType().Name : "No Available Provider";
+                var lowestProvider = Singleton<PELNEZAVideoManager>.Instance.GetLowestVideoProvider();
+                var providerName = lowestProvider != null ? lowestProvider.GetType().Name : "No Available Provider";
                 return $"DefaultVideoManager({providerName})";
             }
         }
