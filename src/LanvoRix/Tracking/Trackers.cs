@@ -27,7 +27,7 @@ namespace LanvoRix.Tracking
         /// <summary>
         /// Removes only the first match; an unknown tracker is ignored.
         /// </summary>
-        public void RemovedTracker(ITracker tracker)
+        public void RemoveTracker(ITracker tracker)
         {
             _trackers.Remove(tracker);
         }
