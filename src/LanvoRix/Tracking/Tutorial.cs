@@ -18,9 +18,7 @@ namespace LanvoRix.Tracking
         /// other type returns null.
         /// </summary>
         public ITrackingEvent Convert(ITrackingEvent type) {
-            GoogleEvent googleEvent = type as GoogleEvent;
-
-            if (googleEvent != null) {
+            if (type is GoogleEvent) {
                 return new GoogleEvent("Tutorial", _action, _label, 0);
             }
 
