@@ -61,7 +61,7 @@ namespace PELNEZAFestivalSystem
         /// <summary>
         /// Whether the wallet holds the conversion's cost; if not, missingCurrency is what it lacks.
         /// </summary>
-        public bool CanSpendToConvertToFestivalBuiding(out FestivalCurrency missingCurrency)
+        public bool CanSpendToConvertToFestivalBuilding(out FestivalCurrency missingCurrency)
         {
             missingCurrency = null;
             var cost = FestivalConversion.Props.ConversionCost;

@@ -407,8 +407,8 @@ namespace PELNEZAFestivalSystem
                 // dependencies; otherwise a new one is made.
                 if (_entranceProfitGenerator != null)
                 {
-                    var generatorDepedencies = new FestivalBuildingTokenGenerator.Dependencies(gameObject, _entranceGridTileIconManager, _entrancePlingManager, festivalManager.FestivalDirector.CurrentFestival.Wallet, festivalTokenGenerator);
-                    _entranceProfitGenerator.ResolveDependencies(generatorDepedencies);
+                    var generatorDependencies = new FestivalBuildingTokenGenerator.Dependencies(gameObject, _entranceGridTileIconManager, _entrancePlingManager, festivalManager.FestivalDirector.CurrentFestival.Wallet, festivalTokenGenerator);
+                    _entranceProfitGenerator.ResolveDependencies(generatorDependencies);
                     InitEntranceProfitGenerator();
                 }
                 else
@@ -535,8 +535,8 @@ namespace PELNEZAFestivalSystem
             // event handlers.
             if (_entranceProfitGenerator == null)
             {
-                var generatorDepedencies = new FestivalBuildingTokenGenerator.Dependencies(gameObject, _entranceGridTileIconManager, _entrancePlingManager, festivalManager.FestivalDirector.CurrentFestival.Wallet, activity);
-                _entranceProfitGenerator = new FestivalBuildingTokenGenerator(generatorDepedencies);
+                var generatorDependencies = new FestivalBuildingTokenGenerator.Dependencies(gameObject, _entranceGridTileIconManager, _entrancePlingManager, festivalManager.FestivalDirector.CurrentFestival.Wallet, activity);
+                _entranceProfitGenerator = new FestivalBuildingTokenGenerator(generatorDependencies);
                 InitEntranceProfitGenerator();
             }
         }

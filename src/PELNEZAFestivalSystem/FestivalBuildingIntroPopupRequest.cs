@@ -17,7 +17,7 @@ namespace PELNEZAFestivalSystem
 			Message = message;
 			Icon = icon;
 			NextClicked = nextClicked;
-			Skipclicked = skipClicked;
+			SkipClicked = skipClicked;
 			CloseClicked = closeClicked;
 		}
 
@@ -25,7 +25,7 @@ namespace PELNEZAFestivalSystem
 		public ILocalizedString Message { get; private set; }
 		public FestivalBuildingIntroPopupIconType Icon { get; private set; }
 		public Action NextClicked { get; private set; }
-		public Action Skipclicked { get; private set; }
+		public Action SkipClicked { get; private set; }
 		public Action CloseClicked { get; private set; }
 	}
 }

@@ -19,7 +19,7 @@ namespace PELNEZAFestivalSystem
 			FestivalBuildingIntroPopupRequest _request = (FestivalBuildingIntroPopupRequest)request;
 
 			_nextCallback = _request.NextClicked;
-			_skipCallback = _request.Skipclicked;
+			_skipCallback = _request.SkipClicked;
 			_closedCallback = _request.CloseClicked;
 
 			((FestivalBuildingIntroPopupView)View).UpdateInfo(_request.FestivalCharacter, _request.Message, _request.Icon);

@@ -24,15 +24,15 @@ namespace PELNEZAFestivalSystem {
         /// </summary>
         public bool ConvertToFestivalBuilding() {
             FestivalCurrency missingCurrency;
-            if (_commercialFestivalBuilding.CanSpendToConvertToFestivalBuiding(out missingCurrency)) {
+            if (_commercialFestivalBuilding.CanSpendToConvertToFestivalBuilding(out missingCurrency)) {
                 return _commercialFestivalBuilding.ConvertToFestivalBuilding();
             } else if (missingCurrency != null) {
-                FestivalCommercialConversionPopupState converionPopup = this;
+                FestivalCommercialConversionPopupState conversionPopup = this;
                 // Closing the notice closes this popup too and then opens the exchange tab, if
                 // that tab is available.
                 PopupManager.Instance.RequestPopup(new FestivalInsufficientCurrencyPopupRequest(missingCurrency, onCloseAction: () => {
-                    if (converionPopup != null) {
-                        converionPopup.ClosePopup();
+                    if (conversionPopup != null) {
+                        conversionPopup.ClosePopup();
                     }
                     FestivalPopupRequest.DoRequestIfAvailable(FestivalPopupTab.Exchange);
                 }));

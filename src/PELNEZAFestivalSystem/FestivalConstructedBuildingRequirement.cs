@@ -26,9 +26,9 @@ namespace PELNEZAFestivalSystem
                     // Find returns only the first matching building. If that one is still under
                     // construction, the requirement stays unmet even when a later match is
                     // constructed.
-                    var buildOnIsland = _currentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
+                    var buildingOnIsland = _currentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
 
-                    if (buildOnIsland != null && buildOnIsland.IsConstructed)
+                    if (buildingOnIsland != null && buildingOnIsland.IsConstructed)
                     {
                         return true;
                     }

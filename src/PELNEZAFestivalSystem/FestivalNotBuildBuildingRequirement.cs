@@ -30,9 +30,9 @@ namespace PELNEZAFestivalSystem
                 {
                     // Only the first match on the current island is checked. Copies elsewhere
                     // leave this unmet.
-                    var buildOnIsland = _currentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
+                    var buildingOnIsland = _currentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
 
-                    if (buildOnIsland != null && buildOnIsland.IsConstructed)
+                    if (buildingOnIsland != null && buildingOnIsland.IsConstructed)
                     {
                         return true;
                     }

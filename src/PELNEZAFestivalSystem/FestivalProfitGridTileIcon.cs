@@ -215,17 +215,17 @@ namespace PELNEZAFestivalSystem
 		{
 			// Example: 3 collected of a profit of 4 gives 0.75, shown as "75" and a 75% energy
 			// fill.
-			double wallletProgress = (double)collectedAmount / (double) _props.ProfitCurrency.Amount;
+			double walletProgress = (double)collectedAmount / _props.ProfitCurrency.Amount;
 
 			_walletAmountLabel.LocalizedString = Localization.Format(
 				Localization.Key("percentage"),
-				Localization.Integer((long) (wallletProgress * 100)));
+				Localization.Integer((long) (walletProgress * 100)));
 
 			// The energy filler is only active for battery wallets, so other wallets skip the
 			// fill.
 			if (_walletEnergyFiller.isActiveAndEnabled)
 			{
-				_walletEnergyFiller.FillAmount = (float)wallletProgress;
+				_walletEnergyFiller.FillAmount = (float)walletProgress;
 			}
 		}
 
