@@ -124,7 +124,7 @@ public class FestivalRewardPopupView : PopupBaseView
         PELNEZABuilding building = FindBuildingByName(props.SuccessRewardBuildingName);
 
         _characterNameLabel.LocalizedString = SingletonMonobehaviour<PELNEZAFestivalSystem.FestivalCharacterAssetCollection>
-            .Instance.GetAsset(PELNEZAFestivalSystem.FestivalCharacterType.FestivalManager).ColoredCharacterNameWithSemiColonSpace;
+            .Instance.GetAsset(PELNEZAFestivalSystem.FestivalCharacterType.FestivalManager).ColoredCharacterNameWithColonSpace;
 
         if (isFestivalSuccess)
         {

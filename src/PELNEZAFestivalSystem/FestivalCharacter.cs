@@ -20,7 +20,7 @@ namespace PELNEZAFestivalSystem
         /// <summary>
         /// The name in its colour, followed by ": ", to lead a message.
         /// </summary>
-        public ILocalizedString ColoredCharacterNameWithSemiColonSpace
+        public ILocalizedString ColoredCharacterNameWithColonSpace
         {
             get
             {

@@ -35,7 +35,7 @@ namespace PELNEZAFestivalSystem
 		{
 			FestivalCharacter festivalCharacter = SingletonMonobehaviour<FestivalCharacterAssetCollection>.Instance.GetAsset(festivalCharacterType);
 			_characterIcon.sprite = festivalCharacter.CharacterSprite;
-			_characterNameLabel.LocalizedString = festivalCharacter.ColoredCharacterNameWithSemiColonSpace;
+			_characterNameLabel.LocalizedString = festivalCharacter.ColoredCharacterNameWithColonSpace;
 
 			_messageLabel.LocalizedString = message;
 		}

@@ -30,7 +30,7 @@ namespace PELNEZAFestivalSystem {
             var character = SingletonMonobehaviour<FestivalCharacterAssetCollection>.Instance.GetAsset(commercialConversionProperties.Character);
             var assetCollection = SingletonMonobehaviour<FestivalCurrencyAssetCollection>.Instance;
             _characterIcon.sprite = character.CharacterSprite;
-            _characterNameLabel.LocalizedString = character.ColoredCharacterNameWithSemiColonSpace;
+            _characterNameLabel.LocalizedString = character.ColoredCharacterNameWithColonSpace;
             _messageLabel.LocalizedString = commercialConversionProperties.ConversionMessage.FormattedMessage;
 
             _profitCurrencyIcon.sprite = assetCollection.GetAsset(commercialConversionProperties.WalletCurrency);

@@ -58,7 +58,7 @@ namespace PELNEZAFestivalSystem {
 
             FestivalCharacter character = SingletonMonobehaviour<FestivalCharacterAssetCollection>.Instance.GetAsset(characterType);
             _characterImage.sprite = character.CharacterSprite;
-            _characterName.LocalizedString = character.ColoredCharacterNameWithSemiColonSpace;
+            _characterName.LocalizedString = character.ColoredCharacterNameWithColonSpace;
             _icon.sprite = SingletonMonobehaviour<FestivalCurrencyAssetCollection>.Instance.GetAsset(currency);
 
             _messageLabel.LocalizedString = PELNEZA.Translation.Localization.EmptyLocalizedString;
