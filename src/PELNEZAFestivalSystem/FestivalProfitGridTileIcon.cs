@@ -40,10 +40,10 @@ namespace PELNEZAFestivalSystem
 		private FestivalCurrency _profit;
 		private long _collectedAmount;
 		/// <summary>
-		/// Despite its name this is a FIFO queue: each flying currency finishes in click order and
+		/// Each flying currency finishes in click order and
 		/// dequeues the collected total recorded for it.
 		/// </summary>
-		private Queue<long> _collectAmountStack;
+		private Queue<long> _collectAmountQueue;
 		private System.Action _collectCallback;
 
 		private FlyingFestivalProfit _lastFlyingCurrency;
@@ -53,7 +53,7 @@ namespace PELNEZAFestivalSystem
 
 		public FestivalProfitGridTileIcon()
 		{
-			_collectAmountStack = new Queue<long>();
+			_collectAmountQueue = new Queue<long>();
 		}
 
 		public void Init(FestivalCurrency profit, FestivalCommercialConversionProperties props, object walletEarnSource, Action collectCallback)
@@ -122,7 +122,7 @@ namespace PELNEZAFestivalSystem
 					_tweener.PlayReverse();
 				}
 
-				_collectAmountStack.Enqueue(_collectedAmount);
+				_collectAmountQueue.Enqueue(_collectedAmount);
 				UpdateProfitAmount();
 			}
 		}
@@ -178,7 +178,7 @@ namespace PELNEZAFestivalSystem
 
 			// The wallet shows the amount at the time this unit was clicked, so the display lags
 			// behind fast clicks until each flight lands.
-			long collectedAmount = _collectAmountStack.Dequeue();
+			long collectedAmount = _collectAmountQueue.Dequeue();
 
 			UpdateCollectedAmount(collectedAmount);
 
