@@ -16,13 +16,13 @@ namespace PELNEZAFestivalSystem
 		{
 			base.OpenPopup(request);
 
-			FestivalBuildingIntroPopupRequest _request = (FestivalBuildingIntroPopupRequest)request;
+			FestivalBuildingIntroPopupRequest introRequest = (FestivalBuildingIntroPopupRequest)request;
 
-			_nextCallback = _request.NextClicked;
-			_skipCallback = _request.SkipClicked;
-			_closedCallback = _request.CloseClicked;
+			_nextCallback = introRequest.NextClicked;
+			_skipCallback = introRequest.SkipClicked;
+			_closedCallback = introRequest.CloseClicked;
 
-			((FestivalBuildingIntroPopupView)View).UpdateInfo(_request.FestivalCharacter, _request.Message, _request.Icon);
+			((FestivalBuildingIntroPopupView)View).UpdateInfo(introRequest.FestivalCharacter, introRequest.Message, introRequest.Icon);
 		}
 
 		public override void ClosePopup(Action callback, bool animate, bool synchronous)

@@ -16,8 +16,8 @@ namespace PELNEZAFestivalSystem
 		{
 			base.OpenPopup(request);
 
-			FestivalBuildingPopupRequest _request = (FestivalBuildingPopupRequest) request;
-			_festivalBuildingRequirement = _request.FestivalBuildingRequirement;
+			FestivalBuildingPopupRequest buildingRequest = (FestivalBuildingPopupRequest) request;
+			_festivalBuildingRequirement = buildingRequest.FestivalBuildingRequirement;
 
 			string requiredBuildingName = _festivalBuildingRequirement.Props.BuildingName;
 			// The building to place is found by name among the current island's buildings; if none
@@ -30,8 +30,8 @@ namespace PELNEZAFestivalSystem
 			}
 
 			((FestivalBuildingPopupView)View).UpdateInfo(
-				_request.FestivalCharacterType, 
-				_request.Message,
+				buildingRequest.FestivalCharacterType, 
+				buildingRequest.Message,
 				_requiredBuilding,
 				_festivalBuildingRequirement.Props);
 

@@ -15,10 +15,10 @@ namespace PELNEZAFestivalSystem
 		{
 			base.OpenPopup(request);
 
-			FestivalCharacterMessagePopupRequest _request = (FestivalCharacterMessagePopupRequest)request;
+			FestivalCharacterMessagePopupRequest messageRequest = (FestivalCharacterMessagePopupRequest)request;
 
-			_closedCallback = _request.ClosedCallback;
-			((FestivalCharacterMessagePopupView) View).UpdateInfo(_request.FestivalCharacter, _request.Message);
+			_closedCallback = messageRequest.ClosedCallback;
+			((FestivalCharacterMessagePopupView) View).UpdateInfo(messageRequest.FestivalCharacter, messageRequest.Message);
 		}
 
 		public override void ClosePopup(System.Action callback, bool animate, bool synchronous)

@@ -17,9 +17,9 @@ namespace PELNEZAFestivalSystem {
         /// </summary>
         public override void ClosePopup(System.Action callback, bool animate, bool synchronous) {
             if (!Closed && _closedCallback != null) {
-                var toFunc = _closedCallback;
+                var oldClosedCallback = _closedCallback;
                 _closedCallback = null;
-                toFunc();
+                oldClosedCallback();
             }
             base.ClosePopup(callback, animate, synchronous);
         }
