@@ -23,7 +23,7 @@ namespace PELNEZAFestivalSystem
 
         public FestivalBuildingRequirementProperties Props { get; private set; }
 
-        protected CityIsland _currentIsland
+        protected CityIsland CurrentIsland
         {
             get { return CityIsland.Current; }
         }

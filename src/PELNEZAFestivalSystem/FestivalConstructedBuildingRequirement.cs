@@ -21,12 +21,12 @@ namespace PELNEZAFestivalSystem
             {
                 // With no current island this is always unmet. Game stats are not consulted as a
                 // fallback.
-                if (_currentIsland != null)
+                if (CurrentIsland != null)
                 {
                     // Find returns only the first matching building. If that one is still under
                     // construction, the requirement stays unmet even when a later match is
                     // constructed.
-                    var buildingOnIsland = _currentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
+                    var buildingOnIsland = CurrentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
 
                     if (buildingOnIsland != null && buildingOnIsland.IsConstructed)
                     {

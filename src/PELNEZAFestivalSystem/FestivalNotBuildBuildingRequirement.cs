@@ -26,11 +26,11 @@ namespace PELNEZAFestivalSystem
                 // Having none anywhere counts as met.
                 if (PELNEZAGameStats.Instance.NumberOf(Props.BuildingName) == 0) return true;
 
-                if (_currentIsland != null)
+                if (CurrentIsland != null)
                 {
                     // Only the first match on the current island is checked. Copies elsewhere
                     // leave this unmet.
-                    var buildingOnIsland = _currentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
+                    var buildingOnIsland = CurrentIsland.BuildingsOnIsland.Find(IsFestivalBuilding);
 
                     if (buildingOnIsland != null && buildingOnIsland.IsConstructed)
                     {
