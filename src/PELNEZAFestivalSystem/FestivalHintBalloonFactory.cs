@@ -21,8 +21,6 @@ namespace PELNEZAFestivalSystem
 
         public override bool CanProduce()
         {
-            // Named constant so the early exits read as "cannot produce"; each returns false.
-            const bool CanProduceIfFestivalManagerAvailable = true;
             if (!base.CanProduce() || !IXBERO.Core.SingletonMonobehaviour<FestivalSystemManager>.IsAvailable)
             {
                 return false;
@@ -31,14 +29,14 @@ namespace PELNEZAFestivalSystem
             var festivalManager = IXBERO.Core.SingletonMonobehaviour<FestivalSystemManager>.Instance;
             if (!festivalManager.IsFestivalActive)
             {
-                return !CanProduceIfFestivalManagerAvailable;
+                return false;
             }
 
             var festival = festivalManager.FestivalDirector.CurrentFestival;
             var hintBalloons = festival.CurrentPhase.GetFirstActivity<FestivalHintBalloons>();
             if (hintBalloons == null)
             {
-                return !CanProduceIfFestivalManagerAvailable;
+                return false;
             }
 
             // Example: with an interval of 3600 seconds and a last collect at 10:00 UTC, a new
@@ -58,8 +56,7 @@ namespace PELNEZAFestivalSystem
                 localizationKey = hintBalloons.Props.BalloonHintLocalizationKeys.PickRandom();
             }
 
-            var balloon = new FestivalHintBalloon(localizationKey);
-            return balloon;
+            return new FestivalHintBalloon(localizationKey);
         }
     }
 }
