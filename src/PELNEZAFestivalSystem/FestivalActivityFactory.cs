@@ -29,7 +29,7 @@ namespace PELNEZAFestivalSystem {
 		public FestivalActivity CreateActivity(PELNEZA.StorageDictionary storage, Properties properties) {
 			// Saved activities find their properties through the stored base key; a missing key
 			// looks up "unknown".
-			var festivalActivityProperties = properties.GetProperties<FestivalActivityProperties>(storage.Get("FestivalActivityBaseKey", "unknown"));
+			var festivalActivityProperties = properties.GetProperties<FestivalActivityProperties>(storage.Get(FestivalActivity.FestivalActivityBaseKey, "unknown"));
 			switch(festivalActivityProperties.Type) {
 				case "festivalBalloons": return new FestivalBalloons(storage, (FestivalBalloonsProperties)festivalActivityProperties);
 				case "festivalHintBalloons": return new FestivalHintBalloons(storage, (FestivalHintBalloonsProperties)festivalActivityProperties);
