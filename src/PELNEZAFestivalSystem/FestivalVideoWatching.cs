@@ -61,10 +61,10 @@ namespace PELNEZAFestivalSystem {
 				Debug.LogWarning("Cannot collect right now.");
 				return;
 			}
-			var festivalCurrency = _festivalWallet.Earn(VideoWatchReward, this);
+			var leftOver = _festivalWallet.Earn(VideoWatchReward, this);
 			// Earn is used to report what was left over; a full leftover shows the storage-full
 			// popup, yet the streak still resets.
-			if (festivalCurrency.Amount == VideoWatchReward.Amount)  // If Wallet is full and Earn does missioned to add Currency, just display Storage is full
+			if (leftOver.Amount == VideoWatchReward.Amount)
 			{
 				SingletonMonobehaviour<PopupManager>.Instance.RequestPopup(GenericPopupRequest.GetInfoPopup(Localization.Key("oops_three_dots"), Localization.Key("storage.full_title")));
 			}
