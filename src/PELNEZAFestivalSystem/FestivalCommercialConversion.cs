@@ -3,7 +3,7 @@ using PELNEZA;
 using IXBERO.Core;
 
 namespace PELNEZAFestivalSystem {
-	// Player can watch videos and exchange money for festival tokens
+	// Player can pay festival currency to turn a commercial building into a festival producer
 	public class FestivalCommercialConversion : FestivalActivity {
 		public delegate void ConversionIconCountChangedEventHandler();
 
