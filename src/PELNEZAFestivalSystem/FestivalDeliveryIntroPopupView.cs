@@ -41,21 +41,21 @@ namespace PELNEZAFestivalSystem {
         /// </summary>
         public void UpdateDeliveryMessages(FestivalDeliveryRequirement delivery, FestivalCharacterDeliveryIntroMessageProperties props) {
             if (delivery != null) {
-                var requirements = props.MessageSequences;
-                var requirementCount = requirements.Length;
+                var messageSequences = props.MessageSequences;
+                var messageSequenceCount = messageSequences.Length;
 
                 var messageViewIndex = 0;
-                for (var i = 0; i < requirementCount; i++) {
-                    var requirement = requirements[i];
-                    if (!delivery.Props.Currencies.Contains(requirement.CurrencyType)) {
-                        Debug.LogErrorFormat("Missing CharacterCurrencyMessage for '{0}'", requirement.CurrencyType);
+                for (var i = 0; i < messageSequenceCount; i++) {
+                    var messageSequence = messageSequences[i];
+                    if (!delivery.Props.Currencies.Contains(messageSequence.CurrencyType)) {
+                        Debug.LogErrorFormat("Missing CharacterCurrencyMessage for '{0}'", messageSequence.CurrencyType);
                         continue;
                     }
                     // Prefabs are used in rotation. For example, with 2 prefabs, messages 0, 1 and
                     // 2 use prefabs 0, 1 and 0.
                     var view = _deliveryMessagePrefabs[messageViewIndex % _deliveryMessagePrefabs.Length]
                         .InstantiatePrefab<FestivalDeliveryCharacterMessageView>(_deliveryMessageContainer);
-                    view.Init(requirement.Character, requirement.ConcattedMessage, requirement.CurrencyType);
+                    view.Init(messageSequence.Character, messageSequence.ConcattedMessage, messageSequence.CurrencyType);
                     view.AnimationFinishedEvent += OnDeliveryMessageAnimationFinished;
                     _deliveryMessageViews.Add(view);
                     messageViewIndex++;
