@@ -11,14 +11,14 @@ namespace PELNEZAFestivalSystem
     [BalancePropertyClass("festivalCharacterDeliveryIntroMessage", false)]
     public class FestivalCharacterDeliveryIntroMessageProperties : FestivalActivityProperties
     {
-        private const string MessagesSequencesKey = "messageSequences";
+        private const string MessageSequencesKey = "messageSequences";
 
         public FestivalCharacterDeliveryIntroMessageProperties(Properties props, CombinedPropertiesDictionary propsDict, string baseKey) : base(propsDict, baseKey)
         {
-            MessageSequences = GetPropertiesList<FestivalCharacterMessageProperties>(MessagesSequencesKey, props, false);
+            MessageSequences = GetPropertiesList<FestivalCharacterMessageProperties>(MessageSequencesKey, props, false);
         }
 
-        [BalanceProperty(MessagesSequencesKey)]
+        [BalanceProperty(MessageSequencesKey)]
         public FestivalCharacterMessageProperties[] MessageSequences { get; private set; }
     }
 }

@@ -11,14 +11,14 @@ namespace PELNEZAFestivalSystem
     [BalancePropertyClass("festivalSystem", true)]
     public class FestivalSystemProperties : BaseProperties
     {
-        private const string FestivalsKeys = "festivals";
+        private const string FestivalsKey = "festivals";
 
         public FestivalSystemProperties(Properties properties, CombinedPropertiesDictionary propsDict, string baseKey) : base(propsDict, baseKey)
         {
-            FestivalProperties = GetPropertiesList<FestivalProperties>(FestivalsKeys, properties, false);
+            FestivalProperties = GetPropertiesList<FestivalProperties>(FestivalsKey, properties, false);
         }
 
-        [BalanceProperty(FestivalsKeys)]
+        [BalanceProperty(FestivalsKey)]
         public FestivalProperties[] FestivalProperties { get; private set; }
     }
 }
