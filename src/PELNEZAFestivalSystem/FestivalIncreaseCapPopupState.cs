@@ -4,9 +4,9 @@ namespace PELNEZAFestivalSystem {
         public override void OpenPopup(PopupRequest request) {
             base.OpenPopup(request);
 
-            var capPopup = (FestivalIncreaseCapPopupRequest)request;
+            var capRequest = (FestivalIncreaseCapPopupRequest)request;
             var PELNEZAPopupView = (FestivalIncreaseCapPopupView)View;
-            PELNEZAPopupView.CreateItem(capPopup);
+            PELNEZAPopupView.CreateItem(capRequest);
         }
 
         /// <summary>
