@@ -40,10 +40,10 @@ namespace PELNEZAFestivalSystem
 		private FestivalCurrency _profit;
 		private long _collectedAmount;
 		/// <summary>
-		/// Despite its name this is a FIFO queue: each flying currency finishes in click order and
+		/// Each flying currency finishes in click order and
 		/// dequeues the collected total recorded for it.
 		/// </summary>
-		private Queue<long> _collectAmountStack;
+		private Queue<long> _collectAmountQueue;
 		private System.Action _collectCallback;
 
 		private FlyingFestivalProfit _lastFlyingCurrency;
@@ -53,7 +53,7 @@ namespace PELNEZAFestivalSystem
 
 		public FestivalProfitGridTileIcon()
 		{
-			_collectAmountStack = new Queue<long>();
+			_collectAmountQueue = new Queue<long>();
 		}
 
 		public void Init(FestivalCurrency profit, FestivalCommercialConversionProperties props, object walletEarnSource, Action collectCallback)
@@ -122,7 +122,7 @@ namespace PELNEZAFestivalSystem
 					_tweener.PlayReverse();
 				}
 
-				_collectAmountStack.Enqueue(_collectedAmount);
+				_collectAmountQueue.Enqueue(_collectedAmount);
 				UpdateProfitAmount();
 			}
 		}
@@ -178,7 +178,7 @@ namespace PELNEZAFestivalSystem
 
 			// The wallet shows the amount at the time this unit was clicked, so the display lags
 			// behind fast clicks until each flight lands.
-			long collectedAmount = _collectAmountStack.Dequeue();
+			long collectedAmount = _collectAmountQueue.Dequeue();
 
 			UpdateCollectedAmount(collectedAmount);
 
@@ -215,17 +215,17 @@ namespace PELNEZAFestivalSystem
 		{
 			// Example: 3 collected of a profit of 4 gives 0.75, shown as "75" and a 75% energy
 			// fill.
-			double wallletProgress = (double)collectedAmount / (double) _props.ProfitCurrency.Amount;
+			double walletProgress = (double)collectedAmount / _props.ProfitCurrency.Amount;
 
 			_walletAmountLabel.LocalizedString = Localization.Format(
 				Localization.Key("percentage"),
-				Localization.Integer((long) (wallletProgress * 100)));
+				Localization.Integer((long) (walletProgress * 100)));
 
 			// The energy filler is only active for battery wallets, so other wallets skip the
 			// fill.
 			if (_walletEnergyFiller.isActiveAndEnabled)
 			{
-				_walletEnergyFiller.FillAmount = (float)wallletProgress;
+				_walletEnergyFiller.FillAmount = (float)walletProgress;
 			}
 		}
 
