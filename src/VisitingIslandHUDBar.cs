@@ -17,18 +17,17 @@ public class VisitingIslandHUDBar : MonoBehaviour
     [SerializeField]
     private GameObject _viewGameObject;
     /// <summary>
-    /// Argument order matters: score1 is score, score2 population, score3 level, score4 level
-    /// progress.
+    /// Argument order matters: score, population, level, level progress.
     /// </summary>
-    public void SetData(string playername, int score1, int score2, int score3, int score4)
+    public void SetData(string playername, int score, int population, int level, int levelProgress)
     {
-        _levelLabel.LocalizedString = PELNEZA.Translation.Localization.Integer(score3);
-        // score4 is a percent: 45 fills the ring to 0.45; Unity clamps fillAmount to 0..1.
-        _levelRadialFill.fillAmount = score4 / 100f;
+        _levelLabel.LocalizedString = PELNEZA.Translation.Localization.Integer(level);
+        // levelProgress is a percent: 45 fills the ring to 0.45; Unity clamps fillAmount to 0..1.
+        _levelRadialFill.fillAmount = levelProgress / 100f;
         // Literal keeps the player name untranslated.
         _playerNameLabel.LocalizedString = PELNEZA.Translation.Localization.Literal(playername);
-        _popLabel.LocalizedString = PELNEZA.Translation.Localization.Integer(score2);
-        _scoreLabel.LocalizedString = PELNEZA.Translation.Localization.Integer(score1);
+        _popLabel.LocalizedString = PELNEZA.Translation.Localization.Integer(population);
+        _scoreLabel.LocalizedString = PELNEZA.Translation.Localization.Integer(score);
     }
     public void Show()
     {
