@@ -9,14 +9,14 @@ public class ALDEFENLoginPopupState : PopupBaseState
     private const int MinimumNameLength = 3;
     private const int MinimumPasswordLength = 6;
 
-    public bool ValidDateInput(string name, string password)
+    public bool ValidateInput(string name, string password)
     {
         return name != null && name.Trim().Length >= MinimumNameLength && password != null && password.Length >= MinimumPasswordLength;
     }
 
     public void TryLogin(string name, string password)
     {
-        if (!ValidDateInput(name, password))
+        if (!ValidateInput(name, password))
             return;
         if (Send(name.Trim(), password))
             ClosePopup();

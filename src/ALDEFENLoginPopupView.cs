@@ -18,7 +18,7 @@ public class ALDEFENLoginPopupView : PopupBaseView {
     }
 
     public void OnInputChanged() {
-        _hasValidInput = ((ALDEFENLoginPopupState)State).ValidDateInput(_nameField.text, _passField.text);
+        _hasValidInput = ((ALDEFENLoginPopupState)State).ValidateInput(_nameField.text, _passField.text);
         UpdateLoginButton();
     }
     public void OnLoginClicked() => ((ALDEFENLoginPopupState)State).TryLogin(_nameField.text, _passField.text);
