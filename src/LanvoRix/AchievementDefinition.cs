@@ -122,7 +122,7 @@ namespace LanvoRix
             if (value == oldValue) return;
             state[ValueKey] = value;
 
-            bool hadThisValue = false;
+            bool shownCleared = false;
             // Loops so one large jump can pass several levels, raising one level event per step.
             while (Level < Levels.Count && Value >= Levels[Level].Value)
             {
@@ -132,7 +132,7 @@ namespace LanvoRix
                 
                 if (this.Shown)
                 {
-                    hadThisValue = true;
+                    shownCleared = true;
                     // Leveling clears Shown; the single shown event is raised after the value
                     // event, not once per level.
                     state[ShownKey] = false;
@@ -145,7 +145,7 @@ namespace LanvoRix
             {
                 // Raised after the levels settle, so handlers see the final Level when re-sorting.
                 parent.OnAchievementValueChanged(this, oldValue, this.Value);
-                if (hadThisValue)
+                if (shownCleared)
                     parent.OnAchievementShownChanged(this);
             }
         }
@@ -160,7 +160,7 @@ namespace LanvoRix
         {
             if (this.ValueModifier == 0 || level >= this.Levels.Count)
                 return this.ScaledValue;
-            return (int)Levels[level].Value / (float)this.ValueModifier;
+            return Levels[level].Value / (float)this.ValueModifier;
         }
         
 
@@ -192,7 +192,7 @@ namespace LanvoRix
         }
 
 
-        public void ImportValues(int _level, int value, bool shown)
+        public void ImportValues(int givenLevel, int value, bool shown)
         {
             int level;
             // Level is recomputed from the value, e.g. targets 10, 50 with value 20 gives level 1,
@@ -200,11 +200,11 @@ namespace LanvoRix
             for (level = 0; level < Levels.Count; level++)
                 if (value < Levels[level].Value)
                     break;
-            if (level != _level)
+            if (level != givenLevel)
             {
                 Debug.LogWarning(string.Format(
                     "Correcting level of {0} from {1} to {2} (value is {3}, shown is {4})",
-                    this.Key, _level, level, value, shown));
+                    this.Key, givenLevel, level, value, shown));
             }
             // Written without raising events or re-sorting.
             state[LevelKey] = level;
