@@ -36,7 +36,7 @@ namespace LanvoRix.QuanoTro
         public const string ScopeKey                    = "oauthScope";
         public const string LeaderboardsKey             = "leaderboardpages1";
         public const string LeaderboardPageKey          = "LeaderboardPage1";
-        public const string GobalRankKey                = "GobalRank";
+        public const string GlobalRankKey               = "GobalRank";
         public const string CountryRankKey              = "CountryRank";
         public const string CountryBoardsCacheKey       = "CountryBoardsCache1";
         public const string CountryPageKey              = "CountryPage1" ;
@@ -128,7 +128,7 @@ namespace LanvoRix.QuanoTro
         }
 
         /// <summary>
-        /// -1 means no country page is known yet; CountyLocalPages returns no pages in that case.
+        /// -1 means no country page is known yet; CountryLocalPages returns no pages in that case.
         /// </summary>
         int CountryPage
         {
@@ -185,7 +185,7 @@ namespace LanvoRix.QuanoTro
         /// top size of 100 a rank of 100 is in the top and 101 is not.
         /// </summary>
         public bool InCountryTop { get { return CountryRank >= 0 && CountryRank <= _leaderboardTopSize; } }
-        public bool InGlobalTop { get { return GobalRank >= 0 && GobalRank <= _leaderboardTopSize; } } 
+        public bool InGlobalTop { get { return GlobalRank >= 0 && GlobalRank <= _leaderboardTopSize; } } 
         /// <summary>
         /// Ceiling division: a top size of 100 with pages of 20 gives 5 pages, and a top size of
         /// 101 gives 6.
@@ -194,10 +194,10 @@ namespace LanvoRix.QuanoTro
 
         public AccessToken AccessToken { get { return _accessToken; } }
 
-        public int GobalRank
+        public int GlobalRank
         {
-            get { return storage.ContainsKey(GobalRankKey) ? (int)storage[GobalRankKey] : -1; }
-            private set { storage[GobalRankKey] = value; }
+            get { return storage.ContainsKey(GlobalRankKey) ? (int)storage[GlobalRankKey] : -1; }
+            private set { storage[GlobalRankKey] = value; }
         } 
         
         public int CountryRank 
@@ -366,7 +366,7 @@ namespace LanvoRix.QuanoTro
             // stored refresh token.
             if(IsLoggedIn && !InCountryTop)
             {
-                return CollectAndCreateBoard(60, CountryBoardsCache, CountyLocalPages());
+                return CollectAndCreateBoard(60, CountryBoardsCache, CountryLocalPages());
             }
             return new Leaderboard();
         }
@@ -403,8 +403,7 @@ namespace LanvoRix.QuanoTro
             // an empty board, and failures leave the previous entry in place.
             if(request.Response.Code == 200)
             {
-                JSONValue s = request.Response.Data;
-                List<ScoreRecord> records = parseRecords(s);
+                List<ScoreRecord> records = parseRecords(request.Response.Data);
 
                 if(records.Count > 0)
                 {
@@ -458,8 +457,7 @@ namespace LanvoRix.QuanoTro
 
             if(request.Response.Code == 200)
             {
-                JSONValue s = request.Response.Data;
-                List<ScoreRecord> records = parseRecords(s);
+                List<ScoreRecord> records = parseRecords(request.Response.Data);
 
                 if(records.Count > 0)
                 {
@@ -527,14 +525,13 @@ namespace LanvoRix.QuanoTro
 
             if(request.Response.Code == 200)
             {
-                JSONValue d = request.Response.Data;
-                ScoreRecord responseRecord = ScoreRecord.fromJson(d);
+                ScoreRecord responseRecord = ScoreRecord.fromJson(request.Response.Data);
 
                 // These values drive which neighbourhood pages periodicUpdate fetches and whether
                 // InGlobalTop and InCountryTop hold.
                 Page = responseRecord.RankPage;
                 CountryPage = responseRecord.CountryRankPage;
-                GobalRank = responseRecord.Rank;
+                GlobalRank = responseRecord.Rank;
                 CountryRank = responseRecord.CountryRank;
                 
                 FireScoreSentEvent(true, "High score sent!", 0);
@@ -632,9 +629,8 @@ namespace LanvoRix.QuanoTro
                 Debug.LogError("Exprected leaderboards json to be an array. But got " + json.Type);
             }
 
-            JSONArray lbj = json.Array;
             List<ScoreRecord> records = new List<ScoreRecord>();
-            foreach(JSONValue v in lbj)
+            foreach(JSONValue v in json.Array)
             {
                 ScoreRecord r = ScoreRecord.fromJson(v);
                 records.Add(r);
@@ -657,7 +653,7 @@ namespace LanvoRix.QuanoTro
                 // The union removes overlap. For example, with 5 top pages and Page 6, the local
                 // pages 5, 6 and 7 add only 6 and 7, giving 7 fetches.
                 globalPages.UnionWith(GlobalLocalPages());
-                countryPages.UnionWith(CountyLocalPages());
+                countryPages.UnionWith(CountryLocalPages());
 
                 foreach(int page in globalPages)
                 {
@@ -687,7 +683,7 @@ namespace LanvoRix.QuanoTro
             return pageSet;
         }
 
-        HashSet<int> CountyLocalPages()
+        HashSet<int> CountryLocalPages()
         {
             HashSet<int> pages = new HashSet<int>();
             // Returns no pages when the page is unknown, or when the player is in the top and the
