@@ -65,7 +65,7 @@ namespace LanvoRix.QuanoTro
         /// <summary>
         /// Get Accesstoken and store user/scope for auto login for the installation/device
         /// </summary>
-        public void LoginInstall(string installUuid, string installSercet, string scope){ Login(installUuid, installSercet, scope, INSTALL_LOGIN); }
+        public void LoginInstall(string installUuid, string installSecret, string scope){ Login(installUuid, installSecret, scope, INSTALL_LOGIN); }
         public void LoginInstall(string refreshToken, string scope){ Login(refreshToken, scope, INSTALL_LOGIN); }
 
         /// <summary>
