@@ -75,8 +75,7 @@ public class LikeRegistrar{
             if (val is double)
             {
                 
-                double d = (double)val;
-                double delta = now - d;
+                double delta = now - (double)val;
                 // The test is strictly greater, so a vote saved at 1000 still counts at 87400 and
                 // is removed only once now passes 87400.
                 if (delta > LikeExpireTimeSeconds)
