@@ -63,7 +63,7 @@ public class CloudStorage
         {
             // The version must match the one pushed under GameVersionKey. The last argument is
             // true only while the game storage has never been updated.
-            return new LocalGameState(new System.Version(Application.version), _saveStateGuid, _installGuid,
+            return new LocalGameState(new System.Version("2.2.3"), _saveStateGuid, _installGuid,
                 Storage.Get(StorageLifecycle.Game).UpdateTimestamp == DateTime.MinValue);
         }
     }
@@ -107,7 +107,7 @@ public class CloudStorage
             Dictionary<string, object>
             {
                 { GameRootKey, Storage.Get(StorageLifecycle.Game).Root },
-                { GameVersionKey, Application.version },
+                { GameVersionKey, "2.2.3" },
                 { LevelKey, SingletonMonobehaviour<PELNEZAGameState>.Instance.Level },
                 { SaveStateGuidKey, _saveStateGuid },
                 { SaveGuidKey, _saveGuid },
